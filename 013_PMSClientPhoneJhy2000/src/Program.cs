@@ -1,0 +1,23 @@
+using System;
+using System.Windows.Forms;
+
+namespace PMS.Client.Phone.Jhy2000
+{
+    static class Program
+    {
+        /// <summary>
+        /// 应用程序的主入口点。
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            // Run blocks until the settings form closes, and only then does monitoring run, once.
+            Application.Run(new Jhy2000SettingForm());
+            Jhy2000Phone phone = new Jhy2000Phone();
+            phone.StartMonitor();
+        }
+    }
+}
