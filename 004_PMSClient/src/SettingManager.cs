@@ -102,9 +102,9 @@ namespace PMS.Client
 			catch (Exception)
 			{
 				string currentDir = System.Reflection.Assembly.GetExecutingAssembly().Location;
-				// Cuts at the last backslash to drop the file name, so C:\App\Client.exe yields
-				// C:\App.
-				int p = currentDir.LastIndexOf("\\");
+				// Cuts at the last directory separator to drop the file name, so C:\App\Client.exe
+				// yields C:\App.
+				int p = currentDir.LastIndexOf(Path.DirectorySeparatorChar);
 				dir = currentDir.Substring(0, p);
 			}
 

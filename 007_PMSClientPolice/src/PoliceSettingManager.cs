@@ -1,4 +1,3 @@
-using PMS.Client.Client;
 
 namespace PMS.Client.Police
 {
