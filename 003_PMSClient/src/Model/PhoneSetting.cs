@@ -8,7 +8,7 @@ namespace PMS.Client.Model
     public class PhoneSetting
     {
         //读取的文件类型
-        private string phoneTypeName = "金惠远2000";
+        private string phoneTypeName = "Jhy2000";
         //读取的文件路径
         private string phoneTypePath = "Jhy2000";
         //读取的时间间隔(分钟)
