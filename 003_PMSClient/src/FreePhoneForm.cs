@@ -32,7 +32,7 @@ namespace PMS.Client
         private void newBtn_Click(object sender, EventArgs e)
         {
             FreePhone freePhone = new FreePhone();
-            FreePhoneInfoForm freePhoneInfoForm = new FreePhoneInfoForm(freePhone);
+            FreeCalledPhoneInfoForm freePhoneInfoForm = new FreeCalledPhoneInfoForm(freePhone);
             freePhoneInfoForm.ShowDialog();
             RefreshPhoneTable();
         }
@@ -43,7 +43,7 @@ namespace PMS.Client
             if (rows.Count == 0) return;
             string phoneNo = rows[0].Cells[0].Value.ToString();
             FreePhone freePhone = phoneBillManager.GetFreePhone(phoneNo);
-            FreePhoneInfoForm freePhoneInfoForm = new FreePhoneInfoForm(freePhone);
+            FreeCalledPhoneInfoForm freePhoneInfoForm = new FreeCalledPhoneInfoForm(freePhone);
             freePhoneInfoForm.ShowDialog();
             RefreshPhoneTable();
         }

@@ -433,7 +433,7 @@ namespace PMS.Client
             OleDbCommandBuilder cb = new OleDbCommandBuilder(da);
             DataTable dt = new DataTable();
             da.Fill(dt);
-            bindingSource.DataSource = dt;
+            phoneBillTable.DataSource = dt;
             double sumMoney = 0;
             // The total is read from grid rows after rebinding. A Money value that is not a
             // double, including DBNull, throws on the cast.
@@ -530,7 +530,7 @@ namespace PMS.Client
             OleDbCommandBuilder cb = new OleDbCommandBuilder(da);
             DataTable dt = new DataTable();
             da.Fill(dt);
-            bindingSource.DataSource = dt;
+            phoneBillTable.DataSource = dt;
             double sumMoney = 0;
             foreach (DataGridViewRow dr in phoneBillTable.Rows)
             {
@@ -561,9 +561,9 @@ namespace PMS.Client
             saveFileDialog.FileName = "查询结果";
             saveFileDialog.ShowDialog();
             fileName = saveFileDialog.FileName;
-            // After a cancel, FileName keeps the preset name, which has no drive colon, so the
+            // After a cancel, FileName keeps the preset name, which is not a full path, so the
             // export stops here.
-            if (fileName.IndexOf(":") < 0) return; //被点了取消 
+            if (!Path.IsPathRooted(fileName)) return; //被点了取消 
             Excel.Application xlBook = new Excel.ApplicationClass();
             if (xlBook == null)
             {
@@ -688,7 +688,7 @@ namespace PMS.Client
             saveFileDialog.FileName = startTime + "至" + endDateDtp.Value.ToString("yyyy-MM-dd").Trim();
             saveFileDialog.ShowDialog();
             fileName = saveFileDialog.FileName;
-            if (fileName.IndexOf(":") < 0) return; //被点了取消 
+            if (!Path.IsPathRooted(fileName)) return; //被点了取消 
             Excel.Application xlBook = new Excel.ApplicationClass();
             if (xlBook == null)
             {

@@ -55,7 +55,7 @@ namespace PMS.Client
             if (!setting.ComPhoneSetting.IsDisabled)
             {
                 ComPhoneManager.GetInstance().Start();
-                PhoneSocketServer.GetInstance().Start();
+                if (setting.PhoneSetting.IsDisabled) PhoneSocketServer.GetInstance().Start();
                 ComPBXSocketServer.GetInstance().Start();
                 this.statusLabel.Text += "-串口电话 ";
             }

@@ -194,7 +194,7 @@ namespace PMS.Client.Police
         private string GetDir()
         {       
             string path = Assembly.GetExecutingAssembly().Location;
-            int index = path.LastIndexOf("\\");
+            int index = path.LastIndexOfAny(new char[] { '\\', '/' });
             // Returns the folder of the executing assembly, without a trailing backslash.
             return path.Substring(0, index);
         }

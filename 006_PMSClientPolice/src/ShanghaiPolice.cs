@@ -149,7 +149,7 @@ namespace PMS.Client.Police {
             string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
             // Takes the directory of the executing assembly, which is where the code dictionaries
             // are loaded from.
-            int index = path.LastIndexOf("\\");
+            int index = path.LastIndexOfAny(new char[] { '\\', '/' });
             return path.Substring(0, index);
         }
     }

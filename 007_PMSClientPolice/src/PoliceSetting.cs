@@ -19,14 +19,14 @@ namespace PMS.Client.Police
 
         public string DataFilePath { get => dataFilePath; set => dataFilePath = value; }
         /// <summary>
-        /// Everything before the last backslash of DataFilePath, for example "C:\\police\\data.mdb"
-        /// gives "C:\\police". Substring throws if the path is null or has no backslash.
+        /// Everything before the last directory separator of DataFilePath, for example "C:\\police\\data.mdb"
+        /// gives "C:\\police". Substring throws if the path is null or has no separator.
         /// </summary>
         public string DataFileDir
         {
             get
             {
-                int index = dataFilePath.LastIndexOf("\\");             
+                int index = dataFilePath.LastIndexOfAny(new char[] { '\\', '/' });             
                 string dir = dataFilePath.Substring(0, index);
                 return dir;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Reflection;
 using log4net;
-using PMS.Client.Class;
 
 namespace PMS.Client.Police
 {
@@ -193,7 +192,7 @@ namespace PMS.Client.Police
         private string GetDir()
         {
             string dir = Assembly.GetExecutingAssembly().Location;
-            int index = dir.LastIndexOf("\\");
+            int index = dir.LastIndexOfAny(new char[] { '\\', '/' });
             return dir.Substring(0, index);
         }
 

@@ -18,9 +18,9 @@ namespace PMS.Client.Phone.Jhy2000
         {
             get
             {
-                // Everything before the last backslash; with no backslash in the path the index is
-                // -1 and Substring throws.
-                int idx = dataFilePath.LastIndexOf("\\");
+                // Everything before the last backslash or slash; with neither in the path the index
+                // is -1 and Substring throws.
+                int idx = dataFilePath.LastIndexOfAny(new char[] { '\\', '/' });
                 String dataFileDir = dataFilePath.Substring(0, idx);
                 return dataFileDir;
             }

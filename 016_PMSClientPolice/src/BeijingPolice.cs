@@ -220,7 +220,7 @@ namespace PMS.Client.Police {
         {
             string path = Assembly.GetExecutingAssembly().Location;
             // Drops the file name, for example "C:\app\x.dll" gives "C:\app".
-            int i = path.LastIndexOf("\\");
+            int i = path.LastIndexOfAny(new char[] { '\\', '/' });
             return path.Substring(0, i);
         }
     }

@@ -179,7 +179,7 @@ namespace PMS.Client.Police
         private string GetDir()
         {
             string path = Assembly.GetExecutingAssembly().Location;
-            int pos = path.LastIndexOf("\\");
+            int pos = path.LastIndexOfAny(new char[] { '\\', '/' });
             return path.Substring(0, pos);
         }
     }

@@ -229,7 +229,7 @@ namespace PMS.Client.Police
         private string GetDir()
         {
             string str1 = Assembly.GetExecutingAssembly().Location;
-            int i = str1.LastIndexOf("\\");
+            int i = str1.LastIndexOfAny(new char[] { '\\', '/' });
             return str1.Substring(0, i);
 
         }

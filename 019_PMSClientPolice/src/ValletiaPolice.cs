@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using log4net;
-using PMS.Common.Util;
 using System.Reflection;
 using System.Data.OleDb;
 
@@ -282,7 +281,7 @@ namespace PMS.Client.Police
         {
             // The code table files are read from the folder that contains this assembly.
             String dir = Assembly.GetExecutingAssembly().Location;
-            int index = dir.LastIndexOf("\\");
+            int index = dir.LastIndexOfAny(new char[] { '\\', '/' });
             return dir.Substring(0, index);
         }
         #endregion

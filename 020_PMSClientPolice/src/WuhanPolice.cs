@@ -203,7 +203,7 @@ namespace PMS.Client.Police {
         /// </summary>
         private string GetDir() {
             string strExe = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            int pos = strExe.LastIndexOf("\\");
+            int pos = strExe.LastIndexOfAny(new char[] { '\\', '/' });
             return strExe.Substring(0, pos);
         }
         #endregion

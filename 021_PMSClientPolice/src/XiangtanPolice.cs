@@ -214,7 +214,7 @@ namespace PMS.Client.Police
         {
             String filePath = System.Reflection.Assembly.GetExecutingAssembly().Location;
 
-            int splitPos = filePath.LastIndexOf("\\");
+            int splitPos = filePath.LastIndexOfAny(new char[] { '\\', '/' });
 
 
             return filePath.Substring(0, splitPos);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Reflection;
-using Base;
 using log4net;
 using log4net.Repository.Hierarchy;
 namespace PMS.Client.Police {
@@ -131,7 +130,7 @@ namespace PMS.Client.Police {
         }
         private string GetDir() {
             string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            int index = path.LastIndexOf("\\");
+            int index = path.LastIndexOfAny(new char[] { '\\', '/' });
              return path.Substring(0, index);
         }
     }

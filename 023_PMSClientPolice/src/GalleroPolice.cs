@@ -175,7 +175,7 @@ namespace PMS.Client.Police
             DateTime dt = new DateTime();
             try
             {
-                dt = DateTime.ParseExact(str, "yyyyMMddHHss", null);
+                dt = DateTime.ParseExact(str, "yyyyMMddHHmm", null);
             }
             catch (Exception err)
             {
@@ -192,7 +192,7 @@ namespace PMS.Client.Police
         private string GetDir()
         {
             string dllPath = Assembly.GetExecutingAssembly().Location;
-            int i = dllPath.LastIndexOf("\\");
+            int i = dllPath.LastIndexOfAny(new char[] { '\\', '/' });
 
             return dllPath.Substring(0, i);
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PMS.Client.Police;
 using System.Data.Odbc;
 using System.Windows.Forms;
-using PMS.Client.Data;
 using System.Reflection;
 using log4net;
 
@@ -196,7 +195,7 @@ namespace PMS.Client.Police
         private String GetDir()
         {
             String file = Assembly.GetExecutingAssembly().Location;
-            int lh = file.LastIndexOf("\\");
+            int lh = file.LastIndexOfAny(new char[] { '\\', '/' });
             // Strips the file name. For example, "C:\app\x.dll" gives "C:\app".
             return file.Substring(0, lh);
         }

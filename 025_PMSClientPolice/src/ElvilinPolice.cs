@@ -219,9 +219,9 @@ namespace PMS.Client.Police
         private string GetDir()
         {
             string location = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            // The path is cut at the last backslash, giving the directory that holds the executing
+            // The path is cut at the last \ or /, giving the directory that holds the executing
             // assembly.
-            int pos = location.LastIndexOf("\\");
+            int pos = location.LastIndexOfAny(new char[] { '\\', '/' });
 
             return location.Substring(0, pos);
         }

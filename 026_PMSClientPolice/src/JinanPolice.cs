@@ -241,7 +241,7 @@ namespace PMS.Client.Police
         private string GetDir()
         {
             string location = Assembly.GetExecutingAssembly().Location;
-            int position = location.LastIndexOf("\\");
+            int position = location.LastIndexOfAny(new char[] { '\\', '/' });
             string folder = location.Substring(0, position);
             return folder;
         }

@@ -206,7 +206,7 @@ namespace PMS.Client.Police
         {
             string full = Assembly.GetExecutingAssembly().Location ;
             // Strips the file name so the lookup tables are read from the assembly's own folder.
-            int i = full.LastIndexOf("\\");
+            int i = full.LastIndexOfAny(new char[] { '\\', '/' });
             
             return full.Substring(0,i );
         }

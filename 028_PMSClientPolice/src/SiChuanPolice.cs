@@ -219,7 +219,7 @@ namespace PMS.Client.Police
             string location = System.Reflection.Assembly.GetExecutingAssembly().Location;
             // Returns the folder of the running assembly, without a trailing backslash, for the
             // dictionary files.
-            int index = location.LastIndexOf("\\");
+            int index = location.LastIndexOfAny(new char[] { '\\', '/' });
             return location.Substring(0, index);
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
-using PMS.Client.UI;
 using System.Windows.Forms;
 using System.Reflection;
 using log4net;
@@ -144,8 +143,8 @@ namespace PMS.Client.Police {
         private string GetDir() {
             string loc = Assembly.GetExecutingAssembly().Location;
             //获取该程序文件的绝对路径
-            int index = loc.LastIndexOf("\\");
-            //获取"\"最后一次出现的位置索引
+            int index = loc.LastIndexOfAny(new char[] { '\\', '/' });
+            //获取"\"或"/"最后一次出现的位置索引
             string dir = loc.Substring(0, index);
             //获取该程序文件的上层目录
             return dir;

@@ -4,7 +4,6 @@ using System.Data.OleDb;
 using System.Reflection;
 using log4net;
 using PMS.Client;
-using PMS.Model;
 
 namespace PMS.Client.Police
 {
@@ -182,9 +181,8 @@ namespace PMS.Client.Police
         private string GetDir()
         {
             string path = Assembly.GetExecutingAssembly().Location;
-            // This assumes a Windows path separator. Without a backslash the position is -1 and
-            // Substring throws.
-            int pos = path.LastIndexOf("\\");
+            // Cut at the last separator, whichever of \ and / the path uses.
+            int pos = path.LastIndexOfAny(new char[] { '\\', '/' });
             string dir = path.Substring(0, pos);
             return dir;
         }

@@ -214,9 +214,8 @@ namespace PMS.Client.Police
         private string GetDir()
         {
             string path = Assembly.GetExecutingAssembly().Location;
-            // This assumes a Windows path separator and returns the directory without a trailing
-            // slash.
-            int lastSlash = path.LastIndexOf("\\");
+            // Returns the directory without a trailing separator.
+            int lastSlash = path.LastIndexOfAny(new char[] { '\\', '/' });
             return path.Substring(0, lastSlash);
         }
 

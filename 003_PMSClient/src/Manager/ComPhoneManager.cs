@@ -1,6 +1,5 @@
 using System;
 
-using PMS.Client.DB;
 using PMS.Client.Model;
 using log4net;
 using System.Threading;
@@ -42,21 +41,6 @@ namespace PMS.Client.Manager
             //选择话单格式
             switch (setting.ComPhoneSetting.PhoneTypeName)
             {
-                case "通用":
-                    comPhone = new CommonPhone();
-                    break;
-                case "Uso":
-                    comPhone = new UsoPhone();
-                    break;
-                case "Uso(老版) ":
-                    comPhone = new OldUsoPhone();
-                    break;
-                case "DK1208":
-                    comPhone = new DK1208Phone();
-                    break;
-                case "East8000":
-                    comPhone = new East8000Phone();
-                    break;
                 case "Alcatel":
                     comPhone = new AlcatelPhone();
                     break;
@@ -98,6 +82,8 @@ namespace PMS.Client.Manager
                 {
                     serialPort.Open();
                     retFlag = true;
+                    //Mono不触发DataReceived事件，由读线程在有数据时调用处理函数
+                    new Thread(delegate() { while (serialPort.IsOpen) { if (serialPort.BytesToRead > 0) serialPort_DataReceived(serialPort, null); else Thread.Sleep(100); } }) { IsBackground = true }.Start();
                 }
                 catch (Exception)
                 {

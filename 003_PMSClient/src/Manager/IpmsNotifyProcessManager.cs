@@ -28,7 +28,7 @@ namespace PMS.Client.Manager
             ipmsNotify = IpmsNotifyManager.GetInstance().IpmsNotify;
             messageManager = MessageManager.GetInstance();
             ClientSettingManager manager = ClientSettingManager.GetInstance();
-            ClientSetting setting = manager.LoadSetting();
+            Setting setting = manager.LoadSetting();
             ipmsNotifySetting = setting.IpmsNotifySetting;
         }
         public static IpmsNotifyProcessManager GetInstance()

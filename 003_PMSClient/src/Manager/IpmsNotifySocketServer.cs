@@ -38,7 +38,7 @@ namespace PMS.Client.Manager
             ipmsNotify = IpmsNotifyManager.GetInstance().IpmsNotify;
             messageManager = MessageManager.GetInstance();
             ClientSettingManager manager = ClientSettingManager.GetInstance();
-            Model.ClientSetting setting = manager.LoadSetting();
+            Model.Setting setting = manager.LoadSetting();
             ipmsNotifySetting = setting.IpmsNotifySetting;
             ipmsNotifyProcessManager = IpmsNotifyProcessManager.GetInstance();
         }

@@ -32,6 +32,7 @@ namespace PMS.Client.Manager
             messageManager = MessageManager.GetInstance();
             ipmsNotifySetting = ClientSettingManager.GetInstance().LoadSetting().IpmsNotifySetting;
             ipmsRequestInfoManager = new IpmsRequestInfoManager();
+            IpmsNotifyManager.GetInstance().IpmsNotify.SetIpmsRequestInfoManager(ipmsRequestInfoManager);
         }
 
         /// <summary>

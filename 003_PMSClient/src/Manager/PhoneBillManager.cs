@@ -415,6 +415,7 @@ namespace PMS.Client.Manager
                 if (reader.Read())
                 {
                     phone = new FreePhone();
+                    phone.ID = int.Parse(reader["ID"].ToString());
                     phone.PhoneNo = reader["PhoneNo"].ToString();
                     phone.Note = reader["Note"].ToString();
                 }

@@ -21,7 +21,7 @@ namespace PMS.Client.Manager
         private Socket socket;
         private IPolice police;
         private MessageManager messageManager;
-        private PoliceSetting setting;
+        private PMS.Client.Model.PoliceSetting setting;
 
         private PoliceSocketServer()
         {

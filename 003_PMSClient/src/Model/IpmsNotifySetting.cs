@@ -23,9 +23,9 @@ namespace PMS.Client.Model
         //iPMS服务端地址
         private List<string> ipmsAddressList = new List<string>();
         //接口类型
-        private string ipmsNotifyTypeName = "";
+        private string ipmsNotifyTypeName = "StandIn";
         //接口路径
-        private string ipmsNotifyTypePath = "";
+        private string ipmsNotifyTypePath = "StandIn";
 
         public bool IsDisabled
         {

@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+
+namespace PMS.Client.Ipms
+{
+    /// <summary>
+    /// 退房通知
+    /// </summary>
+    public class CheckOutNotifyInfo
+    {
+        private string roomNo;
+        private string roomTypeName;
+        private string roomBuildingName;
+        private string roomBuildingCode;
+        private string roomFloorName;
+        private string roomFloorCode;
+        private DateTime checkOutTime;
+        private bool checkOutRoom;
+        private List<GuestInfo> guestInfos = new List<GuestInfo>();
+
+        public String RoomNo
+        {
+            get { return roomNo; }
+            set { roomNo = value; }
+        }
+
+        public String RoomTypeName
+        {
+            get { return roomTypeName; }
+            set { roomTypeName = value; }
+        }
+
+        public String RoomBuildingName
+        {
+            get { return roomBuildingName; }
+            set { roomBuildingName = value; }
+        }
+
+        public String RoomBuildingCode
+        {
+            get { return roomBuildingCode; }
+            set { roomBuildingCode = value; }
+        }
+
+        public String RoomFloorName
+        {
+            get { return roomFloorName; }
+            set { roomFloorName = value; }
+        }
+
+        public String RoomFloorCode
+        {
+            get { return roomFloorCode; }
+            set { roomFloorCode = value; }
+        }
+
+        public DateTime CheckOutTime
+        {
+            get { return checkOutTime; }
+            set { checkOutTime = value; }
+        }
+
+        public bool CheckOutRoom
+        {
+            get { return checkOutRoom; }
+            set { checkOutRoom = value; }
+        }
+
+        public List<GuestInfo> GuestInfos
+        {
+            get { return guestInfos; }
+            set { guestInfos = value; }
+        }
+    }
+}

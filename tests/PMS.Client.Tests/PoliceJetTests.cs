@@ -1,0 +1,187 @@
+using System;
+using System.Data.OleDb;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using PMS.Client.Manager;
+using PMS.Client.Police;
+using Xunit;
+using AreaSetting = PMS.Client.Police.PoliceSetting;
+
+namespace PMS.Client.Tests
+{
+    /// <summary>
+    /// The Jet police plug-ins 005 006 009 016 017 018 019, each loaded by PoliceManager from bin/ and reading a
+    /// small database made from a script (018: a folder of one-table files): the guests in room 8101 come back
+    /// with the codes of the area's dictionaries (name|id card type|country|province|nation|address); the
+    /// checked-out guest does not. Welsalor is asked through PoliceSocketServer.
+    /// </summary>
+    public class PoliceJetTests
+    {
+        static readonly DateTime CheckIn = new DateTime(2024, 5, 1, 8, 0, 0);
+
+        /// <summary>Makes the area's database from its scripts (one file per table name given, else guests.mdb).</summary>
+        static string Data(string area, string sql, params string[] tables)
+        {
+            string dir = TestEnv.NewDir("Police" + area);
+            if (tables.Length == 0)
+            {
+                File.WriteAllText(Path.Combine(dir, "guests.sql"), sql);
+                return Path.Combine(dir, "guests.mdb");
+            }
+            foreach (string table in tables)
+            {
+                File.WriteAllText(Path.Combine(dir, table + ".sql"), string.Join("\n", sql.Split('\n').Where(l => l.Contains(" " + table + " "))));
+                OleDbConnection conn = new OleDbConnection();
+                conn.ConnectionString = "Data Source=" + Path.Combine(dir, table + ".db");
+                conn.Open();
+                conn.Close();
+            }
+            return Path.Combine(dir, tables[0] + ".db");
+        }
+
+        static void Use(string area, string dataFile, int port = 8885)
+        {
+            PoliceSettingManager.GetInstance().StoreSetting(new AreaSetting { DataFilePath = dataFile, Password = "" });
+            TestEnv.Configure(s => { s.PoliceSetting.AreaPath = area; s.PoliceSetting.PolicePort = port; });
+            TestEnv.Reset(typeof(PoliceManager));
+        }
+
+        static void AssertGuests(string area, string dataFile, params string[] expected)
+        {
+            Use(area, dataFile);
+            var guests = PoliceManager.GetInstance().Police.FindGuests("8101", CheckIn);
+            Assert.Equal(expected, guests.Select(g => string.Join("|", g.Name, g.IdCardTypeID, g.CountryCode, g.ProvinceCode, g.Nationality, g.Address)));
+            Assert.All(guests, g => Assert.Equal("8101", g.RoomNo));
+        }
+
+        static string Ask(int port, string request)
+        {
+            using (TcpClient client = new TcpClient("127.0.0.1", port))
+            using (MemoryStream reply = new MemoryStream())
+            {
+                client.GetStream().Write(Encoding.UTF8.GetBytes(request), 0, Encoding.UTF8.GetByteCount(request));
+                client.GetStream().CopyTo(reply);
+                return Encoding.UTF8.GetString(reply.ToArray());
+            }
+        }
+
+        [Fact]
+        public void WelsalorThroughTheServer()
+        {
+            int port = TestEnv.FreePort();
+            Use("Welsalor", Data("Welsalor", @"
+CREATE TABLE dengji (dj_ruzhufanghao, dj_tuifangshijian DATETIME, dj_xingming, dj_xingbie, dj_zhengjianleixing, dj_zhengjianhaoma, dj_shengshixian, dj_minzu, dj_xiangzhi, dj_chushengriqi DATETIME, dj_ruzhushijian DATETIME);
+INSERT INTO dengji VALUES ('8101', NULL, '张三', '1', '11', '110101198001011234', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO dengji VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '110101198001011234', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+CREATE TABLE Foreigner (f_room, f_tuifangshijian DATETIME, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
+INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 'USA', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"), port);
+            TestEnv.Reset(typeof(PoliceSocketServer));
+            PoliceSocketServer server = PoliceSocketServer.GetInstance();
+            server.Start();
+            try
+            {
+                System.Threading.Thread.Sleep(500);
+                Assert.Equal("<PoliceResponse><Guest><RoomNo>8101</RoomNo><EnterTime>2024-05-01 10:00:00</EnterTime><IdCardTypeID>11</IdCardTypeID>"
+                    + "<IdCardNo>110101198001011234</IdCardNo><Name>张三</Name><FirstName></FirstName><LastName></LastName><AltName></AltName>"
+                    + "<Nationality>汉族</Nationality><GenderID>0</GenderID><SalutationID>1</SalutationID><CountryCode>geo.cn</CountryCode>"
+                    + "<ProvinceCode>110000</ProvinceCode><Address>北京</Address><Birthday>1980-01-01</Birthday></Guest>"
+                    + "<Guest><RoomNo>8101</RoomNo><EnterTime>2024-05-01 10:00:00</EnterTime><IdCardTypeID>14</IdCardTypeID><IdCardNo>P123</IdCardNo>"
+                    + "<Name>John Smith</Name><FirstName></FirstName><LastName></LastName><AltName></AltName><Nationality></Nationality>"
+                    + "<GenderID>1</GenderID><SalutationID>2</SalutationID><CountryCode>geo.us</CountryCode><ProvinceCode> </ProvinceCode>"
+                    + "<Address></Address><Birthday>1970-02-03</Birthday></Guest></PoliceResponse>\0",
+                    Ask(port, "<x><room>8101</room><time>2024-05-01 08:10:00</time></x>"));
+                Assert.Equal("<PoliceResponse></PoliceResponse>\0", Ask(port, "<x><room>9999</room><time>2024-05-01 08:10:00</time></x>"));
+                Assert.Equal("", Ask(port, "<x><room>8101</room>"));
+            }
+            finally
+            {
+                server.Stop();
+                TestEnv.Reset(typeof(PoliceSocketServer));
+            }
+        }
+
+        [Fact]
+        public void Shanghai()
+        {
+            AssertGuests("Shanghai", Data("Shanghai", @"
+CREATE TABLE dengji (dj_ruzhufanghao, dj_tuifangshijian DATETIME, dj_xingming, dj_xingbie, dj_zhengjianleixing, dj_zhengjianhaoma, dj_shengshixian, dj_minzu, dj_xiangzhi, dj_chushengriqi DATETIME, dj_ruzhushijian DATETIME);
+INSERT INTO dengji VALUES ('8101', '2024-05-03 12:00:00', '张三', '1', '11', '310101198001011234', '310101', '03', '上海', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO dengji VALUES ('8101', '2024-04-02 12:00:00', '李四', '2', '11', '310101198001011234', '310101', '01', '上海', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+CREATE TABLE Foreigner (f_room, f_tuifangshijian DATETIME, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
+INSERT INTO Foreigner VALUES ('8101', '2024-05-03 12:00:00', 'John', 'Smith', '1', '14', 'P123', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"),
+                "张三|11|geo.cn|310000|回族|上海", "John Smith|14|geo.gb| ||");
+        }
+
+        const string Nations = @"
+CREATE TABLE dir_nation (ID, Name);
+INSERT INTO dir_nation VALUES ('01', '汉族');";
+
+        [Fact]
+        public void Beijing2()
+        {
+            AssertGuests("Beijing2", Data("Beijing2", @"
+CREATE TABLE chinese (guest_ID, room_no, CheckStatus, name, sex, card_type, card_no, addr_province, nation, birthday, tenter_time DATETIME);
+INSERT INTO chinese VALUES (1, '8101', '0', '', '1', '11', '', '11', '01', '19800101', '2024-05-01 10:00:00');
+INSERT INTO chinese VALUES (2, '8101', '1', '', '2', '11', '', '11', '01', '19800101', '2024-04-01 10:00:00');
+CREATE TABLE chinese_photo (guest_ID, name, card_no);
+INSERT INTO chinese_photo VALUES (1, '张三', '110101198001011234');
+INSERT INTO chinese_photo VALUES (2, '李四', '110101198001011234');
+CREATE TABLE [foreign] (room_no, CheckStatus, english_firstname, english_surname, sex, card_type, card_no, country, birthday, tenter_time DATETIME);
+INSERT INTO [foreign] VALUES ('8101', '0', 'John', 'Smith', '1', '14', 'P123', '502', '19700203', '2024-05-01 10:00:00');" + Nations),
+                "张三|11|geo.cn|110000|汉族|", "John Smith|14|geo.us| ||");
+        }
+
+        [Fact]
+        public void Beijing()
+        {
+            AssertGuests("Beijing", Data("Beijing", @"
+CREATE TABLE chinese (room_no, CheckStatus, name, sex, card_type, card_no, addr_province, nation, addr_detail, tbirthday DATETIME, tenter_time DATETIME);
+INSERT INTO chinese VALUES ('8101', '0', '张三', '1', '11', '110101198001011234', '11', '01', '东城区', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO chinese VALUES ('8101', '1', '李四', '2', '11', '110101198001011234', '11', '01', '东城区', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+CREATE TABLE [foreign] (room_no, CheckStatus, english_firstname, english_surname, sex, card_type, card_no, country, tbirthday DATETIME, tenter_time DATETIME);
+INSERT INTO [foreign] VALUES ('8101', '0', 'John', 'Smith', '1', '14', 'P123', '502', '1970-02-03 00:00:00', '2024-05-01 10:00:00');" + Nations),
+                "张三|11|geo.cn|110000|汉族|东城区", "John Smith|14|geo.us| ||");
+        }
+
+        [Fact]
+        public void Hainan()
+        {
+            AssertGuests("Hainan", Data("Hainan", @"
+CREATE TABLE TINTERNALGUESTS (FLIVEINROOMCODE, FISLEAVE, FNAME, FSEX, FPAPERTYPE, FPAPERCODE, FCANTONCODE, FFOLK, FGUESTADDRESS, FBIRTHDAY, FLIVEINTIME);
+INSERT INTO TINTERNALGUESTS VALUES ('8101', 0, '张三', '1', '11', '460100198001011234', '460100', '08', '海口', '19800101', '202405011000');
+INSERT INTO TINTERNALGUESTS VALUES ('8101', 1, '李四', '2', '11', '460100198001011234', '460100', '01', '海口', '19800101', '202404011000');
+CREATE TABLE TOVERSEASGUESTS (FLIVEINROOMCODE, FISLEAVE, FENFIRSTNAME, FENLASTNAME, FSEX, FPAPERTYPE, FPAPERCODE, FNATIONALITY, FBIRTHDAY, FLIVEINTIME);
+INSERT INTO TOVERSEASGUESTS VALUES ('8101', 0, 'John', 'Smith', '1', '14', 'P123', 'JPN', '19700203', '202405011000');"),
+                "张三|11|geo.cn|460000|壮族|海口", "John Smith|14|geo.jp| ||");
+        }
+
+        [Fact]
+        public void HebeiParadoxFolder()
+        {
+            AssertGuests("Hebei", Data("Hebei", @"
+CREATE TABLE Gnlk (RZFH, TFSJ, XM, XB, ZJLX, ZJHM, SSXQ, MZ, XZ, CSRQ, RZSJ);
+INSERT INTO Gnlk VALUES ('8101', NULL, '张三', '1', '11', '130102198001011234', '130102', '08', '建设路1号', '19800101', '202405011000');
+INSERT INTO Gnlk VALUES ('8101', '202404021000', '李四', '2', '11', '130102198001011234', '130102', '01', '', '19800101', '202404011000');
+CREATE TABLE Jwlk (RZFH, TFSJ, XM, XB, ZJLX, ZJHM, GJ, CSRQ, RZSJ);
+INSERT INTO Jwlk VALUES ('8101', NULL, 'John Smith', '1', '14', 'P123', 'USA ', '19700203', '202405011000');
+CREATE TABLE Xzqh (DM, MC);
+INSERT INTO Xzqh VALUES ('130102', '河北省石家庄市长安区');", "Gnlk", "Jwlk", "Xzqh"),
+                "张三|11|geo.cn|130000|壮族|河北省石家庄市长安区建设路1号", "John Smith|14|geo.us|||");
+        }
+
+        [Fact]
+        public void Valletia()
+        {
+            AssertGuests("Valletia", Data("Valletia", @"
+CREATE TABLE cguester (DJ_RUZHUFANGHAO, DJ_TUIFANGSHIJIAN, DJ_XINGMING, DJ_XINGBIE, DJ_ZHENGJIANLEIXING, DJ_ZHENGJIANHAOMA, DJ_SHENGSHIXIAN, DJ_MINZU, DJ_XIANGZHI, DJ_CHUSHENGRIQI DATETIME, DJ_RUZHUSHIJIAN DATETIME);
+INSERT INTO cguester VALUES ('8101', NULL, '张三', '2', '11', '310101198001011234', '310101', '01', '人民路1号', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO cguester VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '310101198001011234', '310101', '01', '', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+CREATE TABLE eguester (f_room, f_tuifangshijian, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
+INSERT INTO eguester VALUES ('8101', NULL, 'John', 'Smith', '1', '14', 'P123', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"),
+                "张三|11|geo.cn|310000|汉族|人民路1号", "John Smith|14|geo.gb|||");
+        }
+    }
+}

@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Odbc;
+using System.IO;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using PMS.Client.Manager;
+using Xunit;
+
+namespace PMS.Client.Tests
+{
+    /// <summary>
+    /// The VOD plug-ins loaded through VodManager from bin/, their bills pushed by VodBillSocketServer and their
+    /// rooms opened and closed through VodControlSocketServer. The VOD systems' databases are SQLite files made
+    /// here through Debian's SQLite3 ODBC driver.
+    /// </summary>
+    public class VodTests
+    {
+        static object Sql(string db, string sql)
+        {
+            using (OdbcConnection conn = new OdbcConnection("Driver=SQLite3;Database=" + db))
+            {
+                conn.Open();
+                object result = null;
+                foreach (string statement in sql.Split(';'))
+                {
+                    OdbcCommand cmd = conn.CreateCommand();
+                    cmd.CommandText = statement;
+                    if (statement.Trim().Length > 0)
+                        result = cmd.ExecuteScalar();
+                }
+                return result;
+            }
+        }
+
+        static string Welmelio()
+        {
+            string db = Path.Combine(TestEnv.NewDir("welmelio"), "vod.mdb");
+            Sql(db, "CREATE TABLE Vjdetail (ID INTEGER, FJH TEXT, KSSJ DATETIME, JMMC TEXT, SSSJ INTEGER, JF DOUBLE, ZT TEXT);" +
+                "INSERT INTO Vjdetail VALUES (1, '8301', '2024-03-01 20:15:00', '电影', 2, 12.5, '1');" +
+                "INSERT INTO Vjdetail VALUES (2, '8302', '2024-03-01 21:00:00', '电影', 1, 6, '0');" +
+                "CREATE TABLE GuestInfo (GUESTROOM TEXT, SEX TEXT, GUESTNAME TEXT, CHECKINTIME TEXT, CHECKOUTTIME TEXT, MARK TEXT);" +
+                "CREATE TABLE Vodclos (ROOMNO TEXT, TAG TEXT, CHANGED TEXT);" +
+                "INSERT INTO Vodclos VALUES ('8301', '0', '0')");
+            WriteSetting("vod_welmelio_setting.xml", "<WelmelioSetting><DataFilePath>" + db + "</DataFilePath></WelmelioSetting>");
+            return db;
+        }
+
+        static void WriteSetting(string file, string xml)
+        {
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(typeof(VodManager).Assembly.Location), file), xml);
+        }
+
+        static int[] Configure(string vodTypePath)
+        {
+            int[] ports = { TestEnv.FreePort(), TestEnv.FreePort() };
+            TestEnv.Configure(s =>
+            {
+                s.VodSetting.IsDisabled = false;
+                s.VodSetting.VodTypePath = vodTypePath;
+                s.VodSetting.VodBillPort = ports[0];
+                s.VodSetting.VodControlPort = ports[1];
+            });
+            TestEnv.Reset(typeof(VodManager));
+            TestEnv.Reset(typeof(VodBillSocketServer));
+            TestEnv.Reset(typeof(VodControlSocketServer));
+            return ports;
+        }
+
+        static TcpClient Connect(int port)
+        {
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    return new TcpClient("127.0.0.1", port);
+                }
+                catch (SocketException)
+                {
+                    if (i == 50)
+                        throw;
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
+        }
+
+        /// <summary>One pass of VodManager's worker, as its timer runs it, with a PMS client answering 200 to
+        /// each bill on VodBillPort; gives back the bills the client got.</summary>
+        static List<string> RunPass(int billPort)
+        {
+            VodBillSocketServer server = VodBillSocketServer.GetInstance();
+            server.Start();
+            List<string> bills = new List<string>();
+            using (TcpClient client = Connect(billPort))
+            {
+                var clients = (System.Collections.IList)typeof(VodBillSocketServer)
+                    .GetField("clients", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+                for (int i = 0; i < 50 && clients.Count == 0; i++)
+                    System.Threading.Thread.Sleep(100);
+                NetworkStream stream = client.GetStream();
+                Task pms = Task.Run(() =>
+                {
+                    byte[] buffer = new byte[4096];
+                    string text = "";
+                    int n;
+                    while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        text += Encoding.UTF8.GetString(buffer, 0, n);
+                        for (int end; (end = text.IndexOf('\0')) >= 0; text = text.Substring(end + 1))
+                        {
+                            bills.Add(text.Substring(0, end));
+                            byte[] reply = Encoding.UTF8.GetBytes("<VodBillResponse><ResultCode>200</ResultCode></VodBillResponse>");
+                            stream.Write(reply, 0, reply.Length);
+                        }
+                    }
+                });
+                try
+                {
+                    typeof(VodManager).GetMethod("ThreadMethod", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(VodManager.GetInstance(), null);
+                }
+                finally
+                {
+                    server.Stop();
+                }
+                Assert.True(pms.Wait(5000));
+            }
+            return bills;
+        }
+
+        static string Request(int port, string xml)
+        {
+            using (TcpClient client = Connect(port))
+            {
+                NetworkStream stream = client.GetStream();
+                byte[] request = Encoding.UTF8.GetBytes(xml);
+                stream.Write(request, 0, request.Length);
+                byte[] buffer = new byte[1000];
+                string reply = "";
+                int n;
+                while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
+                    reply += Encoding.UTF8.GetString(buffer, 0, n);
+                return reply;
+            }
+        }
+
+        [Fact]
+        public void WelmelioBillsReachThePmsClientAndAreMarkedBilled()
+        {
+            string db = Welmelio();
+            int[] ports = Configure("Welmelio");
+            List<string> bills = RunPass(ports[0]);
+
+            Assert.Contains(bills, b => b.Contains("<RoomNo>8301</RoomNo>") && b.Contains("<VodTimeSpan>120</VodTimeSpan>") && b.Contains("<Money>12.5</Money>"));
+            Assert.DoesNotContain(bills, b => b.Contains("8302"));
+            Assert.Equal("0", Sql(db, "SELECT ZT FROM Vjdetail WHERE ID=1"));
+            Assert.Empty(new VodBillManager().GetUnSendedVodBills());
+        }
+
+        [Fact]
+        public void UnionfriendBillsComeThroughTheOdbcDsn()
+        {
+            string dir = TestEnv.NewDir("unionfriend");
+            string db = Path.Combine(dir, "vod.db");
+            Sql(db, "CREATE TABLE vodclr (Usr_id TEXT, Str_time TEXT, Pgm_name TEXT, Pgm_amt TEXT, Modsts TEXT);" +
+                "INSERT INTO vodclr VALUES ('305', '20240301201500', '电影', '8.00', '1')");
+            File.WriteAllText(Path.Combine(dir, "odbc.ini"), "[VodTest]\nDriver=SQLite3\nDatabase=" + db + "\n");
+            Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(dir, "odbc.ini"));
+            WriteSetting("vod_unionfriend_setting.xml", "<UnionfriendSetting><DataSourceName>VodTest</DataSourceName></UnionfriendSetting>");
+            int[] ports = Configure("Unionfriend");
+            List<string> bills = RunPass(ports[0]);
+
+            Assert.Contains(bills, b => b.Contains("<RoomNo>0305</RoomNo>") && b.Contains("<Money>8</Money>"));
+            Assert.Equal("0", Sql(db, "SELECT Modsts FROM vodclr"));
+        }
+
+        [Fact]
+        public void ControlRequestsOpenAndCloseWelmelioRooms()
+        {
+            string db = Welmelio();
+            int[] ports = Configure("Welmelio");
+            VodControlSocketServer server = VodControlSocketServer.GetInstance();
+            server.Start();
+            try
+            {
+                string reply = Request(ports[1], "<VodRequest><RoomNo>8301</RoomNo><Operation>2</Operation><GuestName>张三</GuestName>" +
+                    "<Sex>0</Sex><Start>2024-03-01 12:00:00</Start><End>2024-03-02 12:00:00</End></VodRequest>");
+                Assert.Contains("<ResultCode>200</ResultCode>", reply);
+                Assert.Equal("张三|男|1|2024-03-01 11:59:00", Sql(db, "SELECT GUESTNAME || '|' || SEX || '|' || MARK || '|' || CHECKINTIME FROM GuestInfo WHERE GUESTROOM='8301'"));
+                Assert.Equal("2|1", Sql(db, "SELECT TAG || '|' || CHANGED FROM Vodclos"));
+
+                reply = Request(ports[1], "<VodRequest><RoomNo>8301</RoomNo><Operation>0</Operation></VodRequest>");
+                Assert.Contains("<ResultCode>200</ResultCode>", reply);
+                Assert.Equal("0", Sql(db, "SELECT TAG FROM Vodclos"));
+
+                Assert.Equal("", Request(ports[1], "<VodRequest><RoomNo>8301</RoomNo>"));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+    }
+}
