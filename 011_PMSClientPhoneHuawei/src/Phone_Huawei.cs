@@ -6,6 +6,7 @@ using System.Data.OleDb;
 using log4net;
 
 using PMS.Client.Phone;
+using PMS.Client.Model;
 using System.Configuration;
 using System.Deployment.Application;
 
@@ -43,8 +44,8 @@ namespace PMS.Client.Phone.Huawei
             catch (Exception)
             {
                 string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                int index = path.LastIndexOf("\\");
-                // Keeps everything before the last backslash, so "C:\app\x.dll" becomes "C:\app"
+                int index = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+                // Keeps everything before the last separator, so "C:\app\x.dll" becomes "C:\app"
                 // with no trailing separator, which suits the "\\huawei.mdb" appended later.
                 dir = path.Substring(0, index);
             }

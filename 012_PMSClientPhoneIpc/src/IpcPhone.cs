@@ -4,8 +4,6 @@ using System.IO;
 using System.Text;
 using PMS.Client;
 using PMS.Client.Phone;
-using PMS.Client.Local.BLL;
-using PMS.Client.Local.Model;
 using log4net;
 
 namespace PMS.Client.Phone.Ipc

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using PMS.Client;
-using PMS.Libraries.ToolsLib.Common;
 using log4net;
 using System.IO;
 using System.Data.SqlClient;

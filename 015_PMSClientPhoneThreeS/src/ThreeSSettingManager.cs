@@ -73,10 +73,10 @@ namespace PMS.Client.Phone.ThreeS
         public string DatabaseFileDir
         {
             get {
-                // Requires a path containing a backslash; with none, pos is -1 and Substring
+                // Requires a path containing a backslash or slash; with none, pos is -1 and Substring
                 // throws, and a null path throws as well. For "D:\\bill\\Bill2024-03.mdb" this
                 // gives "D:\\bill".
-                int pos = databaseFilePath.LastIndexOf("\\");
+                int pos = databaseFilePath.LastIndexOfAny(new char[] { '\\', '/' });
                 string fileDir = databaseFilePath.Substring(0,pos);
                 return fileDir;
             }

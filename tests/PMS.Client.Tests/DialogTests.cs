@@ -44,8 +44,8 @@ namespace PMS.Client.Tests
             Get<Control>(form, field).Text = text;
         }
 
-        /// <summary>Calls a handler; each modal window it opens gets the next answer.</summary>
-        static void Call(object form, string handler, params Action<Form>[] answers)
+        /// <summary>Runs an action; each modal window it opens gets the next answer.</summary>
+        static void Answer(Action action, params Action<Form>[] answers)
         {
             Queue<Action<Form>> queue = new Queue<Action<Form>>(answers);
             HashSet<Form> answered = new HashSet<Form>();
@@ -59,16 +59,25 @@ namespace PMS.Client.Tests
                         queue.Dequeue()(open);
                 };
                 timer.Start();
+                action();
+            }
+            Assert.Empty(queue);
+        }
+
+        /// <summary>Calls a form's event handler, answering the modal windows it opens.</summary>
+        static void Call(object form, string handler, params Action<Form>[] answers)
+        {
+            Answer(delegate
+            {
                 try
                 {
-                    form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                    form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
                 }
                 catch (TargetInvocationException e) when (e.InnerException is Win32Exception)
                 {
                     // Opening the exported file (Process.Start) finds no program for it here.
                 }
-            }
-            Assert.Empty(queue);
+            }, answers);
         }
 
         static Action<Form> SaveAs(string path)
@@ -203,6 +212,51 @@ namespace PMS.Client.Tests
         }
 
         [Fact]
+        public void RateDialogAddsEditsAndDeletesRates()
+        {
+            PhoneRateConfigForm form = new PhoneRateConfigForm();
+            form.Show();
+            string[] fields = { "headerTxt", "typeNameTxt", "firstTimeTxt", "firstRateTxt", "unitTimeTxt", "unitRateTxt", "discountTxt", "surchargeTxt" };
+            string[] values = { "0", "长途", "180", "0.6", "60", "0.3", "1", "0" };
+            for (int i = 0; i < fields.Length; i++)
+                Set(form, fields[i], values[i]);
+            Call(form, "newBtn_Click");
+            Set(form, "firstTimeTxt", "三分钟");
+            Call(form, "newBtn_Click", Yes);
+            Set(form, "firstTimeTxt", "120");
+            Call(form, "editBtn_Click");
+            PhoneRate rate = Assert.Single(PhoneRateConfigManager.GetPhoneRateList());
+            Assert.Equal("长途", rate.TypeName);
+            Assert.Equal(120, rate.FirstTime);
+            Assert.Equal(0.3, rate.UnitRate);
+
+            Call(form, "deleteBtn_Click", Yes);
+            Assert.Empty(PhoneRateConfigManager.GetPhoneRateList());
+            form.Dispose();
+        }
+
+        [Fact]
+        public void MainWindowStartsWithEveryModuleDisabledAndStaysOpenOnAWrongPassword()
+        {
+            MainForm form = new MainForm();
+            form.Show();
+            Assert.Equal("正在运行的服务：", Get<Label>(form, "statusLabel").Text);
+            MessageManager.GetInstance().AddMessage("话单读取成功");
+            for (DateTime until = DateTime.Now.AddSeconds(1.5); DateTime.Now < until; )
+                Application.DoEvents();
+            Assert.Contains("话单读取成功", Get<TextBox>(form, "infoTxt").Text);
+
+            Call(form, "HideFormToolStripMenuItem_Click");
+            Assert.False(form.Visible);
+            Call(form, "notifyIcon_MouseDoubleClick");
+            Assert.True(form.Visible);
+
+            Answer(form.Close, f => { Set(f, "passwordTxt", "1234"); Call(f, "okBtn_Click"); }, Yes);
+            Assert.True(form.Visible);
+            form.Dispose();
+        }
+
+        [Fact]
         public void PasswordGateAnswersAndTheAdministratorDialogsStore()
         {
             PasswordForm gate = new PasswordForm();
@@ -219,6 +273,7 @@ namespace PMS.Client.Tests
             Set(change, "newPasswordTxt", "8888");
             Set(change, "repeatPasswordTxt", "8889");
             Call(change, "okBtn_Click", Yes);
+            Assert.Equal("admin", ClientSettingManager.GetInstance().LoadSetting().Password);
             Set(change, "repeatPasswordTxt", "8888");
             Call(change, "okBtn_Click", Yes);
             Assert.Equal("8888", ClientSettingManager.GetInstance().LoadSetting().Password);

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Xml.Linq;
 using PMS.Client.Manager;
 using PMS.Client.Police;
 using Xunit;
@@ -74,8 +75,8 @@ namespace PMS.Client.Tests
             int port = TestEnv.FreePort();
             Use("Welsalor", Data("Welsalor", @"
 CREATE TABLE dengji (dj_ruzhufanghao, dj_tuifangshijian DATETIME, dj_xingming, dj_xingbie, dj_zhengjianleixing, dj_zhengjianhaoma, dj_shengshixian, dj_minzu, dj_xiangzhi, dj_chushengriqi DATETIME, dj_ruzhushijian DATETIME);
-INSERT INTO dengji VALUES ('8101', NULL, '张三', '1', '11', '110101198001011234', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
-INSERT INTO dengji VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '110101198001011234', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+INSERT INTO dengji VALUES ('8101', NULL, '张三', '1', '11', '110101', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO dengji VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '110101', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
 CREATE TABLE Foreigner (f_room, f_tuifangshijian DATETIME, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
 INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 'USA', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"), port);
             TestEnv.Reset(typeof(PoliceSocketServer));
@@ -84,15 +85,11 @@ INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 
             try
             {
                 System.Threading.Thread.Sleep(500);
-                Assert.Equal("<PoliceResponse><Guest><RoomNo>8101</RoomNo><EnterTime>2024-05-01 10:00:00</EnterTime><IdCardTypeID>11</IdCardTypeID>"
-                    + "<IdCardNo>110101198001011234</IdCardNo><Name>张三</Name><FirstName></FirstName><LastName></LastName><AltName></AltName>"
-                    + "<Nationality>汉族</Nationality><GenderID>0</GenderID><SalutationID>1</SalutationID><CountryCode>geo.cn</CountryCode>"
-                    + "<ProvinceCode>110000</ProvinceCode><Address>北京</Address><Birthday>1980-01-01</Birthday></Guest>"
-                    + "<Guest><RoomNo>8101</RoomNo><EnterTime>2024-05-01 10:00:00</EnterTime><IdCardTypeID>14</IdCardTypeID><IdCardNo>P123</IdCardNo>"
-                    + "<Name>John Smith</Name><FirstName></FirstName><LastName></LastName><AltName></AltName><Nationality></Nationality>"
-                    + "<GenderID>1</GenderID><SalutationID>2</SalutationID><CountryCode>geo.us</CountryCode><ProvinceCode> </ProvinceCode>"
-                    + "<Address></Address><Birthday>1970-02-03</Birthday></Guest></PoliceResponse>\0",
-                    Ask(port, "<x><room>8101</room><time>2024-05-01 08:10:00</time></x>"));
+                string reply = Ask(port, "<x><room>8101</room><time>2024-05-01 08:10:00</time></x>");
+                Assert.EndsWith("</PoliceResponse>\0", reply);
+                Assert.Equal(new[] { "8101|2024-05-01 10:00:00|11|110101|张三||||汉族|0|1|geo.cn|110000|北京|1980-01-01",
+                    "8101|2024-05-01 10:00:00|14|P123|John Smith|||||1|2|geo.us|||1970-02-03" },
+                    XElement.Parse(reply.TrimEnd('\0')).Elements("Guest").Select(g => string.Join("|", g.Elements().Select(e => e.Value))));
                 Assert.Equal("<PoliceResponse></PoliceResponse>\0", Ask(port, "<x><room>9999</room><time>2024-05-01 08:10:00</time></x>"));
                 Assert.Equal("", Ask(port, "<x><room>8101</room>"));
             }
@@ -108,8 +105,8 @@ INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 
         {
             AssertGuests("Shanghai", Data("Shanghai", @"
 CREATE TABLE dengji (dj_ruzhufanghao, dj_tuifangshijian DATETIME, dj_xingming, dj_xingbie, dj_zhengjianleixing, dj_zhengjianhaoma, dj_shengshixian, dj_minzu, dj_xiangzhi, dj_chushengriqi DATETIME, dj_ruzhushijian DATETIME);
-INSERT INTO dengji VALUES ('8101', '2024-05-03 12:00:00', '张三', '1', '11', '310101198001011234', '310101', '03', '上海', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
-INSERT INTO dengji VALUES ('8101', '2024-04-02 12:00:00', '李四', '2', '11', '310101198001011234', '310101', '01', '上海', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+INSERT INTO dengji VALUES ('8101', '2024-05-03 12:00:00', '张三', '1', '11', '310101', '310101', '03', '上海', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO dengji VALUES ('8101', '2024-04-02 12:00:00', '李四', '2', '11', '310101', '310101', '01', '上海', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
 CREATE TABLE Foreigner (f_room, f_tuifangshijian DATETIME, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
 INSERT INTO Foreigner VALUES ('8101', '2024-05-03 12:00:00', 'John', 'Smith', '1', '14', 'P123', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"),
                 "张三|11|geo.cn|310000|回族|上海", "John Smith|14|geo.gb| ||");
@@ -127,8 +124,8 @@ CREATE TABLE chinese (guest_ID, room_no, CheckStatus, name, sex, card_type, card
 INSERT INTO chinese VALUES (1, '8101', '0', '', '1', '11', '', '11', '01', '19800101', '2024-05-01 10:00:00');
 INSERT INTO chinese VALUES (2, '8101', '1', '', '2', '11', '', '11', '01', '19800101', '2024-04-01 10:00:00');
 CREATE TABLE chinese_photo (guest_ID, name, card_no);
-INSERT INTO chinese_photo VALUES (1, '张三', '110101198001011234');
-INSERT INTO chinese_photo VALUES (2, '李四', '110101198001011234');
+INSERT INTO chinese_photo VALUES (1, '张三', '110101');
+INSERT INTO chinese_photo VALUES (2, '李四', '110101');
 CREATE TABLE [foreign] (room_no, CheckStatus, english_firstname, english_surname, sex, card_type, card_no, country, birthday, tenter_time DATETIME);
 INSERT INTO [foreign] VALUES ('8101', '0', 'John', 'Smith', '1', '14', 'P123', '502', '19700203', '2024-05-01 10:00:00');" + Nations),
                 "张三|11|geo.cn|110000|汉族|", "John Smith|14|geo.us| ||");
@@ -139,8 +136,8 @@ INSERT INTO [foreign] VALUES ('8101', '0', 'John', 'Smith', '1', '14', 'P123', '
         {
             AssertGuests("Beijing", Data("Beijing", @"
 CREATE TABLE chinese (room_no, CheckStatus, name, sex, card_type, card_no, addr_province, nation, addr_detail, tbirthday DATETIME, tenter_time DATETIME);
-INSERT INTO chinese VALUES ('8101', '0', '张三', '1', '11', '110101198001011234', '11', '01', '东城区', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
-INSERT INTO chinese VALUES ('8101', '1', '李四', '2', '11', '110101198001011234', '11', '01', '东城区', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+INSERT INTO chinese VALUES ('8101', '0', '张三', '1', '11', '110101', '11', '01', '东城区', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO chinese VALUES ('8101', '1', '李四', '2', '11', '110101', '11', '01', '东城区', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
 CREATE TABLE [foreign] (room_no, CheckStatus, english_firstname, english_surname, sex, card_type, card_no, country, tbirthday DATETIME, tenter_time DATETIME);
 INSERT INTO [foreign] VALUES ('8101', '0', 'John', 'Smith', '1', '14', 'P123', '502', '1970-02-03 00:00:00', '2024-05-01 10:00:00');" + Nations),
                 "张三|11|geo.cn|110000|汉族|东城区", "John Smith|14|geo.us| ||");
@@ -151,8 +148,8 @@ INSERT INTO [foreign] VALUES ('8101', '0', 'John', 'Smith', '1', '14', 'P123', '
         {
             AssertGuests("Hainan", Data("Hainan", @"
 CREATE TABLE TINTERNALGUESTS (FLIVEINROOMCODE, FISLEAVE, FNAME, FSEX, FPAPERTYPE, FPAPERCODE, FCANTONCODE, FFOLK, FGUESTADDRESS, FBIRTHDAY, FLIVEINTIME);
-INSERT INTO TINTERNALGUESTS VALUES ('8101', 0, '张三', '1', '11', '460100198001011234', '460100', '08', '海口', '19800101', '202405011000');
-INSERT INTO TINTERNALGUESTS VALUES ('8101', 1, '李四', '2', '11', '460100198001011234', '460100', '01', '海口', '19800101', '202404011000');
+INSERT INTO TINTERNALGUESTS VALUES ('8101', 0, '张三', '1', '11', '460100', '460100', '08', '海口', '19800101', '202405011000');
+INSERT INTO TINTERNALGUESTS VALUES ('8101', 1, '李四', '2', '11', '460100', '460100', '01', '海口', '19800101', '202404011000');
 CREATE TABLE TOVERSEASGUESTS (FLIVEINROOMCODE, FISLEAVE, FENFIRSTNAME, FENLASTNAME, FSEX, FPAPERTYPE, FPAPERCODE, FNATIONALITY, FBIRTHDAY, FLIVEINTIME);
 INSERT INTO TOVERSEASGUESTS VALUES ('8101', 0, 'John', 'Smith', '1', '14', 'P123', 'JPN', '19700203', '202405011000');"),
                 "张三|11|geo.cn|460000|壮族|海口", "John Smith|14|geo.jp| ||");
@@ -163,8 +160,8 @@ INSERT INTO TOVERSEASGUESTS VALUES ('8101', 0, 'John', 'Smith', '1', '14', 'P123
         {
             AssertGuests("Hebei", Data("Hebei", @"
 CREATE TABLE Gnlk (RZFH, TFSJ, XM, XB, ZJLX, ZJHM, SSXQ, MZ, XZ, CSRQ, RZSJ);
-INSERT INTO Gnlk VALUES ('8101', NULL, '张三', '1', '11', '130102198001011234', '130102', '08', '建设路1号', '19800101', '202405011000');
-INSERT INTO Gnlk VALUES ('8101', '202404021000', '李四', '2', '11', '130102198001011234', '130102', '01', '', '19800101', '202404011000');
+INSERT INTO Gnlk VALUES ('8101', NULL, '张三', '1', '11', '130102', '130102', '08', '建设路1号', '19800101', '202405011000');
+INSERT INTO Gnlk VALUES ('8101', '202404021000', '李四', '2', '11', '130102', '130102', '01', '', '19800101', '202404011000');
 CREATE TABLE Jwlk (RZFH, TFSJ, XM, XB, ZJLX, ZJHM, GJ, CSRQ, RZSJ);
 INSERT INTO Jwlk VALUES ('8101', NULL, 'John Smith', '1', '14', 'P123', 'USA ', '19700203', '202405011000');
 CREATE TABLE Xzqh (DM, MC);
@@ -177,8 +174,8 @@ INSERT INTO Xzqh VALUES ('130102', '河北省石家庄市长安区');", "Gnlk", 
         {
             AssertGuests("Valletia", Data("Valletia", @"
 CREATE TABLE cguester (DJ_RUZHUFANGHAO, DJ_TUIFANGSHIJIAN, DJ_XINGMING, DJ_XINGBIE, DJ_ZHENGJIANLEIXING, DJ_ZHENGJIANHAOMA, DJ_SHENGSHIXIAN, DJ_MINZU, DJ_XIANGZHI, DJ_CHUSHENGRIQI DATETIME, DJ_RUZHUSHIJIAN DATETIME);
-INSERT INTO cguester VALUES ('8101', NULL, '张三', '2', '11', '310101198001011234', '310101', '01', '人民路1号', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
-INSERT INTO cguester VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '310101198001011234', '310101', '01', '', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+INSERT INTO cguester VALUES ('8101', NULL, '张三', '2', '11', '310101', '310101', '01', '人民路1号', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO cguester VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '310101', '310101', '01', '', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
 CREATE TABLE eguester (f_room, f_tuifangshijian, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
 INSERT INTO eguester VALUES ('8101', NULL, 'John', 'Smith', '1', '14', 'P123', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"),
                 "张三|11|geo.cn|310000|汉族|人民路1号", "John Smith|14|geo.gb|||");

@@ -51,14 +51,14 @@ namespace PMS.Client.Phone.Alcatel
 
    
         /// <summary>
-        /// Everything before the last backslash in DataFilePath. The path must contain a backslash,
+        /// Everything before the last backslash or slash in DataFilePath. The path must contain one,
         /// or Substring throws.
         /// </summary>
         public string DataFileDir
         {
             get
             {
-                int index = dataFilePath.LastIndexOf("\\");
+                int index = dataFilePath.LastIndexOfAny(new char[] { '\\', '/' });
                 string result = dataFilePath.Substring(0,index);
                 return result;
             }
