@@ -44,8 +44,8 @@ namespace PMS.Client.Phone.Huawei
             catch (Exception)
             {
                 string path = System.Reflection.Assembly.GetExecutingAssembly().Location;
-                int index = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
-                // Keeps everything before the last separator, so "C:\app\x.dll" becomes "C:\app"
+                int index = path.LastIndexOfAny(new char[] { '\\', '/' });
+                // Keeps everything before the last backslash or slash, so "C:\app\x.dll" becomes "C:\app"
                 // with no trailing separator, which suits the "\\huawei.mdb" appended later.
                 dir = path.Substring(0, index);
             }

@@ -219,9 +219,11 @@ namespace PMS.Client.Tests
                 "</RecordFileDir><HwhotelFilePath>" + dir + "/hotel.mdb</HwhotelFilePath></HuaweiSetting>");
             // The rates' connection string is set before PhoneManager makes the plug-in, which reads them then.
             TestEnv.Configure(s => { });
-            Assembly.LoadFrom(Environment.CurrentDirectory + "\\Client\\Phone\\Huawei\\PMSClientPhone.Huawei.dll")
-                .GetType("PMS.Client.Phone.Huawei.PhoneRateConfigManager").GetField("connectionString")
-                .SetValue(null, "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + rates);
+            Type manager = Assembly.LoadFrom(Environment.CurrentDirectory + "\\Client\\Phone\\Huawei\\PMSClientPhone.Huawei.dll")
+                .GetType("PMS.Client.Phone.Huawei.PhoneRateConfigManager");
+            Assert.Equal(TestEnv.BinDir + "/Client/Phone/Huawei",
+                ((string)manager.GetMethod("GetDir", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null)).Replace('\\', '/'));
+            manager.GetField("connectionString").SetValue(null, "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + rates);
             return Load("Huawei");
         }
 

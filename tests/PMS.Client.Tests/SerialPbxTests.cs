@@ -4,6 +4,7 @@ using System.IO;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using PMS.Client.Manager;
 using PMS.Client.Model;
 using Xunit;
@@ -19,7 +20,7 @@ namespace PMS.Client.Tests
         private Process socat;
         private string pbxEnd;
 
-        private void StartLine(string phoneTypeName, int pbxPort)
+        private void StartLine(string phoneTypeName, int pbxPort, bool startManager = true)
         {
             string dir = TestEnv.NewDir("serial");
             File.Copy(Path.Combine(TestEnv.RepoDir, "003_PMSClient", "client.sql"), Path.Combine(dir, "client.sql"));
@@ -37,7 +38,8 @@ namespace PMS.Client.Tests
             });
             TestEnv.Reset(typeof(ComPhoneManager));
             TestEnv.Reset(typeof(ComPBXSocketServer));
-            Assert.True(ComPhoneManager.GetInstance().Start());
+            if (startManager)
+                Assert.True(ComPhoneManager.GetInstance().Start());
         }
 
         public void Dispose()
@@ -167,6 +169,37 @@ namespace PMS.Client.Tests
             finally
             {
                 ComPBXSocketServer.GetInstance().Stop();
+            }
+        }
+    
+
+        [Fact]
+        public void TheOptionsPageStoresTheSerialSettingsAndReadDataFormShowsTheLine()
+        {
+            StartLine("Alcatel", TestEnv.FreePort(), false);
+            using (ComPhoneSettingControl page = new ComPhoneSettingControl())
+            {
+                ((ComboBox)page.Controls[1]).Text = "WinJfs";
+                ((TextBox)page.Controls[9]).Text = "7";
+                page.SaveChange();
+            }
+            ComPhoneSetting stored = ClientSettingManager.GetInstance().LoadSetting().ComPhoneSetting;
+            Assert.Equal("WinJfs", stored.PhoneTypeName);
+            Assert.Equal(7, stored.DataBits);
+            Assert.EndsWith("ttyPMS", stored.PortName);
+
+            using (ReadDataForm form = new ReadDataForm())
+            {
+                form.Show();
+                WriteLines("MZ line from the PBX");
+                TextBox data = (TextBox)form.Controls[0];
+                for (int i = 0; i < 50 && !data.Text.Contains("MZ line from the PBX"); i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(100);
+                }
+                Assert.Contains("MZ line from the PBX", data.Text);
+                form.Close();
             }
         }
     }
