@@ -107,59 +107,12 @@ namespace PMS.Client
 
         public static void CreateFreePhone(FreePhone phone)
         {
-            OleDbConnection connection = null;
-            try
-            {
-                connection = new OleDbConnection();
-                connection.ConnectionString = ConnectionString;
-
-                connection.Open();
-                OleDbCommand command = connection.CreateCommand();
-                command.CommandText = "INSERT INTO T_FreePhone(PhoneNo) VALUES (?)";
-                command.Parameters.AddWithValue("?", phone.PhoneNo ?? "");
-                command.ExecuteNonQuery();
-                connection.Close();
-            }
-            catch (Exception ex)
-            {
-                logger.Error("CreateFreePhone", ex);
-            }
-            finally
-            {
-                if (connection != null)
-                {
-                    connection.Close();
-                }
-            }
+            Execute("CreateFreePhone", "INSERT INTO T_FreePhone(PhoneNo) VALUES (?)", phone.PhoneNo ?? "");
         }
 
         public static void ModifyFreePhone(FreePhone phone)
         {
-            OleDbConnection connection = null;
-            try
-            {
-                connection = new OleDbConnection();
-                connection.ConnectionString = ConnectionString;
-
-                connection.Open();
-                OleDbCommand command = connection.CreateCommand();
-                command.CommandText = "UPDATE T_FreePhone SET PhoneNo=? WHERE ID=?";
-                command.Parameters.AddWithValue("?", phone.PhoneNo ?? "");
-                command.Parameters.AddWithValue("?", phone.ID);
-                command.ExecuteNonQuery();
-                connection.Close();
-            }
-            catch (Exception ex)
-            {
-                logger.Error("ModifyFreePhone", ex);
-            }
-            finally
-            {
-                if (connection != null)
-                {
-                    connection.Close();
-                }
-            }
+            Execute("ModifyFreePhone", "UPDATE T_FreePhone SET PhoneNo=? WHERE ID=?", phone.PhoneNo ?? "", phone.ID);
         }
 
         /// <summary>
@@ -222,7 +175,7 @@ namespace PMS.Client
         }
 
         /// <summary>
-        /// 执行带参数(按顺序绑定到?)的费率修改语句
+        /// 执行带参数(按顺序绑定到?)的费率与免费号码修改语句
         /// </summary>
         private static void Execute(string name, string sql, params object[] values)
         {
