@@ -45,23 +45,6 @@ namespace PMS.Client.Tests
             }
         }
 
-        static TcpClient Connect(int port)
-        {
-            for (int i = 0; ; i++)
-            {
-                try
-                {
-                    return new TcpClient("127.0.0.1", port);
-                }
-                catch (SocketException)
-                {
-                    if (i == 50)
-                        throw;
-                    System.Threading.Thread.Sleep(100);
-                }
-            }
-        }
-
         static PhoneBillInfo Bill(string called, int seconds)
         {
             PhoneBillInfo bill = new PhoneBillInfo();
@@ -91,43 +74,8 @@ namespace PMS.Client.Tests
             TestEnv.Reset(typeof(PhoneManager));
             TestEnv.Reset(typeof(PhoneSocketServer));
 
-            PhoneSocketServer server = PhoneSocketServer.GetInstance();
-            server.Start();
-            List<string> requests = new List<string>();
-            using (TcpClient client = Connect(port))
-            {
-                var clients = (System.Collections.IList)typeof(PhoneSocketServer)
-                    .GetField("clients", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
-                for (int i = 0; i < 50 && clients.Count == 0; i++)
-                    System.Threading.Thread.Sleep(100);
-                NetworkStream stream = client.GetStream();
-                Task pms = Task.Run(() =>
-                {
-                    byte[] buffer = new byte[4096];
-                    string text = "";
-                    int n;
-                    while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
-                    {
-                        text += Encoding.UTF8.GetString(buffer, 0, n);
-                        for (int end; (end = text.IndexOf('\0')) >= 0; text = text.Substring(end + 1))
-                        {
-                            requests.Add(text.Substring(0, end));
-                            byte[] reply = Encoding.UTF8.GetBytes("<PhoneResponse><ResultCode>200</ResultCode></PhoneResponse>");
-                            stream.Write(reply, 0, reply.Length);
-                        }
-                    }
-                });
-                try
-                {
-                    typeof(PhoneManager).GetMethod("ThreadMethod", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(PhoneManager.GetInstance(), null);
-                }
-                finally
-                {
-                    server.Stop();
-                }
-                Assert.True(pms.Wait(5000));
-            }
+            List<string> requests = TestEnv.RunPass(typeof(PhoneManager), PhoneSocketServer.GetInstance(), port,
+                "<PhoneResponse><ResultCode>200</ResultCode></PhoneResponse>");
 
             string request = Assert.Single(requests);
             Assert.StartsWith("<PhoneRequest><PhoneBill>", request);
@@ -198,7 +146,7 @@ namespace PMS.Client.Tests
                 foreach (string xml in new[] { "<x type=\"SetAlarm\"><RoomNo>8301</RoomNo><Time>2024-03-02 07:30</Time></x>",
                     "<x type=\"SetPhoneClass\"><RoomNo>8302</RoomNo><Class>2</Class></x>" })
                 {
-                    using (TcpClient client = Connect(port))
+                    using (TcpClient client = TestEnv.Connect(port))
                     {
                         byte[] bytes = Encoding.UTF8.GetBytes(xml);
                         client.GetStream().Write(bytes, 0, bytes.Length);

@@ -1,8 +1,13 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using PMS.Client.Manager;
 using PMS.Client.Model;
 
@@ -67,6 +72,68 @@ namespace PMS.Client.Tests
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+    
+
+        /// <summary>Connects to a loopback port, retrying while its server starts.</summary>
+        public static TcpClient Connect(int port)
+        {
+            for (int i = 0; ; i++)
+            {
+                try
+                {
+                    return new TcpClient("127.0.0.1", port);
+                }
+                catch (SocketException)
+                {
+                    if (i == 50)
+                        throw;
+                    Thread.Sleep(100);
+                }
+            }
+        }
+
+        /// <summary>One pass of a manager's timer worker (its private ThreadMethod), with a PMS client connected to
+        /// the bill server on billPort answering reply to each bill; gives back the bills the client got.</summary>
+        public static List<string> RunPass(Type manager, object billServer, int billPort, string reply)
+        {
+            Type serverType = billServer.GetType();
+            serverType.GetMethod("Start").Invoke(billServer, null);
+            List<string> bills = new List<string>();
+            using (TcpClient client = Connect(billPort))
+            {
+                IList clients = (IList)serverType.GetField("clients", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(billServer);
+                for (int i = 0; i < 50 && clients.Count == 0; i++)
+                    Thread.Sleep(100);
+                NetworkStream stream = client.GetStream();
+                Task pms = Task.Run(() =>
+                {
+                    byte[] buffer = new byte[4096];
+                    string text = "";
+                    int n;
+                    while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        text += Encoding.UTF8.GetString(buffer, 0, n);
+                        for (int end; (end = text.IndexOf('\0')) >= 0; text = text.Substring(end + 1))
+                        {
+                            bills.Add(text.Substring(0, end));
+                            byte[] answer = Encoding.UTF8.GetBytes(reply);
+                            stream.Write(answer, 0, answer.Length);
+                        }
+                    }
+                });
+                try
+                {
+                    manager.GetMethod("ThreadMethod", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(manager.GetMethod("GetInstance").Invoke(null, null), null);
+                }
+                finally
+                {
+                    serverType.GetMethod("Stop").Invoke(billServer, null);
+                }
+                Xunit.Assert.True(pms.Wait(5000));
+            }
+            return bills;
         }
     }
 }

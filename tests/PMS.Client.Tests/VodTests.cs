@@ -69,70 +69,9 @@ namespace PMS.Client.Tests
             return ports;
         }
 
-        static TcpClient Connect(int port)
-        {
-            for (int i = 0; ; i++)
-            {
-                try
-                {
-                    return new TcpClient("127.0.0.1", port);
-                }
-                catch (SocketException)
-                {
-                    if (i == 50)
-                        throw;
-                    System.Threading.Thread.Sleep(100);
-                }
-            }
-        }
-
-        /// <summary>One pass of VodManager's worker, as its timer runs it, with a PMS client answering 200 to
-        /// each bill on VodBillPort; gives back the bills the client got.</summary>
-        static List<string> RunPass(int billPort)
-        {
-            VodBillSocketServer server = VodBillSocketServer.GetInstance();
-            server.Start();
-            List<string> bills = new List<string>();
-            using (TcpClient client = Connect(billPort))
-            {
-                var clients = (System.Collections.IList)typeof(VodBillSocketServer)
-                    .GetField("clients", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
-                for (int i = 0; i < 50 && clients.Count == 0; i++)
-                    System.Threading.Thread.Sleep(100);
-                NetworkStream stream = client.GetStream();
-                Task pms = Task.Run(() =>
-                {
-                    byte[] buffer = new byte[4096];
-                    string text = "";
-                    int n;
-                    while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
-                    {
-                        text += Encoding.UTF8.GetString(buffer, 0, n);
-                        for (int end; (end = text.IndexOf('\0')) >= 0; text = text.Substring(end + 1))
-                        {
-                            bills.Add(text.Substring(0, end));
-                            byte[] reply = Encoding.UTF8.GetBytes("<VodBillResponse><ResultCode>200</ResultCode></VodBillResponse>");
-                            stream.Write(reply, 0, reply.Length);
-                        }
-                    }
-                });
-                try
-                {
-                    typeof(VodManager).GetMethod("ThreadMethod", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(VodManager.GetInstance(), null);
-                }
-                finally
-                {
-                    server.Stop();
-                }
-                Assert.True(pms.Wait(5000));
-            }
-            return bills;
-        }
-
         static string Request(int port, string xml)
         {
-            using (TcpClient client = Connect(port))
+            using (TcpClient client = TestEnv.Connect(port))
             {
                 NetworkStream stream = client.GetStream();
                 byte[] request = Encoding.UTF8.GetBytes(xml);
@@ -151,7 +90,7 @@ namespace PMS.Client.Tests
         {
             string db = Welmelio();
             int[] ports = Configure("Welmelio");
-            List<string> bills = RunPass(ports[0]);
+            List<string> bills = TestEnv.RunPass(typeof(VodManager), VodBillSocketServer.GetInstance(), ports[0], "<VodBillResponse><ResultCode>200</ResultCode></VodBillResponse>");
 
             Assert.Contains(bills, b => b.Contains("<RoomNo>8301</RoomNo>") && b.Contains("<VodTimeSpan>120</VodTimeSpan>") && b.Contains("<Money>12.5</Money>"));
             Assert.DoesNotContain(bills, b => b.Contains("8302"));
@@ -170,7 +109,7 @@ namespace PMS.Client.Tests
             Environment.SetEnvironmentVariable("ODBCINI", Path.Combine(dir, "odbc.ini"));
             WriteSetting("vod_unionfriend_setting.xml", "<UnionfriendSetting><DataSourceName>VodTest</DataSourceName></UnionfriendSetting>");
             int[] ports = Configure("Unionfriend");
-            List<string> bills = RunPass(ports[0]);
+            List<string> bills = TestEnv.RunPass(typeof(VodManager), VodBillSocketServer.GetInstance(), ports[0], "<VodBillResponse><ResultCode>200</ResultCode></VodBillResponse>");
 
             Assert.Contains(bills, b => b.Contains("<RoomNo>0305</RoomNo>") && b.Contains("<Money>8</Money>"));
             Assert.Equal("0", Sql(db, "SELECT Modsts FROM vodclr"));
