@@ -129,6 +129,7 @@ namespace PMS.Client
 
         public void SaveChange()
         {
+            setting = settingManager.LoadSetting();
             StoreData();
 
             if (changed)

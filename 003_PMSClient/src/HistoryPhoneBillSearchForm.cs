@@ -622,7 +622,8 @@ namespace PMS.Client
             // end.
             GC.Collect();//强行销毁  
             if (fileSaved && System.IO.File.Exists(fileName))
-                Process.Start(fileName); //打开EXCEL 
+                try { Process.Start(fileName); } //打开EXCEL 
+                catch (Exception ex) { MessageBox.Show("文件已保存,但无法打开！\n" + ex.Message); }
         }
 
         private void reportBtn_Click(object sender, EventArgs e)
@@ -780,7 +781,8 @@ namespace PMS.Client
             xlBook.Quit();
             GC.Collect();//强行销毁  
             if (fileSaved && System.IO.File.Exists(fileName))
-                Process.Start(fileName); //打开EXCEL 
+                try { Process.Start(fileName); } //打开EXCEL 
+                catch (Exception ex) { MessageBox.Show("文件已保存,但无法打开！\n" + ex.Message); }
         }
     }
 }

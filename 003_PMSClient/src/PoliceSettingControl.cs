@@ -86,6 +86,7 @@ namespace PMS.Client
 
         public void SaveChange()
         {
+            setting = settingManager.LoadSetting();
             StoreData();
 
             if (changed)

@@ -95,6 +95,7 @@ namespace PMS.Client
         #region 按钮事件处理
         public void SaveChange()
         {
+            setting = settingManager.LoadSetting();
             StoreData();
             if (changed == true)
             {

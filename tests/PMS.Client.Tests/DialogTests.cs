@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -67,17 +66,7 @@ namespace PMS.Client.Tests
         /// <summary>Calls a form's event handler, answering the modal windows it opens.</summary>
         static void Call(object form, string handler, params Action<Form>[] answers)
         {
-            Answer(delegate
-            {
-                try
-                {
-                    form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
-                }
-                catch (TargetInvocationException e) when (e.InnerException is Win32Exception)
-                {
-                    // Opening the exported file (Process.Start) finds no program for it here.
-                }
-            }, answers);
+            Answer(() => form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null }), answers);
         }
 
         static Action<Form> SaveAs(string path)
@@ -152,7 +141,8 @@ namespace PMS.Client.Tests
             Call(form, "exportBtn_Click", Cancel);
             Assert.False(File.Exists(file));
 
-            Call(form, "exportBtn_Click", SaveAs(file));
+            // Opening the written file finds no program for it here: a message says so.
+            Call(form, "exportBtn_Click", SaveAs(file), Yes);
             string[] lines = File.ReadAllLines(file);
             Assert.Equal("编  号\t所属部门\t分机号\t被叫号码\t通话类型\t通话时间\t通话时长\t金  额", lines[0]);
             Assert.Equal(3, lines.Length);
@@ -167,12 +157,28 @@ namespace PMS.Client.Tests
             MakeBills();
             string file = Path.Combine(TestEnv.NewDir("report"), "report.xls");
             HistoryPhoneBillSearchForm form = new HistoryPhoneBillSearchForm();
-            Call(form, "reportBtn_Click", SaveAs(file));
+            Call(form, "reportBtn_Click", SaveAs(file), Yes);
             Assert.Equal(new[] {
                 "部门名称\t分机号\t座机费\t市话\t长途\t合计",
                 "客房部", "\t8001\t10\t1\t2\t13", "\t8002\t0\t0\t0\t0", "\t\t\t\t部门合计:\t13",
                 "前台", "\t8003\t5\t0.5\t0\t5.5", "\t\t\t\t部门合计:\t5.5" }, File.ReadAllLines(file));
             form.Dispose();
+        }
+
+        [Fact]
+        public void OptionsOkKeepsTheChangesOfEveryOpenedPage()
+        {
+            OptionForm form = new OptionForm();
+            form.Show();
+            TreeView tree = Get<TreeView>(form, "navTree");
+            tree.SelectedNode = tree.Nodes.Find("policeSettingNode", true)[0];
+            Set(Get<object>(form, "policeSettingControl"), "delayMinuteTxt", "15");
+            tree.SelectedNode = tree.Nodes.Find("phoneSettingNode", true)[0];
+            Get<CheckBox>(Get<object>(form, "phoneSettingControl"), "isEnableHistoryBillChk").Checked = false;
+            Call(form, "okBtn_Click");
+            Setting stored = ClientSettingManager.GetInstance().LoadSetting();
+            Assert.Equal(15, stored.PoliceSetting.DelayMinute);
+            Assert.False(stored.IsEnableHistoryBill);
         }
 
         [Fact]
