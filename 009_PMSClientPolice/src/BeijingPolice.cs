@@ -44,7 +44,7 @@ namespace PMS.Client.Police
                     GuestInfo guest = new GuestInfo();
                     guest.Name = dbReader["chinese_photo.name"].ToString();
                     // A sex value that is not an integer throws here. The catch below then ends
-                    // the whole read, and only guests already added are returned.
+                    // the whole read and passes the exception on to the caller.
                     guest.GenderID = GetGenderID(int.Parse(dbReader["sex"].ToString().Trim()));
                     guest.SalutationID= GetSalutationID(guest.GenderID);
                     // The "00" prefix, against "01" for foreign guests, keeps domestic and foreign
@@ -96,9 +96,10 @@ namespace PMS.Client.Police
             }
             catch(Exception ex)
             {
-                // Errors are logged and swallowed, so callers cannot tell a failed read from an
+                // Errors are logged and passed on, so callers can tell a failed read from an
                 // empty room.
                 logger.Error("", ex);
+                throw;
             }
             finally
             {

@@ -60,16 +60,16 @@ namespace PMS.Client.Police
                     GuestInfo p = new GuestInfo();
                     p.Name = sdr["NAME"].ToString();
                     // SEX, IDNAME, BDATE and STIME must parse; one malformed row throws, and the
-                    // catch returns only the guests read before it.
+                    // catch passes the exception on, so the whole look-up fails.
                     p.GenderID = this.GetGenderID(int.Parse(sdr["SEX"].ToString().Trim()));
                     p.SalutationID = this.GetSalutationID(p.GenderID);
                     p.IdCardTypeID = this.GetIdCardTypeID(int.Parse(sdr["IDNAME"].ToString().Trim()));
                     p.IdCardNo = sdr["IDCODE"].ToString();
                     p.CountryCode = "geo.cn";
                     // Only the first two characters of the region code are used to look up the
-                    // province. A value shorter than two characters throws here and ends the whole
-                    // lookup.
-                    p.ProvinceCode = this.GetProvinceCode(sdr["XZQH"].ToString().Substring(0, 2));
+                    // province. A value shorter than two characters is padded with spaces, matches
+                    // no province and gives " ".
+                    p.ProvinceCode = this.GetProvinceCode(sdr["XZQH"].ToString().PadRight(2).Substring(0, 2));
                     p.Nationality = this.GetNationality(sdr["NATION"].ToString());
                     p.Address = sdr["ADDRESS"].ToString();
                     // BDATE is eight digits, e.g. "19850312" gives 12 March 1985; STIME adds hours
@@ -113,9 +113,10 @@ namespace PMS.Client.Police
             }
             catch (Exception ex)
             {
-                // Every failure is logged and swallowed, so callers get a partial or empty list
-                // instead of an exception.
+                // Every failure is logged and passed on, so callers get an exception instead of a
+                // partial or empty list.
                 logger.Error("", ex);
+                throw;
             }
             finally
             {

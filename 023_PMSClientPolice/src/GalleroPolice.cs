@@ -81,6 +81,7 @@ namespace PMS.Client.Police
             {
                 MessageBox.Show(err.Message);
                 logger.Error("", err);
+                throw;
             }
             finally
             {
@@ -130,10 +131,9 @@ namespace PMS.Client.Police
 
         private string GetProvinceCode(string id)
         {
-            // Only the first two characters are looked up. A value shorter than two characters
-            // throws, which ends FindGuests through its catch and returns only the guests read so
-            // far.
-            id = id.Substring(0, 2);
+            // Only the first two characters are looked up. A value shorter than two characters is
+            // padded with spaces, matches no province and gives " ".
+            id = id.PadRight(2).Substring(0, 2);
 
             if (provinceDic.ContainsKey(id))
             {

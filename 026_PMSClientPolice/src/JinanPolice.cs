@@ -62,8 +62,7 @@ namespace PMS.Client.Police
                     GuestInfo guest = new GuestInfo();
                     guest.Name = reader["Name"].ToString();
                     // int.Parse throws on a blank or non-numeric Sex value. That aborts both loops
-                    // through the catch below, so only the guests read before that row are
-                    // returned.
+                    // and the catch below passes the exception on, so the whole look-up fails.
                     guest.GenderID = GetGenderID(int.Parse(reader["Sex"].ToString().Trim()));
                     guest.SalutationID = GetSalutationID(guest.GenderID);
                     // Domestic document codes get a "00" prefix to match the dictionary keys, so
@@ -116,10 +115,11 @@ namespace PMS.Client.Police
             }
             catch (Exception ex)
             {
-                // Any database or parse failure is shown to the user and logged, and the guests
-                // collected so far are still returned.
+                // Any database or parse failure is shown to the user, logged and passed on to the
+                // caller, so no partial list is returned as if complete.
                 System.Windows.Forms.MessageBox.Show(ex.Message);
                 logger.Error("", ex);
+                throw;
             }
             finally
             {
@@ -179,8 +179,8 @@ namespace PMS.Client.Police
         private string GetProvinceCode(string id)
         {
             // Only the first two characters of City pick the province. A value shorter than two
-            // characters throws here and ends the whole read.
-            id = id.Substring(0, 2);
+            // characters is padded with spaces, matches no province and gives " ".
+            id = id.PadRight(2).Substring(0, 2);
             if (provinceDic.ContainsKey(id))
             {
                 return provinceDic[id];

@@ -60,8 +60,8 @@ namespace PMS.Client.Police
                     guest.Birthday = GetBirthday(dr["BirthDay"].ToString());
                     guest.RoomNo = roomNo;
                     // ParseExact throws if RIn_time does not match this exact format; that
-                    // exception ends the whole read in the catch below, and guests already added
-                    // are still returned.
+                    // exception ends the whole read, and the catch below passes it on to the
+                    // caller.
                     guest.EnterTime = DateTime.ParseExact(dr["RIn_time"].ToString().Trim(), "yyyy\\/MM\\/dd HH:mm", null);
                     guests.Add(guest);
                 }
@@ -93,6 +93,7 @@ namespace PMS.Client.Police
             catch (Exception ex)
             {
                 logger.Error("", ex);
+                throw;
             }
             finally
             {
@@ -142,9 +143,9 @@ namespace PMS.Client.Police
         }
         private string GetProvinceCode(string id)
         {
-            // The province key is the first two characters of the city code, so a code shorter
-            // than two characters throws here.
-            id = id.Substring(0, 2);
+            // The province key is the first two characters of the city code; a code shorter
+            // than two characters is padded with spaces, matches no province and gives " ".
+            id = id.PadRight(2).Substring(0, 2);
             if (provinceDic.ContainsKey(id))
             {
                 return provinceDic[id];

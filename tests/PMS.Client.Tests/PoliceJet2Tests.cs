@@ -48,11 +48,12 @@ INSERT INTO EXTERNALFAREREGISTER VALUES ('8101', 'John', 'Smith', '1', '14', 'P1
         {
             AssertGuests("Xiangtan", @"
 CREATE TABLE T_GNLK (NOROOM, ETIME, NAME, SEX, IDNAME, IDCODE, XZQH, NATION, ADDRESS, BDATE, STIME);
+INSERT INTO T_GNLK VALUES ('8101', '', '王五', '2', '11', '430302199001011234', '', '汉族', '湘潭', '19900101', '202405011000');
 INSERT INTO T_GNLK VALUES ('8101', '', '张三', '1', '11', '430302199001011234', '430302', '回族', '湘潭', '19900101', '202405011000');
 INSERT INTO T_GNLK VALUES ('8101', '202404021000', '李四', '2', '11', '430302199001011234', '430302', '汉族', '湘潭', '19900101', '202404011000');
 CREATE TABLE T_GWLK (NOROOM, ETIME, FNAME, SURNAME, SEX, IDNAME, IDCODE, COUNTRY, ADDRESS, BDATE, STIME);
 INSERT INTO T_GWLK VALUES ('8101', '', 'John', 'Smith', '1', '14', 'P123', 'USA', 'London', '19700203', '202405011000');",
-                "张三|11|geo.cn|430000|03|湘潭", "John Smith|114|geo.us| ||London");
+                "王五|11|geo.cn| |01|湘潭", "张三|11|geo.cn|430000|03|湘潭", "John Smith|114|geo.us| ||London");
         }
 
         [Fact]
@@ -72,13 +73,18 @@ INSERT INTO T_ForeignGuest VALUES ('8101', '202405031200', 'John', 'Smith', '1',
         {
             AssertGuests("Sichuan", @"
 CREATE TABLE Guests_China (RoomNo, RIn_time, Name, Sex, Credentials, CredentialsNo, City, Nation, BirthDay);
+INSERT INTO Guests_China VALUES ('8101', '2024/05/01 10:00', '王五', '2', '11', '510104198001011234', '5', '汉族', '1980/01/01');
 INSERT INTO Guests_China VALUES ('8101', '2024/05/01 10:00', '张三', '1', '11', '510104198001011234', '510104', '藏族', '1980/01/01');
 INSERT INTO Guests_China VALUES ('8101', '2024/04/01 10:00', '李四', '2', '11', '510104198001011234', '510104', '汉族', '1980/01/01');
 CREATE TABLE Guests_Foreign (RoomNo, RIn_time, M_FN, X_SN, SEX, PASS_T, PASS_NO, P_NATIONAL, BIRTH_DATE);
 INSERT INTO Guests_Foreign VALUES ('8101', '2024/05/01 10:00', 'John', 'Smith', '1', '14', 'P123', 'USA', '1970/02/03');
 CREATE TABLE Dic_City (Code, Called);
 INSERT INTO Dic_City VALUES ('510104', '四川省成都市锦江区');",
-                "张三|11|geo.cn|510000|04|四川省成都市锦江区", "John Smith|114|geo.us|||");
+                "王五|11|geo.cn| |01|", "张三|11|geo.cn|510000|04|四川省成都市锦江区", "John Smith|114|geo.us|||");
+            // A row with no sex fails the look-up instead of giving a partial list.
+            Assert.Throws<FormatException>(() => AssertGuests("Sichuan", @"
+CREATE TABLE Guests_China (RoomNo, RIn_time, Name, Sex, Credentials, CredentialsNo, City, Nation, BirthDay);
+INSERT INTO Guests_China VALUES ('8101', '2024/05/01 10:00', '王五', '', '11', '510104198001011234', '510104', '汉族', '1980/01/01');"));
         }
 
         [Fact]

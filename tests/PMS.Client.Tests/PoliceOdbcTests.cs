@@ -69,11 +69,12 @@ namespace PMS.Client.Tests
         {
             AssertGuests("Jinan", SqlServerDb(),
                 "CREATE TABLE Guests_China (RoomNo, Sended, Name, Sex, Credentials, CredentialsNo, City, Nation, Address, BirthDay, ArriveTime);" +
+                "INSERT INTO Guests_China VALUES ('8101', NULL, '王五', '2', '11', '370102198001011234', '', '汉族', '济南', '19800101', '202405011000');" +
                 "INSERT INTO Guests_China VALUES ('8101', NULL, '张三', '1', '11', '370102198001011234', '370102', '回族', '济南', '19800101', '202405011000');" +
                 "INSERT INTO Guests_China VALUES ('8101', '1', '李四', '2', '11', '370102198001011234', '370102', '汉族', '济南', '19800101', '202404011000');" +
                 "CREATE TABLE Guests_Soil (RoomNo, Sended, M_FN, X_SN, SEX, PASS_T, PASS_NO, P_NATIONAL, BIRTH_DATE, ArriveTime);" +
                 "INSERT INTO Guests_Soil VALUES ('8101', NULL, 'John', 'Smith', '1', '14', 'P123', 'USA', '19700203', '202405011000')",
-                "张三|11|geo.cn|370000|03|济南|202405011000", "John Smith|114|geo.us| |||202405011000");
+                "王五|11|geo.cn| |01|济南|202405011000", "张三|11|geo.cn|370000|03|济南|202405011000", "John Smith|114|geo.us| |||202405011000");
         }
 
         [Fact]
@@ -81,9 +82,10 @@ namespace PMS.Client.Tests
         {
             AssertGuests("Gallero", Path.Combine(Dir, "sjk.db"),
                 "CREATE TABLE jh_lkxx (fh, tfsj, xm, xb, zjlx, zh, ssx, mz, xz, cs, rzsj);" +
+                "INSERT INTO jh_lkxx VALUES ('8101', NULL, '王五', '2', '11', '110102198001011234', '1', '汉族', '北京', '19800101', '202405011045');" +
                 "INSERT INTO jh_lkxx VALUES ('8101', NULL, '张三', '1', '11', '110102198001011234', '110102', '汉族', '北京', '19800101', '202405011030');" +
                 "INSERT INTO jh_lkxx VALUES ('8101', '202404021000', '李四', '2', '11', '110102198001011234', '110102', '汉族', '北京', '19800101', '202404011000')",
-                "张三|11|geo.cn|110000|01|北京|202405011030");
+                "王五|11|geo.cn| |01|北京|202405011045", "张三|11|geo.cn|110000|01|北京|202405011030");
         }
 
         [Fact]
