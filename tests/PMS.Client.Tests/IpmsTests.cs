@@ -1,9 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
+using PMS.Client.Ipms;
 using PMS.Client.Manager;
 using PMS.Client.Model;
 using Xunit;
@@ -35,10 +38,12 @@ namespace PMS.Client.Tests
             return room;
         }
 
+        const string Guest = "<GuestInfo><GuestName>Li</GuestName><IDCardNo>110</IDCardNo>" +
+            "<IDCardTypeId>1</IDCardTypeId><Nationality>CN</Nationality><CountryCode>CHN</CountryCode></GuestInfo>";
+
         static string Notice(string type, string body)
         {
-            return "<x type=\"" + type + "\">" + body + "<GuestInfo><GuestName>Li</GuestName><IDCardNo>110</IDCardNo>" +
-                "<IDCardTypeId>1</IDCardTypeId><Nationality>CN</Nationality><CountryCode>CHN</CountryCode></GuestInfo></x>";
+            return "<x type=\"" + type + "\">" + body + Guest + "</x>";
         }
 
         static string RoomXml(string prefix, string roomNo)
@@ -90,11 +95,16 @@ namespace PMS.Client.Tests
                 Send(port, Notice("MoveRoom", RoomXml("Old", "8101") + RoomXml("New", "8102") +
                     "<MoveTime>2024-05-01 13:00:00</MoveTime><CheckOutOldRoom>true</CheckOutOldRoom>"));
                 Send(port, "<x type=\"Wake\"><RoomNo>8101</RoomNo></x>");
-                string[] lines = Wait(() => File.Exists(record) ? File.ReadAllLines(record) : new string[0], l => l.Length >= 2);
+                // A group of nine guests makes a notice longer than one read.
+                Send(port, Notice("CheckOut", RoomXml("", "8101") + "<CheckOutTime>2024-05-02 12:00:00</CheckOutTime><CheckOutRoom>true</CheckOutRoom>" +
+                    string.Concat(Enumerable.Repeat(Guest, 8))));
+                string[] lines = Wait(() => File.Exists(record) ? File.ReadAllLines(record) : new string[0], l => l.Length >= 3);
                 Assert.Equal(new[] {
                     "CheckIn\t1-01-0101\t2024-05-01 12:00:00~2024-05-02 12:00:00\tLi/110",
-                    "MoveRoom\t1-01-0101->9-9-8102\t2024-05-01 13:00:00\tLi/110" }, lines);
+                    "MoveRoom\t1-01-0101->9-9-8102\t2024-05-01 13:00:00\tLi/110",
+                    "CheckOut\t1-01-0101\t2024-05-02 12:00:00\t" + string.Join(",", Enumerable.Repeat("Li/110", 9)) }, lines);
                 Assert.Equal(saved + 1, Wait(() => Directory.GetFiles(temp, "P*.xml").Length, n => n > saved));
+                Assert.True(TestEnv.StartsOnTakenPort(serverType, "PmsNotify异常"));
             }
             finally
             {
@@ -129,6 +139,21 @@ namespace PMS.Client.Tests
                 IpmsRequestSocketClient.GetInstance().Stop();
                 listener.Stop();
             }
+        }
+
+        [Fact]
+        public void RoomStatusRequestKeepsGuestTextAsText()
+        {
+            RoomStatusInfo status = new RoomStatusInfo();
+            status.RoomNo = "0101";
+            GuestInfo guest = new GuestInfo();
+            guest.GuestName = "Li";
+            guest.Address = "A&B大厦3楼";
+            status.GuestInfos.Add(guest);
+            IpmsRequestInfoManager manager = new IpmsRequestInfoManager();
+            manager.CreateIpmsRequestInfo(status);
+            XElement request = XElement.Parse(manager.GetIpmsRequestInfos()[0].RequestXml.TrimEnd('\0'));
+            Assert.Equal("A&B大厦3楼", request.Descendants("Address").Single().Value);
         }
 
         [Fact]

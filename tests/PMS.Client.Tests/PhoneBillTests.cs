@@ -153,6 +153,7 @@ namespace PMS.Client.Tests
                         client.GetStream().Read(new byte[1], 0, 1);
                     }
                 }
+                Assert.True(TestEnv.StartsOnTakenPort(type, "PBX异常"));
             }
             finally
             {

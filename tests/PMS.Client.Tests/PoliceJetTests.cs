@@ -77,6 +77,7 @@ namespace PMS.Client.Tests
 CREATE TABLE dengji (dj_ruzhufanghao, dj_tuifangshijian DATETIME, dj_xingming, dj_xingbie, dj_zhengjianleixing, dj_zhengjianhaoma, dj_shengshixian, dj_minzu, dj_xiangzhi, dj_chushengriqi DATETIME, dj_ruzhushijian DATETIME);
 INSERT INTO dengji VALUES ('8101', NULL, '张三', '1', '11', '110101', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
 INSERT INTO dengji VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '110101', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+INSERT INTO dengji VALUES ('8102', NULL, '王五', '1', '11', '110101', '110101', '01', '北京A&B大厦', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
 CREATE TABLE Foreigner (f_room, f_tuifangshijian DATETIME, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
 INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 'USA', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"), port);
             TestEnv.Reset(typeof(PoliceSocketServer));
@@ -92,6 +93,8 @@ INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 
                     XElement.Parse(reply.TrimEnd('\0')).Elements("Guest").Select(g => string.Join("|", g.Elements().Select(e => e.Value))));
                 Assert.Equal("<PoliceResponse></PoliceResponse>\0", Ask(port, "<x><room>9999</room><time>2024-05-01 08:10:00</time></x>"));
                 Assert.Equal("", Ask(port, "<x><room>8101</room>"));
+                Assert.Equal("北京A&B大厦", XElement.Parse(Ask(port, "<x><room>8102</room><time>2024-05-01 08:10:00</time></x>").TrimEnd('\0')).Descendants("Address").Single().Value);
+                Assert.True(TestEnv.StartsOnTakenPort(typeof(PoliceSocketServer), "公安异常"));
             }
             finally
             {

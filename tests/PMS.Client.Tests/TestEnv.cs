@@ -75,6 +75,21 @@ namespace PMS.Client.Tests
         }
     
 
+        /// <summary>Starts a second instance of a server singleton on the port the first one holds; true once it
+        /// shows a message holding failure.</summary>
+        public static bool StartsOnTakenPort(Type server, string failure)
+        {
+            Reset(server);
+            server.GetMethod("Start").Invoke(server.GetMethod("GetInstance").Invoke(null, null), null);
+            for (int i = 0; i < 50; i++, Thread.Sleep(100))
+            {
+                while (MessageManager.GetInstance().HasMoreMessage())
+                    if (MessageManager.GetInstance().GetMessage().Contains(failure))
+                        return true;
+            }
+            return false;
+        }
+
         /// <summary>Connects to a loopback port, retrying while its server starts.</summary>
         public static TcpClient Connect(int port)
         {

@@ -89,7 +89,16 @@ namespace PMS.Client.Manager
             IPEndPoint Point = new IPEndPoint(Ip, Port);//组合IP和端口号
 
             socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);//初始化Socket(IP4寻址协议, 流式连接, TCP传输协议)
-            socket.Bind(Point);//绑定对端口
+            try
+            {
+                socket.Bind(Point);//绑定对端口
+            }
+            catch (SocketException e)
+            {
+                AddMessage("PBX异常: " + e.Message);
+                logger.Error("", e);
+                return;
+            }
 
 
             while (true)
@@ -103,9 +112,17 @@ namespace PMS.Client.Manager
 
                     //接收消息
                     byte[] recvBytes = new byte[1000];//定义一个1000位的内存空间
-                    int recvCount = connSocket.Receive(recvBytes);//将套接字连接的数据读到 connSocket 数据缓冲区
+                    MemoryStream recvData = new MemoryStream();
+                    int recvCount;
+                    //读到对方发来的结束符\0或对方关闭连接为止
+                    while ((recvCount = connSocket.Receive(recvBytes)) > 0)//将套接字连接的数据读到 connSocket 数据缓冲区
+                    {
+                        recvData.Write(recvBytes, 0, recvCount);
+                        if (recvBytes[recvCount - 1] == 0)
+                            break;
+                    }
                     //在此处理请求字符串
-                    ProcessRequest(Encoding.UTF8.GetString(recvBytes, 0, recvCount));
+                    ProcessRequest(Encoding.UTF8.GetString(recvData.ToArray()).TrimEnd('\0'));
                     connSocket.Close();
                 }
                 catch (Exception e)

@@ -64,7 +64,7 @@ namespace PMS.Client.Manager
             }
             XmlElement root = doc.DocumentElement;
             //获取类型
-            string type = root.Attributes["type"].InnerText;
+            string type = root.GetAttribute("type");
             //入住
             if ( type == "CheckIn" )
             {

@@ -97,7 +97,15 @@ namespace PMS.Client.Manager
             IPAddress ipaddress = IPAddress.Parse(ip);
             IPEndPoint local = new IPEndPoint(ipaddress, port);
             socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            socket.Bind( local );
+            try
+            {
+                socket.Bind( local );
+            }
+            catch (SocketException ex)
+            {
+                AddMessage("PmsNotify异常: " + ex.Message);
+                return;
+            }
             AddMessage("【开启功能一】：启用iPMS向第三方PMS系统发送房态信息,端口:" + port.ToString() );
             while (true)
             {
@@ -107,10 +115,18 @@ namespace PMS.Client.Manager
                     socket.Listen( 5 );
                     clientSocket = socket.Accept();
                     Byte[] data = new Byte[1000];
-                    int count = clientSocket.Receive(data);
+                    MemoryStream received = new MemoryStream();
+                    int count;
+                    //读到对方发来的结束符\0或对方关闭连接为止
+                    while ((count = clientSocket.Receive(data)) > 0)
+                    {
+                        received.Write(data, 0, count);
+                        if (data[count - 1] == 0)
+                            break;
+                    }
                     bool result;
                     string errorMsg = "";
-                    result = ipmsNotifyProcessManager.ProcessNotification(Encoding.UTF8.GetString(data, 0, count), out errorMsg);
+                    result = ipmsNotifyProcessManager.ProcessNotification(Encoding.UTF8.GetString(received.ToArray()).TrimEnd('\0'), out errorMsg);
                     if (result)
                     {
                         AddMessage("完成一次PMS房态转发任务");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security;
 using PMS.Client.Ipms;
 using log4net;
 
@@ -29,7 +30,7 @@ namespace PMS.Client.Manager
             //请求字符串
             String requestXmlString = "<IpmsRequest>" +
                                         "<RoomStatusRequest>" +
-                                            "<RoomNo>" + roomStatusInfo.RoomNo + "</RoomNo>" +
+                                            "<RoomNo>" + SecurityElement.Escape(roomStatusInfo.RoomNo) + "</RoomNo>" +
                                             "<Dnd>" + roomStatusInfo.Dnd + "</Dnd>" +
                                             "<Clean>" + roomStatusInfo.Clean + "</Clean>" +
                                             "<Repaired>" + roomStatusInfo.Repaired + "</Repaired>" +
@@ -38,15 +39,15 @@ namespace PMS.Client.Manager
             foreach (GuestInfo guest in roomStatusInfo.GuestInfos)
             {
                 requestXmlString += "<Guest>" +
-                                        "<IdCardTypeID>" + guest.IdCardTypeID.ToString() + "</IdCardTypeID>" +
-                                        "<IdCardNo>" + guest.IdCardNo + "</IdCardNo>" +
-                                        "<Name>" + guest.GuestName + "</Name>" +
-                                        "<Nationality>" + guest.Nationality + "</Nationality>" +
+                                        "<IdCardTypeID>" + SecurityElement.Escape(guest.IdCardTypeID) + "</IdCardTypeID>" +
+                                        "<IdCardNo>" + SecurityElement.Escape(guest.IdCardNo) + "</IdCardNo>" +
+                                        "<Name>" + SecurityElement.Escape(guest.GuestName) + "</Name>" +
+                                        "<Nationality>" + SecurityElement.Escape(guest.Nationality) + "</Nationality>" +
                                         "<GenderID>" + guest.GenderID.ToString() + "</GenderID>" +
                                         "<SalutationID>" + guest.SalutationID.ToString() + "</SalutationID>" +
-                                        "<CountryCode>" + guest.CountryCode + "</CountryCode>" +
-                                        "<ProvinceCode>" + guest.ProvinceCode + "</ProvinceCode>" +
-                                        "<Address>" + guest.Address + "</Address>" +
+                                        "<CountryCode>" + SecurityElement.Escape(guest.CountryCode) + "</CountryCode>" +
+                                        "<ProvinceCode>" + SecurityElement.Escape(guest.ProvinceCode) + "</ProvinceCode>" +
+                                        "<Address>" + SecurityElement.Escape(guest.Address) + "</Address>" +
                                         "<Birthday>" + guest.Birthday.ToString("yyyy-MM-dd") + "</Birthday>" +
                                      "</Guest>";                                        
             }

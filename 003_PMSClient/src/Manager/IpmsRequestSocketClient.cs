@@ -110,7 +110,7 @@ namespace PMS.Client.Manager
             {
                 //获取房态信息
                 List<IpmsRequestInfo> roomStatus = ipmsRequestInfoManager.GetIpmsRequestInfos();
-                foreach (IpmsRequestInfo roomStatusInfo in roomStatus)
+                foreach (IpmsRequestInfo roomStatusInfo in roomStatus.ToArray())
                 {
                     String msg = roomStatusInfo.RequestXml;
                     //向各ipms客户端发送

@@ -107,7 +107,15 @@ namespace PMS.Client.Manager
                 SocketType.Stream,
                 ProtocolType.Tcp);
 
-            socket.Bind(serverEP);
+            try
+            {
+                socket.Bind(serverEP);
+            }
+            catch (SocketException ex)
+            {
+                AddMessage("PBX异常: " + ex.Message);
+                return;
+            }
 
             //一次一个连接
             while (true)
@@ -120,9 +128,9 @@ namespace PMS.Client.Manager
                     newSocket = socket.Accept();
 
                     byte[] buffer = new byte[1000];
-                    newSocket.Receive(buffer);
+                    int count = newSocket.Receive(buffer);
 
-                    ProcessRequest(System.Text.Encoding.UTF8.GetString(buffer));
+                    ProcessRequest(System.Text.Encoding.UTF8.GetString(buffer, 0, count));
 
                     newSocket.Close();
                 }

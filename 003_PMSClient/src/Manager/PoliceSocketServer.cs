@@ -7,6 +7,7 @@ using PMS.Client.Model;
 using PMS.Client.Police;
 using System.Xml;
 using System.Collections.Generic;
+using System.Security;
 using log4net;
 
 
@@ -77,7 +78,15 @@ namespace PMS.Client.Manager
             IPAddress ip = IPAddress.Parse(strIp);
             IPEndPoint myServer = new IPEndPoint(ip, port);
             socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            socket.Bind(myServer);
+            try
+            {
+                socket.Bind(myServer);
+            }
+            catch (SocketException e)
+            {
+                AddMessage("公安异常: " + e.Message);
+                return;
+            }
             AddMessage("公安监听服务器已经启动,端口:" + port);
             while (true)
             {
@@ -87,8 +96,8 @@ namespace PMS.Client.Manager
                     socket.Listen(5);
                     connectionSocket = socket.Accept();
                     byte[] buffer = new byte[1000];
-                    connectionSocket.Receive(buffer);
-                    string message = Encoding.UTF8.GetString(buffer);
+                    int count = connectionSocket.Receive(buffer);
+                    string message = Encoding.UTF8.GetString(buffer, 0, count);
                     if (message != null)
                     {
                         message = message.Trim();
@@ -160,20 +169,20 @@ namespace PMS.Client.Manager
             foreach (GuestInfo info in guests)
             {
                 xml += "<Guest>" +
-                        "<RoomNo>" + info.RoomNo + "</RoomNo>" +
+                        "<RoomNo>" + SecurityElement.Escape(info.RoomNo) + "</RoomNo>" +
                         "<EnterTime>" + info.EnterTime.ToString("yyyy-MM-dd HH:mm:ss") + "</EnterTime>" +
                         "<IdCardTypeID>" + info.IdCardTypeID + "</IdCardTypeID>" +
-                        "<IdCardNo>" + info.IdCardNo.Trim() + "</IdCardNo>" +
-                        "<Name>" + info.Name.Trim() + "</Name>" +
-                        "<FirstName>" + info.FirstName.Trim() + "</FirstName>" +
-                        "<LastName>" + info.LastName.Trim() + "</LastName>" +
-                        "<AltName>" + info.AltName.Trim() + "</AltName>" +
-                        "<Nationality>" + info.Nationality + "</Nationality>" +
+                        "<IdCardNo>" + SecurityElement.Escape(info.IdCardNo.Trim()) + "</IdCardNo>" +
+                        "<Name>" + SecurityElement.Escape(info.Name.Trim()) + "</Name>" +
+                        "<FirstName>" + SecurityElement.Escape(info.FirstName.Trim()) + "</FirstName>" +
+                        "<LastName>" + SecurityElement.Escape(info.LastName.Trim()) + "</LastName>" +
+                        "<AltName>" + SecurityElement.Escape(info.AltName.Trim()) + "</AltName>" +
+                        "<Nationality>" + SecurityElement.Escape(info.Nationality) + "</Nationality>" +
                         "<GenderID>" + info.GenderID + "</GenderID>" +
                         "<SalutationID>" + info.SalutationID + "</SalutationID>" +
-                        "<CountryCode>" + info.CountryCode + "</CountryCode>" +
-                        "<ProvinceCode>" + info.ProvinceCode + "</ProvinceCode>" +
-                        "<Address>" + info.Address.Trim() + "</Address>" +
+                        "<CountryCode>" + SecurityElement.Escape(info.CountryCode) + "</CountryCode>" +
+                        "<ProvinceCode>" + SecurityElement.Escape(info.ProvinceCode) + "</ProvinceCode>" +
+                        "<Address>" + SecurityElement.Escape(info.Address.Trim()) + "</Address>" +
                         "<Birthday>" + info.Birthday.ToString("yyyy-MM-dd") + "</Birthday>" +
                         "</Guest>";
             }

@@ -26,7 +26,7 @@ namespace PMS.Client.Manager
         static readonly ILog logger = LogManager.GetLogger(typeof(RegisterControlSocketServer));
 
         //Vod控制Socket服务器 (单件)
-        static VodControlSocketServer server;
+        static RegisterControlSocketServer server;
 
         //监听线程
         private Thread thread;
@@ -57,10 +57,10 @@ namespace PMS.Client.Manager
         #endregion
 
         #region 静态方法
-        public static VodControlSocketServer GetInstance()
+        public static RegisterControlSocketServer GetInstance()
         {
             if (server == null)
-                server = VodControlSocketServer.GetInstance();
+                server = new RegisterControlSocketServer();
 
             return server;
         }
@@ -100,7 +100,15 @@ namespace PMS.Client.Manager
                 SocketType.Stream,
                 ProtocolType.Tcp);
 
-            socket.Bind(serverEP);
+            try
+            {
+                socket.Bind(serverEP);
+            }
+            catch (SocketException ex)
+            {
+                AddMessage("Vod控制接口异常: " + ex.Message);
+                return;
+            }
             AddMessage("Vod控制监听服务器已经启动,端口:" + port.ToString());
 
             //一次一个连接
@@ -114,9 +122,9 @@ namespace PMS.Client.Manager
                     newSocket = socket.Accept();
 
                     byte[] buffer = new byte[1000];
-                    newSocket.Receive(buffer);
+                    int count = newSocket.Receive(buffer);
 
-                    string requstMsg = System.Text.Encoding.UTF8.GetString(buffer);
+                    string requstMsg = System.Text.Encoding.UTF8.GetString(buffer, 0, count);
                     if (requstMsg != null)
                     {
                         requstMsg = requstMsg.Trim();

@@ -94,6 +94,7 @@ namespace PMS.Client.Manager
             }
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public void ProcessNewVodBill()
         {
             List<VodBill> lstUnSendedPhoneBill =
@@ -121,11 +122,11 @@ namespace PMS.Client.Manager
                             System.Text.Encoding.UTF8.GetBytes(requestXml));
 
                         readbuffer = new byte[1000];
-                        socket.Receive(readbuffer);
+                        int readCount = socket.Receive(readbuffer);
 
                         handleRetFlag =
                             ProcessResponse(
-                            System.Text.Encoding.UTF8.GetString(readbuffer));
+                            System.Text.Encoding.UTF8.GetString(readbuffer, 0, readCount));
 
                         if (handleRetFlag == 1)
                         {
@@ -186,7 +187,15 @@ namespace PMS.Client.Manager
                 SocketType.Stream,
                 ProtocolType.Tcp);
 
-            socket.Bind(serverEP);
+            try
+            {
+                socket.Bind(serverEP);
+            }
+            catch (SocketException ex)
+            {
+                AddMessage(ex.Message);
+                return;
+            }
             AddMessage("Vod计费监听服务器已经启动,端口:" + port.ToString());
 
             while (true)
@@ -196,7 +205,11 @@ namespace PMS.Client.Manager
 
                 AddMessage("客户端[" + ((IPEndPoint)(newSocket.RemoteEndPoint)).Address.ToString() + "]已连接计费服务器");
 
-                clients.Add(newSocket);
+                //与ProcessNewVodBill互斥
+                lock (this)
+                {
+                    clients.Add(newSocket);
+                }
             }
         }
 
