@@ -52,9 +52,8 @@ namespace PMS.Client.Police
 
                 // 从F_database规范查找入住客人
                 command.CommandText = "SELECT * FROM dengji WHERE dj_ruzhufanghao like ? AND dj_tuifangshijian IS NULL";
-                // The trailing "%" makes this a prefix match, so room "12" also returns guests in
-                // rooms such as "120" or "1205".
-                command.Parameters.AddWithValue("@roomNo", roomNo + "%");
+                // The room number has no wildcard, so like matches the whole room number only.
+                command.Parameters.AddWithValue("@roomNo", roomNo);
 
                 OleDbDataReader reader = command.ExecuteReader();
 
@@ -79,7 +78,7 @@ namespace PMS.Client.Police
                      
                      info.Nationality = GetNationality(reader["dj_minzu"].ToString());
                      info.Address = reader["dj_xiangzhi"].ToString();
-                     info.Birthday = (DateTime)reader["dj_chushengriqi"];
+                     info.Birthday = reader["dj_chushengriqi"] is DBNull ? new DateTime() : (DateTime)reader["dj_chushengriqi"];
                      info.RoomNo = roomNo;
                      info.EnterTime = (DateTime)reader["dj_ruzhushijian"];
 
@@ -91,7 +90,7 @@ namespace PMS.Client.Police
                 command.CommandText = "SELECT * FROM Foreigner WHERE f_room like ? AND f_tuifangshijian IS NULL";
                 
                 // Reuses the same command, so the one "?" parameter still holds the room number
-                // plus "%" and also filters foreign guests by room prefix.
+                // and also filters foreign guests by the whole room number.
                 reader = command.ExecuteReader();
 
                 while (reader.Read())
@@ -99,8 +98,8 @@ namespace PMS.Client.Police
                      GuestInfo info = new GuestInfo();
 
                      info.Name = reader["f_firstname"] + " " + reader["f_lastname"];
-                     // A blank or non-numeric gender code throws here, which aborts the whole
-                     // lookup and leaves only the rows read so far.
+                     // A blank or non-numeric gender code throws here, which fails the whole
+                     // lookup.
                      info.GenderID = GetGenderID(int.Parse(reader["f_xingbie"].ToString().Trim()));
                      info.SalutationID = GetSalutationID(info.GenderID);
                      info.IdCardTypeID = GetIdCardTypeID(reader["f_idtype"].ToString());
@@ -109,7 +108,7 @@ namespace PMS.Client.Police
                      // Foreign guests get no province, stored as a single space to match the
                      // lookups' not-found value.
                      info.ProvinceCode = " ";
-                     info.Birthday = (DateTime)reader["f_birth"];
+                     info.Birthday = reader["f_birth"] is DBNull ? new DateTime() : (DateTime)reader["f_birth"];
                      info.RoomNo = roomNo;
                      info.EnterTime = (DateTime)reader["f_ruzhushijian"];
 
@@ -121,9 +120,10 @@ namespace PMS.Client.Police
             }
             catch (Exception ex)
             {
-                // Any failure is logged and swallowed, so the caller gets whatever guests were
-                // collected before the error, possibly an empty list.
+                // Any failure is logged and passed on, so the caller never takes the guests
+                // collected before the error for the complete list.
                 logger.Error("", ex);
+                throw;
             }
             finally
             {
@@ -173,7 +173,12 @@ namespace PMS.Client.Police
         private string GetProvinceCode(string id)
         {
             // Only the first two characters of the region code are kept and padded to a province
-            // key, so "330102" is looked up as "330000". Input shorter than two characters throws.
+            // key, so "330102" is looked up as "330000". Input shorter than two characters is not
+            // found.
+            if (id.Length < 2)
+            {
+                return " ";
+            }
             id = id.Substring(0, 2) + "0000";
             if (provinceDic.ContainsKey(id))
             { 

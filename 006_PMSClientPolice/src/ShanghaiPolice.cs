@@ -34,9 +34,8 @@ namespace PMS.Client.Police {
                 // OLE DB binds "?" placeholders by position, not by name, so the parameters must
                 // be added in the same order as the placeholders.
                 command.CommandText = "SELECT * FROM dengji WHERE dj_ruzhufanghao like ? AND dj_tuifangshijian>=?";
-                // The trailing "%" makes this a prefix match, so room "12" also returns guests of
-                // rooms "120" to "129".
-                command.Parameters.AddWithValue("@roomNo", roomNo + "%");
+                // The room number has no wildcard, so like matches the whole room number only.
+                command.Parameters.AddWithValue("@roomNo", roomNo);
                 // Rows are kept when their check-out time is at or after the given time, so guests
                 // still checked in at that moment are included.
                 command.Parameters.Add("@checkIn", OleDbType.Date).Value = checkInDateTime;
@@ -58,8 +57,8 @@ namespace PMS.Client.Police {
                     guest.ProvinceCode = this.GetProvinceCode(reader1["dj_shengshixian"].ToString());
                     guest.Nationality = this.GetNationality(reader1["dj_minzu"].ToString());
                     guest.Address = reader1["dj_xiangzhi"].ToString();
-                    // A DBNull birthday makes this cast throw, which aborts the remaining rows.
-                    guest.Birthday = (DateTime)reader1["dj_chushengriqi"];
+                    // A DBNull birthday is left at the default date.
+                    guest.Birthday = reader1["dj_chushengriqi"] is DBNull ? new DateTime() : (DateTime)reader1["dj_chushengriqi"];
                     guest.RoomNo = roomNo;
                     guest.EnterTime = (DateTime)reader1["dj_ruzhushijian"];
                     list.Add(guest);
@@ -70,7 +69,7 @@ namespace PMS.Client.Police {
                 // The domestic parameters are cleared first. Otherwise the foreign query would
                 // bind the old values in the first two positions.
                 command.Parameters.Clear();
-                command.Parameters.AddWithValue("@roomNo", roomNo + "%");
+                command.Parameters.AddWithValue("@roomNo", roomNo);
                 command.Parameters.Add("@checkIn", OleDbType.Date).Value = checkInDateTime;
                 OleDbDataReader reader2 = command.ExecuteReader();
                 while (reader2.Read()) {
@@ -82,7 +81,7 @@ namespace PMS.Client.Police {
                     guest.IdCardNo = reader2["f_idnumber"].ToString();
                     guest.CountryCode = this.GetCountryCode(reader2["f_guoji"].ToString());
                     guest.ProvinceCode = " ";
-                    guest.Birthday = (DateTime)reader2["f_birth"];
+                    guest.Birthday = reader2["f_birth"] is DBNull ? new DateTime() : (DateTime)reader2["f_birth"];
                     guest.RoomNo = roomNo;
                     guest.EnterTime = (DateTime)reader2["f_ruzhushijian"];
                     list.Add(guest);
@@ -90,9 +89,10 @@ namespace PMS.Client.Police {
                 reader2.Close();
                 conn.Close();
             } catch(Exception e) {
-                // Any failure is only logged, and the guests read so far are still returned, so
-                // the caller can receive a partial list.
+                // Any failure is logged and passed on, so the caller never receives a partial
+                // list.
                 logger.Error("", e);
+                throw;
             } finally {
                 if (conn != null) {
                     conn.Close();
@@ -130,7 +130,10 @@ namespace PMS.Client.Police {
 
         private string GetProvinceCode(string id) {
             // Only the first two characters of the region code are used as the province key. A
-            // value shorter than two characters throws.
+            // value shorter than two characters is not found.
+            if (id.Length < 2) {
+                return " ";
+            }
             id = id.Substring(0, 2);
             if (provinceDic.ContainsKey(id)) {
                 return provinceDic[id];

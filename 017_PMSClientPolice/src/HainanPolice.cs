@@ -55,9 +55,9 @@ namespace PMS.Client.Police
 
                 OleDbCommand command = oleDbConnection.CreateCommand();
                 command.CommandText = "SELECT * FROM TINTERNALGUESTS WHERE FLIVEINROOMCODE LIKE ? AND FISLEAVE=0";
-                // LIKE with a trailing % is a prefix match, so room "12" also returns guests in
-                // "120" or "1201"; only rows with FISLEAVE=0 (not checked out) are read.
-                command.Parameters.AddWithValue("@roomNo", roomNo + "%");
+                // The room number has no wildcard, so LIKE matches the whole room number only;
+                // only rows with FISLEAVE=0 (not checked out) are read.
+                command.Parameters.AddWithValue("@roomNo", roomNo);
 
                 OleDbDataReader reader = command.ExecuteReader();
                 while (reader.Read())
@@ -87,7 +87,7 @@ namespace PMS.Client.Police
                 reader.Close();
 
                 // The command keeps the room-number parameter added for the first query, so the
-                // overseas query binds the same prefix value without adding it again.
+                // overseas query binds the same room number without adding it again.
                 command.CommandText = "SELECT * FROM TOVERSEASGUESTS WHERE FLIVEINROOMCODE LIKE ? AND FISLEAVE=0";
                 reader = command.ExecuteReader();
                 while (reader.Read())
@@ -113,9 +113,10 @@ namespace PMS.Client.Police
             }
             catch (Exception e)
             {
-                // Any failure, such as a bad date or sex value, stops reading and is only logged;
-                // the guests collected before the failure are still returned.
+                // Any failure, such as a bad date or sex value, stops reading and is logged and
+                // passed on, so the guests collected before the failure are not returned.
                 logger.Error("", e);
+                throw;
             }
             finally
             {
@@ -123,7 +124,7 @@ namespace PMS.Client.Police
                     oleDbConnection.Close();
             }
 
-            // The list is empty when nothing matches or the database cannot be opened.
+            // The list is empty when nothing matches.
             return result;
         }
 
@@ -157,7 +158,9 @@ namespace PMS.Client.Police
         private string GetProvinceCode(string id)
         { 
             // Only the first two characters of the canton code are looked up, so a code shorter
-            // than two characters throws.
+            // than two characters is not found.
+            if (id.Length < 2)
+                return " ";
             id = id.Substring(0, 2);
             if (provinceDic.ContainsKey(id))
                 return provinceDic[id];

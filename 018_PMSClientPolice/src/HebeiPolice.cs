@@ -43,7 +43,7 @@ namespace PMS.Client.Police
                 // TFSJ IS NULL keeps only guests not yet checked out; a guest who changed rooms
                 // has an open record that can match two rooms.
                 cmd.CommandText = "SELECT * FROM Gnlk WHERE RZFH LIKE ? AND TFSJ IS NULL"; //如果房间变化，则没有退房时间，入住房间有两个交集
-                cmd.Parameters.AddWithValue("@RZFH", "%" + roomNo + "%");
+                cmd.Parameters.AddWithValue("@RZFH", roomNo);
 
                 OleDbDataReader r = cmd.ExecuteReader();
                 while (r.Read())
@@ -74,9 +74,9 @@ namespace PMS.Client.Police
                 }
                 r.Close();
 
-                // The command and its "%roomNo%" parameter are reused, so this foreign-guest query
-                // matches rooms the same way as the domestic one; LIKE also matches any room
-                // number containing roomNo, e.g. "12" matches "112" and "1201".
+                // The command and its roomNo parameter are reused, so this foreign-guest query
+                // matches rooms the same way as the domestic one; with no wildcard, LIKE matches
+                // the whole room number only.
                 cmd.CommandText = "SELECT * FROM Jwlk WHERE RZFH LIKE ? AND TFSJ IS NULL";
                 r = cmd.ExecuteReader();
                 while (r.Read())
@@ -105,6 +105,7 @@ namespace PMS.Client.Police
             catch (Exception ex)
             {
                 System.Windows.Forms.MessageBox.Show(ex.Message);
+                throw;
             }
             finally
             {
@@ -149,7 +150,9 @@ namespace PMS.Client.Police
         private string GetProvinceCode(string id)
         {
             // Only the first two characters of SSXQ pick the province; a value shorter than two
-            // characters throws.
+            // characters is not found.
+            if (id.Length < 2)
+                return " ";
             id = id.Substring(0, 2);
             if (provinceDic.ContainsKey(id))
                 return provinceDic[id];

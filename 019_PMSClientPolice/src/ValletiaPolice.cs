@@ -59,9 +59,9 @@ namespace PMS.Client.Police
 
                 //--临时住宿
                 command.CommandText = "SELECT * FROM cguester WHERE DJ_RUZHUFANGHAO like ? AND DJ_TUIFANGSHIJIAN IS NULL";
-                // The room number is matched as a substring, so "1" also matches "101" and "110".
+                // The room number has no wildcard, so like matches the whole room number only.
                 // Only rows with no checkout time are returned.
-                command.Parameters.AddWithValue("@room", "%" + roomNo + "%");
+                command.Parameters.AddWithValue("@room", roomNo);
 
                 OleDbDataReader reader = command.ExecuteReader();
 
@@ -96,8 +96,8 @@ namespace PMS.Client.Police
 
                     guestInfo.Address = reader["DJ_XIANGZHI"].ToString().Trim();
 
-                    // A null date in the database cannot be cast to DateTime and ends the lookup.
-                    guestInfo.Birthday = (DateTime)reader["DJ_CHUSHENGRIQI"];
+                    // A null date in the database is left at the default date.
+                    guestInfo.Birthday = reader["DJ_CHUSHENGRIQI"] is DBNull ? new DateTime() : (DateTime)reader["DJ_CHUSHENGRIQI"];
 
                     guestInfo.RoomNo = roomNo;
 
@@ -114,7 +114,7 @@ namespace PMS.Client.Police
                 // The command is reused, so the domestic room parameter is removed to leave
                 // exactly one value for the single placeholder.
                 command.Parameters.Clear();
-                command.Parameters.AddWithValue("@room", "%" + roomNo + "%");
+                command.Parameters.AddWithValue("@room", roomNo);
                 reader = command.ExecuteReader();
 
                 while (reader.Read())
@@ -139,7 +139,7 @@ namespace PMS.Client.Police
 
                     guestInfo.Address = "";
 
-                    guestInfo.Birthday = (DateTime)reader["f_birth"];
+                    guestInfo.Birthday = reader["f_birth"] is DBNull ? new DateTime() : (DateTime)reader["f_birth"];
 
                     guestInfo.RoomNo = roomNo;
 
@@ -156,9 +156,10 @@ namespace PMS.Client.Police
             }
             catch (Exception e)
             {
-                // Any failure is only logged. The caller receives whatever guests were read before
-                // the failure, possibly an empty list.
+                // Any failure is logged and passed on. The caller never receives the guests read
+                // before the failure as the complete list.
                 logger.Error("", e);
+                throw;
             }
             finally
             {
@@ -250,7 +251,11 @@ namespace PMS.Client.Police
         private string GetProvinceCode(string id)
         {
             // Only the first two characters select the province, so "110105" is looked up as "11".
-            // A value shorter than two characters throws.
+            // A value shorter than two characters is not found.
+            if (id.Length < 2)
+            {
+                return " ";
+            }
             id = id.Substring(0, 2);
             if (provinceDic.ContainsKey(id))
             {

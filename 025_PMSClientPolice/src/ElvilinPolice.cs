@@ -43,9 +43,8 @@ namespace PMS.Client.Police
                 cnn.Open();
                 OleDbCommand cmd = cnn.CreateCommand();
                 cmd.CommandText = "SELECT * FROM T_LocalGuest WHERE F_LoginRoom like ? AND F_LogoutTime >= ?";
-                // Appending % makes this a prefix match, so room 12 also matches rows whose room
-                // starts with 12, such as 120.
-                cmd.Parameters.AddWithValue("@room", roomNo + "%");
+                // The room number has no wildcard, so like matches the whole room number only.
+                cmd.Parameters.AddWithValue("@room", roomNo);
                 // The logout time is stored as fixed-width digit text, so comparing it as a string
                 // orders it chronologically; the check-in time must use this same format.
                 cmd.Parameters.AddWithValue("@logout", checkInDateTime.ToString("yyyyMMddHHmm"));
@@ -74,7 +73,7 @@ namespace PMS.Client.Police
                 }
                 sReader.Close();
 
-                // The second query reuses the command, so the room prefix and logout parameters
+                // The second query reuses the command, so the room number and logout parameters
                 // bound for the local-guest query apply to it unchanged.
                 cmd.CommandText = "SELECT * FROM T_ForeignGuest WHERE F_LoginRoom like ? AND F_LogoutTime >= ?";
                 sReader = cmd.ExecuteReader();
@@ -98,9 +97,10 @@ namespace PMS.Client.Police
             }
             catch (Exception ex)
             {
-                // Any failure, including a bad sex value, ends reading; rows already added are
-                // still returned.
+                // Any failure, including a bad sex value, ends reading and is passed on; rows
+                // already added are not returned.
                 logger.Error("", ex);
+                throw;
             }
             finally
             {

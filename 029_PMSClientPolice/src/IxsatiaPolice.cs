@@ -36,10 +36,9 @@ namespace PMS.Client.Police {
                 cn.Open();
                 OleDbCommand command = cn.CreateCommand();
                 command.CommandText = "SELECT * FROM T_GUEST WHERE ROOMID like ? AND ETIME = ''";
-                // LIKE with a trailing % matches by prefix, so room "12" also returns guests in
-                // "120" or "121"; only rows whose ETIME is an empty string match, and a NULL ETIME
-                // does not.
-                command.Parameters.AddWithValue("@roomNo", roomNo + "%");
+                // The room number has no wildcard, so LIKE matches the whole room number only;
+                // only rows whose ETIME is an empty string match, and a NULL ETIME does not.
+                command.Parameters.AddWithValue("@roomNo", roomNo);
                 OleDbDataReader beReader = command.ExecuteReader();
                 while (beReader.Read()) {
                     GuestInfo guestInfo = new GuestInfo();
@@ -83,6 +82,7 @@ namespace PMS.Client.Police {
                 cn.Close();
             } catch (Exception e) {
                 logger.Error("", e);
+                throw;
             } finally {
                 if (cn != null) {
                     cn.Close();
@@ -120,7 +120,10 @@ namespace PMS.Client.Police {
         //省份转换
         private string GetProvinceCode(string id) {
             // The key is the first two characters of the ID code; a code shorter than two
-            // characters throws.
+            // characters is not found.
+            if (id.Length < 2) {
+                return " ";
+            }
             id = id.Substring(0, 2);
             if (provinceDic.ContainsKey(id)) {
                 return provinceDic[id];

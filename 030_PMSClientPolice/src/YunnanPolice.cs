@@ -46,9 +46,8 @@ namespace PMS.Client.Police
                 OleDbCommand cmd = conn.CreateCommand();
                 // Only rows whose TUIFANGSHIJIAN contains a dot are returned.
                 cmd.CommandText = "SELECT * FROM NATIVE WHERE RUZHUFANGHAO like ? AND TUIFANGSHIJIAN like '%.%'";
-                // The wildcards make this a substring match, so "101" also matches rooms such as
-                // "1101".
-                cmd.Parameters.AddWithValue("@roomNo", "%" + roomNo + "%");
+                // The room number has no wildcard, so like matches the whole room number only.
+                cmd.Parameters.AddWithValue("@roomNo", roomNo);
                 OleDbDataReader reader = cmd.ExecuteReader();
                 while (reader.Read())
                 {
@@ -105,9 +104,10 @@ namespace PMS.Client.Police
             }
             catch ( Exception ex )
             {
-                // Any failure, including a bad date or a short province string, ends reading. The
-                // guests added before it are still returned, and the error is only logged.
+                // Any failure, such as a bad date, ends reading. The error is logged and passed
+                // on, so the guests added before it are not returned.
                 logger.Error("", ex);
+                throw;
             }
             finally
             {
@@ -163,7 +163,9 @@ namespace PMS.Client.Police
         private string GetProvinceCode(string id)
         {
             // The first two characters are the lookup key, e.g. "云南省昆明市" gives "云南". A value
-            // shorter than two characters throws.
+            // shorter than two characters is not found.
+            if (id.Length < 2)
+                return " ";
             id = id.Substring(0, 2);
             if (provinceDic.ContainsKey(id))
                 return provinceDic[id];

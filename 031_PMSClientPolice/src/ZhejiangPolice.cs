@@ -42,10 +42,10 @@ namespace PMS.Client.Police
                 conn.Open();
                 OleDbCommand cmd = conn.CreateCommand();
 
-                // The room number is matched as a prefix, so "12" also returns rooms "120" and
-                // "1201"; a null ldsj means the guest is still checked in.
+                // The room number has no wildcard, so like matches the whole room number only; a
+                // null ldsj means the guest is still checked in.
                 cmd.CommandText = "SELECT * FROM jb_tab WHERE fh like ? AND ldsj IS NULL";
-                cmd.Parameters.AddWithValue("@fh", roomNo + "%");
+                cmd.Parameters.AddWithValue("@fh", roomNo);
 
 
                 OleDbDataReader dr = cmd.ExecuteReader();
@@ -53,8 +53,8 @@ namespace PMS.Client.Police
                 {
                     GuestInfo g = new GuestInfo();
                     // xb must hold an integer, since int.Parse throws on empty or non-numeric
-                    // text; the exception ends the whole read and the catch block returns only the
-                    // guests added so far.
+                    // text; the exception ends the whole read and the catch block logs it and
+                    // passes it on.
                     g.GenderID = GetGenderID(int.Parse(dr["xb"].ToString().Trim()));
                     g.SalutationID = GetSalutationID(g.GenderID);
                     g.IdCardNo = dr["lksx"].ToString();
@@ -83,9 +83,9 @@ namespace PMS.Client.Police
                         g.Nationality = GetNationality(dr["mz"].ToString().Trim());
                         g.Address = GetCityName(dr["jg"].ToString()) + dr["zz"].ToString().Trim();
                     }
-                    // csrq and rzsj are cast directly, so a null value throws and stops the read
-                    // in the same way.
-                    g.Birthday = (DateTime)dr["csrq"];
+                    // A null csrq is left at the default date; rzsj is cast directly, so a null
+                    // value throws and stops the read in the same way.
+                    g.Birthday = dr["csrq"] is DBNull ? new DateTime() : (DateTime)dr["csrq"];
                     g.RoomNo = roomNo;
                     g.EnterTime = (DateTime)dr["rzsj"];
                     lst.Add(g);
@@ -96,6 +96,7 @@ namespace PMS.Client.Police
             catch (Exception e)
             {
                 logger.Error("", e);
+                throw;
             }
             finally
             {
@@ -157,7 +158,11 @@ namespace PMS.Client.Police
         private string GetProvinceCode(string id)
         {
             // Only the first two characters of jg are used as the province key; a value shorter
-            // than two characters throws.
+            // than two characters is not found.
+            if (id.Length < 2)
+            {
+                return " ";
+            }
             id = id.Substring(0, 2);
             if (provinceDic.ContainsKey(id))
             {

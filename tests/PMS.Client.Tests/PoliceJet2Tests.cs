@@ -11,7 +11,8 @@ namespace PMS.Client.Tests
     /// <summary>
     /// The Jet police plug-ins 020 021 025 028 029 030 031, each loaded by PoliceManager from bin/ and reading a
     /// small database made from a script: the guests in room 8101 come back with the codes of the area's
-    /// dictionaries (name|id card type|country|province|nation|address); the checked-out guest does not.
+    /// dictionaries (name|id card type|country|province|nation|address); the checked-out guest does not, nor does
+    /// a guest of room 81010 where there is one.
     /// </summary>
     public class PoliceJet2Tests
     {
@@ -62,8 +63,10 @@ INSERT INTO T_GWLK VALUES ('8101', '', 'John', 'Smith', '1', '14', 'P123', 'USA'
 CREATE TABLE T_LocalGuest (F_LoginRoom, F_LogoutTime, F_Name, F_Sex, F_CardType, F_CardNum, F_Nationality, F_HomeAddress, F_Birthday, F_LoginTime);
 INSERT INTO T_LocalGuest VALUES ('8101', '202405031200', '张三', '1', '11', '440101198001011234', '回族', '广州', '19800101', '202405011000');
 INSERT INTO T_LocalGuest VALUES ('8101', '202404021200', '李四', '2', '11', '440101198001011234', '汉族', '广州', '19800101', '202404011000');
+INSERT INTO T_LocalGuest VALUES ('81010', '202405031200', '王五', '1', '11', '440101198001011234', '汉族', '广州', '19800101', '202405011000');
 CREATE TABLE T_ForeignGuest (F_LoginRoom, F_LogoutTime, F_EnglishName, F_EnglishsurName, F_Sex, F_ViseType, F_ViseNum, F_NationNality, F_Birthday, F_LoginTime);
-INSERT INTO T_ForeignGuest VALUES ('8101', '202405031200', 'John', 'Smith', '1', '14', 'P123', 'USA', '19700203', '202405011000');",
+INSERT INTO T_ForeignGuest VALUES ('8101', '202405031200', 'John', 'Smith', '1', '14', 'P123', 'USA', '19700203', '202405011000');
+INSERT INTO T_ForeignGuest VALUES ('81010', '202405031200', 'Jane', 'Doe', '2', '14', 'P456', 'USA', '19700203', '202405011000');",
                 "张三|11|geo.cn|440000|03|广州", "John Smith|114|geo.us| ||");
         }
 
@@ -100,9 +103,12 @@ INSERT INTO T_GUEST VALUES ('8101', '202404021000', '100', '李四', '2', '11', 
 CREATE TABLE NATIVE (RUZHUFANGHAO, TUIFANGSHIJIAN, XINGMING, XINGBIE, ZHENGJIANMINGCHENG, ZHENGJIANHAOMA, SHENGSHIXIAN, MINZU, XIANGZHI, CHUSHENGRIQI, RUZHUSHIJIAN);
 INSERT INTO NATIVE VALUES ('8101', '    .  .     ', '张三', '女', '身份证', '530102198001011234', '云南省昆明市', '彝族', '昆明', '1980-01-01', '2024-05-01 10:00');
 INSERT INTO NATIVE VALUES ('8101', '2024-04-02 12:00', '李四', '男', '身份证', '530102198001011234', '云南省昆明市', '汉族', '昆明', '1980-01-01', '2024-04-01 10:00');
+INSERT INTO NATIVE VALUES ('81010', '    .  .     ', '王五', '男', '身份证', '530102198001011234', '云南省昆明市', '汉族', '昆明', '1980-01-01', '2024-05-01 10:00');
+INSERT INTO NATIVE VALUES ('8101', '    .  .     ', '赵六', '女', '身份证', '530102198001011234', '', '彝族', '昆明', '1981-01-01', '2024-05-01 10:00');
 CREATE TABLE FOREIGNER (RUZHUFANGHAO, TUIFANGSHIJIAN, YINGWENXM, XINGBIE, ZHENGJIANMC, ZHENGJIANHM, GUOJIDIQU, CHUSHENGRIQI, RUZHUSHIJIAN);
-INSERT INTO FOREIGNER VALUES ('8101', '    .  .     ', 'JOHN SMITH', '男', '护照', 'P123', '美国', '1970-02-03', '2024-05-01 10:00');",
-                "张三|11|geo.cn|530000|07|昆明", "JOHN SMITH|114|geo.us|||");
+INSERT INTO FOREIGNER VALUES ('8101', '    .  .     ', 'JOHN SMITH', '男', '护照', 'P123', '美国', '1970-02-03', '2024-05-01 10:00');
+INSERT INTO FOREIGNER VALUES ('81010', '    .  .     ', 'JANE DOE', '女', '护照', 'P456', '美国', '1970-02-03', '2024-05-01 10:00');",
+                "张三|11|geo.cn|530000|07|昆明", "赵六|11|geo.cn| |07|昆明", "JOHN SMITH|114|geo.us|||");
         }
 
         [Fact]
@@ -116,6 +122,19 @@ INSERT INTO jb_tab VALUES ('8101', '2024-04-02 10:00:00', 0, '2', '李四', '', 
 CREATE TABLE dmxzqh_tab (dmzm, dmqc);
 INSERT INTO dmxzqh_tab VALUES ('330102', '浙江省杭州市上城区');",
                 "张三|11|geo.cn|330000|11|浙江省杭州市上城区解放路1号", "John Smith|114|geo.us|||");
+        }
+
+        [Theory]
+        [InlineData("Elvilin")]
+        [InlineData("Ixsatia")]
+        [InlineData("Yunnan")]
+        [InlineData("Zhejiang")]
+        public void LookUpFailsWhenTheDatabaseCannotBeOpened(string area)
+        {
+            PoliceSettingManager.GetInstance().StoreSetting(new AreaSetting { DataFilePath = Path.Combine(TestEnv.NewDir("Police" + area), "guests.mdb"), Password = "" });
+            TestEnv.Configure(s => s.PoliceSetting.AreaPath = area);
+            TestEnv.Reset(typeof(PoliceManager));
+            Assert.ThrowsAny<Exception>(() => PoliceManager.GetInstance().Police.FindGuests("8101", CheckIn));
         }
     }
 }

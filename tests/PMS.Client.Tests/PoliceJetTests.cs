@@ -17,7 +17,8 @@ namespace PMS.Client.Tests
     /// The Jet police plug-ins 005 006 009 016 017 018 019, each loaded by PoliceManager from bin/ and reading a
     /// small database made from a script (018: a folder of one-table files): the guests in room 8101 come back
     /// with the codes of the area's dictionaries (name|id card type|country|province|nation|address); the
-    /// checked-out guest does not. Welsalor is asked through PoliceSocketServer.
+    /// checked-out guest does not, nor does a guest of room 81010 where there is one. Welsalor is asked through
+    /// PoliceSocketServer.
     /// </summary>
     public class PoliceJetTests
     {
@@ -77,8 +78,11 @@ namespace PMS.Client.Tests
 CREATE TABLE dengji (dj_ruzhufanghao, dj_tuifangshijian DATETIME, dj_xingming, dj_xingbie, dj_zhengjianleixing, dj_zhengjianhaoma, dj_shengshixian, dj_minzu, dj_xiangzhi, dj_chushengriqi DATETIME, dj_ruzhushijian DATETIME);
 INSERT INTO dengji VALUES ('8101', NULL, '张三', '1', '11', '110101', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
 INSERT INTO dengji VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '110101', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+INSERT INTO dengji VALUES ('81010', NULL, '王五', '1', '11', '110101', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO dengji VALUES ('8102', NULL, '赵六', '', '11', '110101', '110101', '01', '北京', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
 CREATE TABLE Foreigner (f_room, f_tuifangshijian DATETIME, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
-INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 'USA', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"), port);
+INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 'USA', '1970-02-03 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO Foreigner VALUES ('81010', NULL, 'Jane', 'Doe', '2', '14', 'P456', 'USA', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"), port);
             TestEnv.Reset(typeof(PoliceSocketServer));
             PoliceSocketServer server = PoliceSocketServer.GetInstance();
             server.Start();
@@ -92,6 +96,8 @@ INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 
                     XElement.Parse(reply.TrimEnd('\0')).Elements("Guest").Select(g => string.Join("|", g.Elements().Select(e => e.Value))));
                 Assert.Equal("<PoliceResponse></PoliceResponse>\0", Ask(port, "<x><room>9999</room><time>2024-05-01 08:10:00</time></x>"));
                 Assert.Equal("", Ask(port, "<x><room>8101</room>"));
+                // A guest row that cannot be read fails the look-up: no reply rather than an empty one.
+                Assert.Equal("", Ask(port, "<x><room>8102</room><time>2024-05-01 08:10:00</time></x>"));
             }
             finally
             {
@@ -107,9 +113,13 @@ INSERT INTO Foreigner VALUES ('8101', NULL, 'John', 'Smith', '2', '14', 'P123', 
 CREATE TABLE dengji (dj_ruzhufanghao, dj_tuifangshijian DATETIME, dj_xingming, dj_xingbie, dj_zhengjianleixing, dj_zhengjianhaoma, dj_shengshixian, dj_minzu, dj_xiangzhi, dj_chushengriqi DATETIME, dj_ruzhushijian DATETIME);
 INSERT INTO dengji VALUES ('8101', '2024-05-03 12:00:00', '张三', '1', '11', '310101', '310101', '03', '上海', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
 INSERT INTO dengji VALUES ('8101', '2024-04-02 12:00:00', '李四', '2', '11', '310101', '310101', '01', '上海', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+INSERT INTO dengji VALUES ('81010', '2024-05-03 12:00:00', '王五', '1', '11', '310101', '310101', '01', '上海', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO dengji VALUES ('8101', '2024-05-03 12:00:00', '赵六', '2', '11', '310101', '3', '01', '上海', '1981-01-01 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO dengji VALUES ('8101', '2024-05-03 12:00:00', '钱七', '1', '11', '310101', '310101', '03', '上海', NULL, '2024-05-01 10:00:00');
 CREATE TABLE Foreigner (f_room, f_tuifangshijian DATETIME, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
-INSERT INTO Foreigner VALUES ('8101', '2024-05-03 12:00:00', 'John', 'Smith', '1', '14', 'P123', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"),
-                "张三|11|geo.cn|310000|回族|上海", "John Smith|14|geo.gb| ||");
+INSERT INTO Foreigner VALUES ('8101', '2024-05-03 12:00:00', 'John', 'Smith', '1', '14', 'P123', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO Foreigner VALUES ('81010', '2024-05-03 12:00:00', 'Jane', 'Doe', '2', '14', 'P456', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"),
+                "张三|11|geo.cn|310000|回族|上海", "赵六|11|geo.cn| |汉族|上海", "钱七|11|geo.cn|310000|回族|上海", "John Smith|14|geo.gb| ||");
         }
 
         const string Nations = @"
@@ -150,8 +160,10 @@ INSERT INTO [foreign] VALUES ('8101', '0', 'John', 'Smith', '1', '14', 'P123', '
 CREATE TABLE TINTERNALGUESTS (FLIVEINROOMCODE, FISLEAVE, FNAME, FSEX, FPAPERTYPE, FPAPERCODE, FCANTONCODE, FFOLK, FGUESTADDRESS, FBIRTHDAY, FLIVEINTIME);
 INSERT INTO TINTERNALGUESTS VALUES ('8101', 0, '张三', '1', '11', '460100', '460100', '08', '海口', '19800101', '202405011000');
 INSERT INTO TINTERNALGUESTS VALUES ('8101', 1, '李四', '2', '11', '460100', '460100', '01', '海口', '19800101', '202404011000');
+INSERT INTO TINTERNALGUESTS VALUES ('81010', 0, '王五', '1', '11', '460100', '460100', '01', '海口', '19800101', '202405011000');
 CREATE TABLE TOVERSEASGUESTS (FLIVEINROOMCODE, FISLEAVE, FENFIRSTNAME, FENLASTNAME, FSEX, FPAPERTYPE, FPAPERCODE, FNATIONALITY, FBIRTHDAY, FLIVEINTIME);
-INSERT INTO TOVERSEASGUESTS VALUES ('8101', 0, 'John', 'Smith', '1', '14', 'P123', 'JPN', '19700203', '202405011000');"),
+INSERT INTO TOVERSEASGUESTS VALUES ('8101', 0, 'John', 'Smith', '1', '14', 'P123', 'JPN', '19700203', '202405011000');
+INSERT INTO TOVERSEASGUESTS VALUES ('81010', 0, 'Jane', 'Doe', '2', '14', 'P456', 'JPN', '19700203', '202405011000');"),
                 "张三|11|geo.cn|460000|壮族|海口", "John Smith|14|geo.jp| ||");
         }
 
@@ -162,8 +174,10 @@ INSERT INTO TOVERSEASGUESTS VALUES ('8101', 0, 'John', 'Smith', '1', '14', 'P123
 CREATE TABLE Gnlk (RZFH, TFSJ, XM, XB, ZJLX, ZJHM, SSXQ, MZ, XZ, CSRQ, RZSJ);
 INSERT INTO Gnlk VALUES ('8101', NULL, '张三', '1', '11', '130102', '130102', '08', '建设路1号', '19800101', '202405011000');
 INSERT INTO Gnlk VALUES ('8101', '202404021000', '李四', '2', '11', '130102', '130102', '01', '', '19800101', '202404011000');
+INSERT INTO Gnlk VALUES ('81010', NULL, '王五', '1', '11', '130102', '130102', '01', '', '19800101', '202405011000');
 CREATE TABLE Jwlk (RZFH, TFSJ, XM, XB, ZJLX, ZJHM, GJ, CSRQ, RZSJ);
 INSERT INTO Jwlk VALUES ('8101', NULL, 'John Smith', '1', '14', 'P123', 'USA ', '19700203', '202405011000');
+INSERT INTO Jwlk VALUES ('81010', NULL, 'Jane Doe', '2', '14', 'P456', 'USA ', '19700203', '202405011000');
 CREATE TABLE Xzqh (DM, MC);
 INSERT INTO Xzqh VALUES ('130102', '河北省石家庄市长安区');", "Gnlk", "Jwlk", "Xzqh"),
                 "张三|11|geo.cn|130000|壮族|河北省石家庄市长安区建设路1号", "John Smith|14|geo.us|||");
@@ -176,9 +190,21 @@ INSERT INTO Xzqh VALUES ('130102', '河北省石家庄市长安区');", "Gnlk", 
 CREATE TABLE cguester (DJ_RUZHUFANGHAO, DJ_TUIFANGSHIJIAN, DJ_XINGMING, DJ_XINGBIE, DJ_ZHENGJIANLEIXING, DJ_ZHENGJIANHAOMA, DJ_SHENGSHIXIAN, DJ_MINZU, DJ_XIANGZHI, DJ_CHUSHENGRIQI DATETIME, DJ_RUZHUSHIJIAN DATETIME);
 INSERT INTO cguester VALUES ('8101', NULL, '张三', '2', '11', '310101', '310101', '01', '人民路1号', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
 INSERT INTO cguester VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '310101', '310101', '01', '', '1980-01-01 00:00:00', '2024-04-01 10:00:00');
+INSERT INTO cguester VALUES ('81010', NULL, '王五', '1', '11', '310101', '310101', '01', '', '1980-01-01 00:00:00', '2024-05-01 10:00:00');
 CREATE TABLE eguester (f_room, f_tuifangshijian, f_firstname, f_lastname, f_xingbie, f_idtype, f_idnumber, f_guoji, f_birth DATETIME, f_ruzhushijian DATETIME);
-INSERT INTO eguester VALUES ('8101', NULL, 'John', 'Smith', '1', '14', 'P123', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"),
+INSERT INTO eguester VALUES ('8101', NULL, 'John', 'Smith', '1', '14', 'P123', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');
+INSERT INTO eguester VALUES ('81010', NULL, 'Jane', 'Doe', '2', '14', 'P456', 'GBR', '1970-02-03 00:00:00', '2024-05-01 10:00:00');"),
                 "张三|11|geo.cn|310000|汉族|人民路1号", "John Smith|14|geo.gb|||");
+        }
+
+        [Theory]
+        [InlineData("Shanghai")]
+        [InlineData("Hainan")]
+        [InlineData("Valletia")]
+        public void LookUpFailsWhenTheDatabaseCannotBeOpened(string area)
+        {
+            Use(area, Path.Combine(TestEnv.NewDir("Police" + area), "guests.mdb"));
+            Assert.ThrowsAny<Exception>(() => PoliceManager.GetInstance().Police.FindGuests("8101", CheckIn));
         }
     }
 }
