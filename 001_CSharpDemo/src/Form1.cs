@@ -118,6 +118,7 @@ namespace CSharpDemo
                 this.textBoxDisplayResult.Text += nRv.ToString();
                 this.textBoxDisplayResult.Text += "\r\n";
                 this.textBoxDisplayResult.Text += "采集图像失败";
+                return;
             }
 
 
@@ -423,6 +424,7 @@ namespace CSharpDemo
                     this.textBoxDisplayResult.Text += nRv.ToString();
                     this.textBoxDisplayResult.Text += "\r\n";
                     this.textBoxDisplayResult.Text += "采集图像失败";
+                    return;
                 }
 
                 int[] cSubTypeID = new int[1];

@@ -2,6 +2,7 @@ namespace PMS.Client.Vod
 {
     using System;
     using System.Windows.Forms;
+    using PMS.Client.Manager;
 
     //本文件只是用于手动测试VOD接口是否工作正常
     static class Program
@@ -16,6 +17,7 @@ namespace PMS.Client.Vod
 
             // Runs once, after the form is closed, and polls the database a single time.
             WelmelioVod vod = new WelmelioVod();
+            vod.SetVodBillManager(new VodBillManager());
             vod.StartMonitor();
         }
     }

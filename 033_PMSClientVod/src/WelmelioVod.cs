@@ -48,7 +48,7 @@ namespace PMS.Client.Vod
 
         /// <summary>
         /// Skips the database when the file's write time is unchanged since the last poll. The time
-        /// is recorded before reading, so a failed read is not retried until the file changes
+        /// is recorded before reading and forgotten when the pass fails, so the next poll reads
         /// again.
         /// </summary>
         private bool HandleNewVodBill()
@@ -67,12 +67,13 @@ namespace PMS.Client.Vod
             {
                 conn.Open();
                 OleDbCommand comm = conn.CreateCommand();
-                // ZT='1' marks charges not yet billed; they are reset to '0' below once billed.
+                // ZT='1' marks charges not yet billed; they are reset to '0' below, then billed.
                 string commandText = string.Format("SELECT * FROM Vjdetail WHERE ZT='1'");
                 comm.CommandText = commandText;
                 OleDbDataReader reader = comm.ExecuteReader();
                 string ids = "";
                 List<object> idValues = new List<object>();
+                List<VodBill> vodBills = new List<VodBill>();
                 while (reader.Read())
                 {
                     VodBill vodBill = new VodBill();
@@ -83,9 +84,9 @@ namespace PMS.Client.Vod
                     vodBill.TimeSpan = int.Parse(reader["SSSJ"].ToString()) * 60;
                     vodBill.Money = double.Parse(reader["JF"].ToString());
 
-                    // Bills are created while rows are read; if the later update fails, the same
-                    // rows stay at ZT='1' and are billed again on the next poll.
-                    vodBillManager.CreateVodBill(vodBill);
+                    // Bills are created only after the update below has marked these rows; if it
+                    // fails, no bill is created and the rows stay at ZT='1' for the next poll.
+                    vodBills.Add(vodBill);
 
                     // One placeholder per row, e.g. three rows give "?,?,?" after the trailing
                     // comma is trimmed.
@@ -107,11 +108,16 @@ namespace PMS.Client.Vod
                     }
                     comm.ExecuteNonQuery();
                 }
+                foreach (VodBill vodBill in vodBills)
+                {
+                    vodBillManager.CreateVodBill(vodBill);
+                }
                 conn.Close();
             }
             catch (Exception e)
             {
                 logger.Error("", e);
+                lastFileWriteTime = DateTime.MinValue;
                 success = false;
             }
             finally
@@ -139,6 +145,7 @@ namespace PMS.Client.Vod
             out string errorInfo)
         {
             bool success = true;
+            errorInfo = "";
             string connectionStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + setting.DataFilePath;
             OleDbConnection conn = new OleDbConnection();
             conn.ConnectionString = connectionStr;
@@ -183,6 +190,7 @@ namespace PMS.Client.Vod
             catch (Exception e)
             {
                 logger.Error("", e);
+                errorInfo = e.Message;
                 success = false;
             }
             finally
@@ -193,14 +201,13 @@ namespace PMS.Client.Vod
                 }
             }
 
-            // Always empty; failures are reported only through the return value and the log.
-            errorInfo = "";
             return success;
         }
 
         public bool Close(string roomNo, out string errorInfo)
         {
             bool success = true;
+            errorInfo = "";
             string connectionStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + setting.DataFilePath;
             OleDbConnection conn = new OleDbConnection();
             conn.ConnectionString = connectionStr;
@@ -220,6 +227,7 @@ namespace PMS.Client.Vod
             catch (Exception e)
             {
                 logger.Error("", e);
+                errorInfo = e.Message;
                 success = false;
             }
             finally
@@ -229,7 +237,6 @@ namespace PMS.Client.Vod
                     conn.Close();
                 }
             }
-            errorInfo = "";
             return success;
         }
     }

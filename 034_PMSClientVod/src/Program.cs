@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using PMS.Client.Manager;
 using PMS.Client.Vod;
 
 namespace PMS.Client.Vod
@@ -19,6 +20,7 @@ namespace PMS.Client.Vod
             Application.Run(new UnionfriendSettingForm());
 
             UnionfriendVod vod = new UnionfriendVod();
+            vod.SetVodBillManager(new VodBillManager());
             vod.StartMonitor();
         }
     }

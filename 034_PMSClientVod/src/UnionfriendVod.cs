@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using System.Data.Odbc;
@@ -85,8 +86,9 @@ namespace PMS.Client.Vod
         }
 
         /// <summary>
-        /// Returns false on any error, so the whole pass stops at the first bad row and the reset
-        /// to '0' below does not run.
+        /// Returns false on any error. A row that cannot be read stops the pass before any row is
+        /// reset to '0' or billed; the rows read are then reset one by one, each billed once reset,
+        /// so a failed reset leaves that row and the rest flagged for the next pass.
         /// </summary>
         private bool HandleNewVodBill()
         {
@@ -97,6 +99,8 @@ namespace PMS.Client.Vod
                 string cond = string.Format("SELECT * FROM vodclr WHERE Modsts='1'");
                 odbcCommand.CommandText = cond;
                 OdbcDataReader odbcDataReader = odbcCommand.ExecuteReader();
+                List<VodBill> vodBills = new List<VodBill>();
+                List<object[]> keys = new List<object[]>();
                 while (odbcDataReader.Read())
                 {
                     VodBill vodBill = new VodBill();
@@ -113,14 +117,22 @@ namespace PMS.Client.Vod
                     vodBill.Note = odbcDataReader["Pgm_name"].ToString();
                     vodBill.TimeSpan = 0;
                     vodBill.Money = Double.Parse(odbcDataReader["Pgm_amt"].ToString());
-                    vodBillManager.CreateVodBill(vodBill);
+                    vodBills.Add(vodBill);
+                    keys.Add(new object[] { odbcDataReader["Usr_id"], odbcDataReader["Str_time"] });
                 }
                 odbcDataReader.Close();
                 
-                //更新Modsts字段为 0, 说明该行数据已经处理过
-                cond = "UPDATE vodclr SET Modsts='0' WHERE Modsts='1'";
+                //逐行更新读到的行的Modsts字段为 0, 说明该行数据已经处理过, 再生成该行的账单
+                cond = "UPDATE vodclr SET Modsts='0' WHERE Usr_id=? AND Str_time=?";
                 odbcCommand.CommandText = cond;
-                odbcCommand.ExecuteNonQuery();
+                for (int i = 0; i < vodBills.Count; i++)
+                {
+                    odbcCommand.Parameters.Clear();
+                    odbcCommand.Parameters.AddWithValue("@Usr_id", keys[i][0]);
+                    odbcCommand.Parameters.AddWithValue("@Str_time", keys[i][1]);
+                    odbcCommand.ExecuteNonQuery();
+                    vodBillManager.CreateVodBill(vodBills[i]);
+                }
 
             }
             catch (Exception e)
@@ -138,6 +150,7 @@ namespace PMS.Client.Vod
         public bool Open(string roomNo, int level, string guestNames, int genderId, DateTime checkInTime, DateTime checkOutTime, out string errorInfo)
         {
             bool isOk = true;
+            errorInfo = "";
             try
             {
                 if (conn.State != ConnectionState.Open)
@@ -164,10 +177,10 @@ namespace PMS.Client.Vod
             catch (Exception e)
             {
                 logger.Error("", e);
+                errorInfo = e.Message;
                 isOk = false;
             }
 
-            errorInfo = "";
             return isOk;
         }
 
@@ -178,6 +191,7 @@ namespace PMS.Client.Vod
         public bool Close(string roomNo, out string errorInfo)
         {
             bool isOk = true;
+            errorInfo = "";
             try
             {
                 if (conn.State != ConnectionState.Open)
@@ -192,9 +206,9 @@ namespace PMS.Client.Vod
             catch (Exception e)
             {
                 logger.Error("", e);
+                errorInfo = e.Message;
                 isOk = false;
             }
-            errorInfo = "";
             return isOk;
         }
 

@@ -45,9 +45,28 @@ namespace PMS.Client.Tests
                 Assert.StartsWith("识别成功", result);
                 Assert.Contains("姓名:张三", result);
                 Assert.Contains("公民身份号码:110101198001020011", result);
+                Assert.True(File.Exists(image));
+                Assert.True(File.Exists(head));
+
+                // With the card gone the capture fails: its return code is shown and the last card is neither
+                // recognised nor saved again.
+                File.Delete(image);
+                File.Delete(head);
+                string card = Path.Combine(TestEnv.BinDir, "CSharpDemo", "card.txt");
+                File.Move(card, card + ".away");
+                try
+                {
+                    result = Click(form, "btnScanAndRecog_Click");
+                }
+                finally
+                {
+                    File.Move(card + ".away", card);
+                }
+                Assert.StartsWith("返回值:-1", result);
+                Assert.EndsWith("采集图像失败", result);
             }
-            Assert.True(File.Exists(image));
-            Assert.True(File.Exists(head));
+            Assert.False(File.Exists(image));
+            Assert.False(File.Exists(head));
         }
     }
 }

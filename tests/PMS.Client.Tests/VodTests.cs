@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using PMS.Client.Manager;
+using PMS.Client.Vod;
 using Xunit;
 
 namespace PMS.Client.Tests
@@ -46,6 +47,20 @@ namespace PMS.Client.Tests
                 "INSERT INTO Vodclos VALUES ('8301', '0', '0')");
             WriteSetting("vod_welmelio_setting.xml", "<WelmelioSetting><DataFilePath>" + db + "</DataFilePath></WelmelioSetting>");
             return db;
+        }
+
+        /// <summary>Takes a plug-in's bills; while the first is taken the VOD server writes a new purchase.</summary>
+        class BillTaker : IVodBillManager
+        {
+            public List<string> Rooms = new List<string>();
+            public Action OnFirst;
+
+            public void CreateVodBill(VodBill vodBill)
+            {
+                Rooms.Add(vodBill.RoomNo);
+                if (Rooms.Count == 1)
+                    OnFirst();
+            }
         }
 
         static void WriteSetting(string file, string xml)
@@ -90,9 +105,23 @@ namespace PMS.Client.Tests
         {
             string db = Welmelio();
             int[] ports = Configure("Welmelio");
+            // While the VOD system holds its file the rows cannot be marked: nothing is billed, and the next poll reads
+            // the file again though it has not changed since.
+            using (OdbcConnection conn = new OdbcConnection("Driver=SQLite3;Database=" + db))
+            {
+                conn.Open();
+                new OdbcCommand("CREATE TRIGGER held BEFORE UPDATE ON Vjdetail BEGIN SELECT RAISE(ABORT, 'database is locked'); END", conn).ExecuteNonQuery();
+            }
+            DateTime written = new DateTime(2024, 3, 1, 22, 0, 0);
+            File.SetLastWriteTime(db, written);
+            VodManager.GetInstance().Vod.StartMonitor();
+            Assert.Empty(new VodBillManager().GetUnSendedVodBills());
+            Assert.Equal("1", Sql(db, "SELECT ZT FROM Vjdetail WHERE ID=1"));
+            Sql(db, "DROP TRIGGER held");
+            File.SetLastWriteTime(db, written);
             List<string> bills = TestEnv.RunPass(typeof(VodManager), VodBillSocketServer.GetInstance(), ports[0], "<VodBillResponse><ResultCode>200</ResultCode></VodBillResponse>");
 
-            Assert.Contains(bills, b => b.Contains("<RoomNo>8301</RoomNo>") && b.Contains("<VodTimeSpan>120</VodTimeSpan>") && b.Contains("<Money>12.5</Money>"));
+            Assert.Single(bills, b => b.Contains("<RoomNo>8301</RoomNo>") && b.Contains("<VodTimeSpan>120</VodTimeSpan>") && b.Contains("<Money>12.5</Money>"));
             Assert.DoesNotContain(bills, b => b.Contains("8302"));
             Assert.Equal("0", Sql(db, "SELECT ZT FROM Vjdetail WHERE ID=1"));
             Assert.Empty(new VodBillManager().GetUnSendedVodBills());
@@ -113,6 +142,27 @@ namespace PMS.Client.Tests
 
             Assert.Contains(bills, b => b.Contains("<RoomNo>0305</RoomNo>") && b.Contains("<Money>8</Money>"));
             Assert.Equal("0", Sql(db, "SELECT Modsts FROM vodclr"));
+
+            // Each row read is marked, then billed: a purchase written during the pass stays flagged for the next one.
+            IVod vod = VodManager.GetInstance().Vod;
+            BillTaker taker = new BillTaker();
+            taker.OnFirst = () => Sql(db, "INSERT INTO vodclr VALUES ('308', '20240301210000', '电影', '8.00', '1')");
+            vod.SetVodBillManager(taker);
+            Sql(db, "INSERT INTO vodclr VALUES ('306', '20240301203000', '音乐', '2.00', '1'), ('307', '20240301204500', '电影', '8.00', '1')");
+            vod.StartMonitor();
+            Assert.Equal("1", Sql(db, "SELECT Modsts FROM vodclr WHERE Usr_id='308'"));
+            vod.StartMonitor();
+            Assert.Equal(new[] { "0306", "0307", "0308" }, taker.Rooms);
+
+            // A row that cannot be read (its time is not yyyyMMddHHmmss) holds the pass back, so a row read before it
+            // is not billed on every pass; once it is corrected both are billed once.
+            Sql(db, "INSERT INTO vodclr VALUES ('309', '20240302201500', '电影', '8.00', '1'), ('310', '2024-03-02 20:30', '电影', '8.00', '1')");
+            vod.StartMonitor();
+            vod.StartMonitor();
+            Sql(db, "UPDATE vodclr SET Str_time='20240302203000' WHERE Usr_id='310'");
+            vod.StartMonitor();
+            Assert.Equal(new[] { "0306", "0307", "0308", "0309", "0310" }, taker.Rooms);
+            Assert.Equal("0", Sql(db, "SELECT COUNT(*) FROM vodclr WHERE Modsts='1'").ToString());
         }
 
         [Fact]
