@@ -34,6 +34,7 @@ namespace PMS.Client
             FreePhone freePhone = new FreePhone();
             FreeCalledPhoneInfoForm freePhoneInfoForm = new FreeCalledPhoneInfoForm(freePhone);
             freePhoneInfoForm.ShowDialog();
+            freePhoneInfoForm.Dispose();
             RefreshPhoneTable();
         }
 
@@ -45,6 +46,7 @@ namespace PMS.Client
             FreePhone freePhone = phoneBillManager.GetFreePhone(phoneNo);
             FreeCalledPhoneInfoForm freePhoneInfoForm = new FreeCalledPhoneInfoForm(freePhone);
             freePhoneInfoForm.ShowDialog();
+            freePhoneInfoForm.Dispose();
             RefreshPhoneTable();
         }
 

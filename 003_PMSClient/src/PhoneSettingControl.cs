@@ -48,7 +48,8 @@ namespace PMS.Client
 
         private  bool ValidateData()
         {
-            return true;
+            return ValidateUtil.ValidateNumber("监视的时间间隔", intervalTxt.Text)
+                && ValidateUtil.ValidateNumber("交换机软件慢", delayMinuteTxt.Text);
         }
 
         private void StoreData()
@@ -101,6 +102,10 @@ namespace PMS.Client
         #region 按钮事件处理
         public void SaveChange()
         {
+            if (!ValidateData())
+            {
+                return;
+            }
             setting = settingManager.LoadSetting();
             StoreData();
             if (changed == true)
@@ -120,6 +125,7 @@ namespace PMS.Client
             object obj = ass.CreateInstance(config.SettingFormClassName);             
             Form form = (Form)obj;
             form.ShowDialog(); 
+            form.Dispose();
         }
 
         private void departmentBtn_Click(object sender, EventArgs e)

@@ -59,7 +59,7 @@ namespace PMS.Client
 
         private bool ValidateData()
         {
-            return true;
+            return ValidateUtil.ValidateNumber("查询时提前", delayMinuteTxt.Text);
         }
 
         private void StoreData()
@@ -86,6 +86,10 @@ namespace PMS.Client
 
         public void SaveChange()
         {
+            if (!ValidateData())
+            {
+                return;
+            }
             setting = settingManager.LoadSetting();
             StoreData();
 
@@ -105,6 +109,7 @@ namespace PMS.Client
             {
                 Police.PoliceSettingForm settingForm = new Police.PoliceSettingForm(areaCmb.SelectedValue.ToString());
                 settingForm.ShowDialog();
+                settingForm.Dispose();
             }
             else
             {
@@ -113,6 +118,7 @@ namespace PMS.Client
                 object instance = assembly.CreateInstance(config.SettingFormClassName);
                 Form settingForm = (Form)instance;
                 settingForm.ShowDialog();
+                settingForm.Dispose();
             }
         }
 

@@ -130,6 +130,7 @@ namespace PMS.Client.Police
             {
                 dataFilePathTxt.Text = openDialog.FileName;
             }
+            openDialog.Dispose();
         }
 
         /// <summary>
@@ -144,6 +145,7 @@ namespace PMS.Client.Police
             {
                 groupFilePathTxt.Text = openDialog.FileName;
             }
+            openDialog.Dispose();
         }
 
         private void okBtn_Click(object sender, EventArgs e)

@@ -29,7 +29,8 @@ namespace PMS.Client.Police {
         }
         public List<GuestInfo> FindGuests(string roomNo, DateTime checkInDateTime) {
             List<GuestInfo> result = new List<GuestInfo>();
-            string connStr = "Data Source=." + "; Initial Catalog=" + setting.Password + "; User Id=sa; Password=";
+            // The login is the one set as 用户名/密码 in the setting form; without one it is sa with an empty password.
+            string connStr = "Data Source=." + "; Initial Catalog=" + setting.Password + "; User Id=" + (string.IsNullOrEmpty(setting.Username) ? "sa" : setting.Username) + "; Password=" + setting.Userpwd;
             SqlConnection conn = new SqlConnection();
             conn.ConnectionString = connStr;
             try {
@@ -53,11 +54,11 @@ namespace PMS.Client.Police {
                     guest.IdCardNo = dr["IDNO"].ToString();
                     guest.CountryCode = "geo.cn";
                     // Only the first two characters of the station code are used as the province
-                    // key; a value shorter than two characters throws.
+                    // key; a shorter value matches no province.
                     guest.ProvinceCode = GetProvinceCode(dr["CustStation"].ToString());
                     guest.Nationality = GetNationality(dr["CustNational"].ToString());
                     guest.Address = dr["CustAddr"].ToString();
-                    guest.Birthday = (DateTime)dr["CustBirtday"];
+                    guest.Birthday = dr["CustBirtday"] == DBNull.Value ? DateTime.MinValue : (DateTime)dr["CustBirtday"];
                     guest.RoomNo = roomNo;
                     guest.EnterTime = (DateTime) dr["CheckinTime"];
                     result.Add(guest);
@@ -79,7 +80,7 @@ namespace PMS.Client.Police {
                     guest.ProvinceCode = "";              
                     guest.Nationality = "";
                     guest.Address = "";
-                    guest.Birthday = (DateTime)dr["BIRTH_DATE"];
+                    guest.Birthday = dr["BIRTH_DATE"] == DBNull.Value ? DateTime.MinValue : (DateTime)dr["BIRTH_DATE"];
                     guest.RoomNo = roomNo;
                     guest.EnterTime = (DateTime)dr["CheckIN_DATE"];
                     result.Add(guest);
@@ -89,6 +90,7 @@ namespace PMS.Client.Police {
             } 
             catch (Exception ex) {
                 logger.Error("",ex);
+                throw;
             } finally {
                 if (conn != null) {
                     conn.Close();
@@ -116,7 +118,7 @@ namespace PMS.Client.Police {
             return " ";
         }
         private string GetProvinceCode(string id) {
-            id = id.Substring(0,2);
+            id = id.Substring(0,Math.Min(2, id.Length));
             if (provinceDic.ContainsKey(id)) {
                 return provinceDic[id];
             }

@@ -30,6 +30,10 @@ namespace PMS.Client.Tests
             Assert.Equal("127.0.0.1", restored.IpmsNotifySetting.IpmsAddressList[0]);
             Assert.True(File.Exists(Path.Combine(Dir, "client_setting.cfg")));
 
+            // A main file cut short is read from the backup too.
+            File.WriteAllText(Path.Combine(Dir, "client_setting.cfg"), "<Setting><Pass");
+            Assert.Equal(9123, manager.LoadSetting().PhoneSetting.PhoneBillPort);
+
             File.Delete(Path.Combine(Dir, "client_setting.cfg"));
             File.Delete(Path.Combine(Dir, "client_setting.bak"));
             Assert.Equal(8880, manager.LoadSetting().PhoneSetting.PhoneBillPort);

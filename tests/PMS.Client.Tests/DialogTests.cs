@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -172,12 +173,28 @@ namespace PMS.Client.Tests
             form.Show();
             TreeView tree = Get<TreeView>(form, "navTree");
             tree.SelectedNode = tree.Nodes.Find("policeSettingNode", true)[0];
-            Set(Get<object>(form, "policeSettingControl"), "delayMinuteTxt", "15");
+            object police = Get<object>(form, "policeSettingControl");
+            Set(police, "delayMinuteTxt", "");
             tree.SelectedNode = tree.Nodes.Find("phoneSettingNode", true)[0];
-            Get<CheckBox>(Get<object>(form, "phoneSettingControl"), "isEnableHistoryBillChk").Checked = false;
+            object phone = Get<object>(form, "phoneSettingControl");
+            Get<CheckBox>(phone, "isEnableHistoryBillChk").Checked = false;
+            // A page with a box that holds no number says so and stores none of its changes.
+            foreach (string[] numbers in new[] { new[] { "五", "1" }, new[] { "5", "" } })
+            {
+                Set(phone, "intervalTxt", numbers[0]);
+                Set(phone, "delayMinuteTxt", numbers[1]);
+                Call(form, "applyBtn_Click", Yes, Yes);
+                Setting kept = ClientSettingManager.GetInstance().LoadSetting();
+                Assert.Equal(10, kept.PoliceSetting.DelayMinute);
+                Assert.Equal(1, kept.PhoneSetting.Interval);
+                Assert.True(kept.IsEnableHistoryBill);
+            }
+            Set(police, "delayMinuteTxt", "15");
+            Set(phone, "delayMinuteTxt", "2");
             Call(form, "okBtn_Click");
             Setting stored = ClientSettingManager.GetInstance().LoadSetting();
             Assert.Equal(15, stored.PoliceSetting.DelayMinute);
+            Assert.Equal(5, stored.PhoneSetting.Interval);
             Assert.False(stored.IsEnableHistoryBill);
         }
 
@@ -199,9 +216,23 @@ namespace PMS.Client.Tests
         {
             PhoneDepartmentForm form = new PhoneDepartmentForm();
             form.Show();
-            Set(form, "nameTxt", "客房部");
-            Set(form, "baseFeeTxt", "10");
-            Call(form, "newDepartmentBtn_Click");
+            // Fees with a decimal comma, in a culture that writes one.
+            CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Set(form, "nameTxt", "客房部");
+                Set(form, "baseFeeTxt", "10,5");
+                Call(form, "newDepartmentBtn_Click");
+                Assert.Equal(10.5, Assert.Single(PhoneInfoManager.GetDepartments()).BaseFee);
+                Set(form, "baseFeeTxt", "12,5");
+                Call(form, "editDepartmentBtn_Click");
+                Assert.Equal(12.5, Assert.Single(PhoneInfoManager.GetDepartments()).BaseFee);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
             Set(form, "phoneNoTxt", "8001");
             Set(form, "pbxNoTxt", "3");
             Call(form, "newPhoneBtn_Click");

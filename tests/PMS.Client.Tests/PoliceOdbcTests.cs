@@ -59,9 +59,10 @@ namespace PMS.Client.Tests
                 "CREATE TABLE CustandCIForPOC (RoomID, CheckoutTime DATETIME, Custname, CustSex, IDType, IDNO, CustStation, CustNational, CustAddr, CustBirtday DATETIME, CheckinTime DATETIME);" +
                 "INSERT INTO CustandCIForPOC VALUES ('8101', NULL, '张三', '1', '11', '320501198001011234', '320501', '汉族', '苏州', '1980-01-01 00:00:00', '2024-05-01 10:00:00');" +
                 "INSERT INTO CustandCIForPOC VALUES ('8101', '2024-04-02 10:00:00', '李四', '2', '11', '320501198001011234', '320501', '汉族', '苏州', '1980-01-01 00:00:00', '2024-04-01 10:00:00');" +
+                "INSERT INTO CustandCIForPOC VALUES ('8101', NULL, '王五', '2', '11', '320501198001011234', '', '汉族', '苏州', NULL, '2024-05-01 11:00:00');" +
                 "CREATE TABLE 境外人员 (HOTEL_ROOM, OUT_DATE DATETIME, M_FN, X_SN, SEX, PASS_T, PASS_NO, P_NATIONAL, BIRTH_DATE DATETIME, CheckIN_DATE DATETIME);" +
                 "INSERT INTO 境外人员 VALUES ('8101', NULL, 'John', 'Smith', '1', '14', 'P123', 'USA', '1970-02-03 00:00:00', '2024-05-01 10:00:00')",
-                "张三|11|geo.cn|320000|01|苏州|202405011000", "John Smith|114|geo.us||||202405011000");
+                "张三|11|geo.cn|320000|01|苏州|202405011000", "王五|11|geo.cn| |01|苏州|202405011100", "John Smith|114|geo.us||||202405011000");
         }
 
         [Fact]

@@ -51,9 +51,14 @@ namespace PMS.Client.Tests
 
         private void WriteLines(params string[] lines)
         {
+            Write(string.Join("\n", lines) + "\n");
+        }
+
+        private void Write(string text)
+        {
             using (FileStream far = new FileStream(pbxEnd, FileMode.Open, FileAccess.Write))
             {
-                byte[] bytes = Encoding.ASCII.GetBytes(string.Join("\n", lines) + "\n");
+                byte[] bytes = Encoding.ASCII.GetBytes(text);
                 far.Write(bytes, 0, bytes.Length);
             }
         }
@@ -120,7 +125,10 @@ namespace PMS.Client.Tests
             line = Field(line, 48, "8002");
             line = Field(line, 56, "02588888888");
 
-            WriteLines("CC" + line, line);
+            // A line broken off for longer than the read timeout, and a line of one character, are passed over.
+            Write("CC" + line.Substring(0, 30));
+            Thread.Sleep(1000);
+            WriteLines(line.Substring(30), "X", line);
 
             PMS.Client.Model.PhoneBill bill = WaitForOneBill();
             Assert.Equal("8002", bill.CallNumber);

@@ -23,7 +23,7 @@ namespace PMS.Client.ComPhone
         public void HandleComData(string data)
         {
             logger.Info("Received Com Data:" + data);
-            string headstr = data.Substring(0, 2);
+            string headstr = data.Length < 2 ? "" : data.Substring(0, 2);
 
             if (headstr == "MZ")
             {
@@ -61,9 +61,10 @@ namespace PMS.Client.ComPhone
 
                 //转发请求已经在费用管理器完成，这里不再转发
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 //处理com数据出错不再请求
+                logger.Error("", e);
             }
         }
 

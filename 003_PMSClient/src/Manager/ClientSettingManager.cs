@@ -46,9 +46,18 @@ namespace PMS.Client.Manager
                 FileInfo fileInfo = new FileInfo(GetDir() + "\\" + GetFileName());
                 if (fileInfo.Exists)
                 {
-                    Stream stream = new FileStream(GetDir() + "\\" + GetFileName(), FileMode.Open, FileAccess.Read, FileShare.Read);
-                    setting = (Setting)serializer.Deserialize(stream);
-                    stream.Close();
+                    try
+                    {
+                        using (Stream stream = new FileStream(GetDir() + "\\" + GetFileName(), FileMode.Open, FileAccess.Read, FileShare.Read))
+                        {
+                            setting = (Setting)serializer.Deserialize(stream);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        //配置文件损坏或无法读取，Setting为空，下面从备份文件恢复
+                        logger.Error(e);
+                    }
                 }
 
                 //若配置文件不存在，则加载默认配置并保存成配置文件，以便下次读取使用；
@@ -59,9 +68,10 @@ namespace PMS.Client.Manager
                     fileInfo = new FileInfo(GetDir() + "\\" + GetFileNameBak());
                     if (fileInfo.Exists)
                     {
-                        Stream stream = new FileStream(GetDir() + "\\" + GetFileNameBak(), FileMode.Open, FileAccess.Read, FileShare.Read);
-                        setting = (Setting)serializer.Deserialize(stream);
-                        stream.Close();
+                        using (Stream stream = new FileStream(GetDir() + "\\" + GetFileNameBak(), FileMode.Open, FileAccess.Read, FileShare.Read))
+                        {
+                            setting = (Setting)serializer.Deserialize(stream);
+                        }
 
                         //恢复备份文件内容
                         ReStoreSetting(setting);

@@ -154,7 +154,16 @@ namespace PMS.Client.Manager
             //某些电话在声音大的情况下会发送大量数据
             while (serialPort.BytesToRead > 0)
             {
-                string str = serialPort.ReadLine();
+                string str;
+                try
+                {
+                    str = serialPort.ReadLine();
+                }
+                catch (TimeoutException)
+                {
+                    //读超时仍未收到行尾(不完整的一行)：结束本次读取，等待后续数据
+                    break;
+                }
                 if (str.Length > 0)
                 {
                     comPhone.HandleComData(str);

@@ -85,6 +85,7 @@ namespace PMS.Client.Manager
             catch (Exception ex)
             {
                 logger.Error( "", ex );
+                throw;
             }
             finally
             {

@@ -119,6 +119,7 @@ namespace PMS.Client.Manager
             catch (Exception err)
             {
                 logger.Error("", err);
+                throw;
             }
             finally
             {
@@ -572,6 +573,7 @@ namespace PMS.Client.Manager
             catch (Exception err)
             {
                 logger.Error("", err);
+                result = false;
             }
             finally
             {

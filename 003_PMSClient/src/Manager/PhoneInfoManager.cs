@@ -32,9 +32,10 @@ namespace PMS.Client.Manager
                 OleDbCommand command = connection.CreateCommand();
                 // OLE DB binds "?" placeholders by position, not by name. The order of
                 // AddWithValue calls must match the order of "?" in the text.
-                command.CommandText = string.Format(@"INSERT INTO T_Department(Name, BaseFee) VALUES (?, {0})", department.BaseFee);
+                command.CommandText = @"INSERT INTO T_Department(Name, BaseFee) VALUES (?, ?)";
                 // A null name is stored as an empty string.
                 command.Parameters.AddWithValue("@Name", department.Name ?? string.Empty);
+                command.Parameters.AddWithValue("@BaseFee", department.BaseFee);
                 command.ExecuteNonQuery();
                 connection.Close();
             }
@@ -60,8 +61,9 @@ namespace PMS.Client.Manager
                 connection.ConnectionString = connectionString;
                 connection.Open();
                 OleDbCommand command = connection.CreateCommand();
-                command.CommandText = string.Format(@"UPDATE T_Department SET Name=?, BaseFee={0} WHERE ID={1}", department.BaseFee, department.ID);
+                command.CommandText = string.Format(@"UPDATE T_Department SET Name=?, BaseFee=? WHERE ID={0}", department.ID);
                 command.Parameters.AddWithValue("@Name", department.Name ?? string.Empty);
+                command.Parameters.AddWithValue("@BaseFee", department.BaseFee);
                 command.ExecuteNonQuery();
                 connection.Close();
             }
