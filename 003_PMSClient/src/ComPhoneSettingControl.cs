@@ -129,6 +129,13 @@ namespace PMS.Client
 
         public void SaveChange()
         {
+            if (!(ValidateUtil.ValidateNumber("波特率", baudRateCmb.Text)
+                && ValidateUtil.ValidateNumber("数据位", dataBitsTxt.Text)
+                && ValidateUtil.ValidateNumber("读超时(毫秒)", readTimeoutTxt.Text)
+                && ValidateUtil.ValidateNumber("PBX控制端口", pbxPortTxt.Text)))
+            {
+                return;
+            }
             setting = settingManager.LoadSetting();
             StoreData();
 

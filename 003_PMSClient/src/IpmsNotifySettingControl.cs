@@ -108,6 +108,11 @@ namespace PMS.Client
         #region 按钮事件处理
         public void SaveChange()
         {
+            if (!(ValidateUtil.ValidateNumber("通知端口", ipmsNotifyPortTxt.Text)
+                && ValidateUtil.ValidateNumber("房态发送端口", ipmsRequestPortTxt.Text)))
+            {
+                return;
+            }
             setting = settingManager.LoadSetting();
             StoreData();
             if (changed == true)

@@ -95,6 +95,13 @@ namespace PMS.Client
         #region 按钮事件处理
         public void SaveChange()
         {
+            if (!(ValidateUtil.ValidateNumber("监视的时间间隔", intervalTxt.Text)
+                && ValidateUtil.ValidateNumber("开始时间提前", delayMinuteTxt.Text)
+                && ValidateUtil.ValidateNumber("Vod控制端口", vodControlPortTxt.Text)
+                && ValidateUtil.ValidateNumber("Vod计费端口", vodBillPortTxt.Text)))
+            {
+                return;
+            }
             setting = settingManager.LoadSetting();
             StoreData();
             if (changed == true)

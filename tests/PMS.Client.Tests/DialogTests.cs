@@ -191,8 +191,16 @@ namespace PMS.Client.Tests
             }
             Set(police, "delayMinuteTxt", "15");
             Set(phone, "delayMinuteTxt", "2");
+            tree.SelectedNode = tree.Nodes.Find("vodSettingNode", true)[0];
+            object vod = Get<object>(form, "vodSettingControl");
+            Set(vod, "vodBillPortTxt", "");
+            Set(vod, "intervalTxt", "3");
+            Call(form, "applyBtn_Click", Yes);
+            Assert.Equal(1, ClientSettingManager.GetInstance().LoadSetting().VodSetting.Interval);
+            Set(vod, "vodBillPortTxt", "8878");
             Call(form, "okBtn_Click");
             Setting stored = ClientSettingManager.GetInstance().LoadSetting();
+            Assert.Equal(3, stored.VodSetting.Interval);
             Assert.Equal(15, stored.PoliceSetting.DelayMinute);
             Assert.Equal(5, stored.PhoneSetting.Interval);
             Assert.False(stored.IsEnableHistoryBill);
