@@ -36,6 +36,11 @@ namespace PMS.Client.Phone.Zenrotia
 
         public void StartMonitor()
         {
+            // LoadSetting gives null until a setting is stored; there is nothing to read before.
+            if (setting == null)
+            {
+                return;
+            }
             // Starts on the stored day itself, so that day is read again; from three days back,
             // four days are walked including today.
             DateTime nextDate = setting.LastDate;
@@ -59,17 +64,12 @@ namespace PMS.Client.Phone.Zenrotia
         {
             bool result = true;
             FileInfo fileInfo = new FileInfo(setting.DataFilePath);
-            // Same file time and same date as the previous call means nothing new, so it counts as
-            // processed without a query.
+            // Same file time and same date as the previous successful query means nothing new, so it
+            // counts as processed without a query.
             if (fileInfo.LastWriteTime == lastFileWriteTime && lastDate == date)
             {
                 return true;
             }
-            else
-            {
-                lastFileWriteTime = fileInfo.LastWriteTime;
-                lastDate = date;
-            } 
             string connectionStr = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + setting.DataFilePath;
 
             OleDbConnection dbConnection = new OleDbConnection();
@@ -120,6 +120,8 @@ namespace PMS.Client.Phone.Zenrotia
                 dataReader.Close();
                 
                 dbConnection.Close();
+                lastFileWriteTime = fileInfo.LastWriteTime;
+                lastDate = date;
             }
             catch (Exception ex)
             {

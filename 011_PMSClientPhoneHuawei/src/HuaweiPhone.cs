@@ -41,6 +41,11 @@ namespace PMS.Client.Phone.Huawei
 
         public void StartMonitor()
         {
+            // LoadSetting gives null until a setting is stored; there is nothing to read before.
+            if (setting == null)
+            {
+                return;
+            }
             DateTime startDate = setting.LastDate;
             DateTime currDate = DateTime.Now;
             // The loop starts again from the stored LastDate, so that day is processed again on
@@ -87,15 +92,12 @@ namespace PMS.Client.Phone.Huawei
             if (isYesterday)
             {
                 // The file is skipped only when both its write time and its date match the last
-                // run for the same slot. Yesterday and today keep separate slots, so they don't
-                // reset each other's state.
+                // successful read for the same slot. Yesterday and today keep separate slots, so
+                // they don't reset each other's state.
                 if (fileInfo.LastWriteTime == lastFileWriteTime1 && date == lastDate1)
                 {
                     return true;
                 }
-                lastFileWriteTime1 = fileInfo.LastWriteTime;
-                lastDate1 = date;
-
             }
             else
             {
@@ -103,13 +105,13 @@ namespace PMS.Client.Phone.Huawei
                 {
                     return true;
                 }
-                lastFileWriteTime2 = fileInfo.LastWriteTime;
-                lastDate2 = date;
             }
-            FileStream fileStream = File.OpenRead(absoluteFileName);
-            BinaryReader fileBinaryReader = new BinaryReader(fileStream);
+            FileStream fileStream = null;
+            BinaryReader fileBinaryReader = null;
             try
             {
+                fileStream = File.OpenRead(absoluteFileName);
+                fileBinaryReader = new BinaryReader(fileStream);
                 byte[] buffer = new byte[118];
                 // Records are fixed at 118 bytes, and a trailing partial record ends the loop
                 // without being billed. The file is re-read from the start each time it changes,
@@ -129,9 +131,8 @@ namespace PMS.Client.Phone.Huawei
                     }
                     int callType = buffer[37];
                     // A call the exchange marks as local (type 0) but whose number starts with 0
-                    // is billed as national (type 2). An empty called number would make Substring
-                    // throw, and the outer catch would then abandon the rest of the file.
-                    if(callType == 0 && calledNumber.Substring(0, 1) == "0")
+                    // is billed as national (type 2).
+                    if(callType == 0 && calledNumber.StartsWith("0"))
                     {
                         callType = 2;
                     }
@@ -146,10 +147,22 @@ namespace PMS.Client.Phone.Huawei
                     phoneBill.Money = money;
                     phoneBillManager.CreatePhoneBill(phoneBill);
                 }
+                if (isYesterday)
+                {
+                    lastFileWriteTime1 = fileInfo.LastWriteTime;
+                    lastDate1 = date;
+                }
+                else
+                {
+                    lastFileWriteTime2 = fileInfo.LastWriteTime;
+                    lastDate2 = date;
+                }
             }
             catch (Exception ex)
             {
                 logger.Error("", ex);
+                // The day is not done, so the whole file is read again on the next pass.
+                monitorFinish = false;
             }
             finally
             {

@@ -103,8 +103,7 @@ namespace PMS.Client.Phone.Huawei
         }
 
         /// <summary>
-        /// Errors are logged and swallowed, and a TypeID with no row updates nothing. The caller
-        /// cannot tell success from either case.
+        /// Errors are logged and thrown on to the caller; a TypeID with no row updates nothing.
         /// </summary>
         public static void ModifyPhoneRate(PhoneRate phoneRate)
         {
@@ -116,9 +115,9 @@ namespace PMS.Client.Phone.Huawei
 
                 connection.Open();
                 OleDbCommand command = connection.CreateCommand();
-                // The doubles are formatted with the current culture. Where the decimal separator
-                // is a comma, 0.5 becomes "0,5" and the SQL no longer parses.
-                command.CommandText = string.Format("UPDATE T_PhoneRate SET FirstTime={0}, FirstRate={1}, UnitTime={2}, UnitRate={3} WHERE TypeID={4}",
+                // The doubles are formatted with the invariant culture, so 0.5 stays "0.5" where the
+                // decimal separator is a comma.
+                command.CommandText = string.Format(System.Globalization.CultureInfo.InvariantCulture, "UPDATE T_PhoneRate SET FirstTime={0}, FirstRate={1}, UnitTime={2}, UnitRate={3} WHERE TypeID={4}",
                     phoneRate.FirstTime, phoneRate.FirstRate, phoneRate.UnitTime, phoneRate.UnitRate, phoneRate.TypeID);
                 command.ExecuteNonQuery();
 
@@ -127,6 +126,7 @@ namespace PMS.Client.Phone.Huawei
             catch (Exception ex)
             {
                 logger.Error("ModifyPhoneRate", ex);
+                throw;
             }
             finally
             {

@@ -41,6 +41,11 @@ namespace PMS.Client.Phone.Ipc
 
 		public void StartMonitor()
 		{
+			// LoadSetting gives null until a setting is stored; there is nothing to read before.
+			if (setting == null)
+			{
+				return;
+			}
 			DateTime lastDate = setting.LastDate;
 			DateTime now = DateTime.Now;
 			// Each day also reads the previous day's file, so records written just after midnight
@@ -90,14 +95,28 @@ namespace PMS.Client.Phone.Ipc
 
 			try
 			{
-				lines = File.ReadAllLines(path, Encoding.Default);
+				// One handle that lets no writer in both reads and empties the file, so no line can be
+				// appended between the two; the lines are kept only once the file is emptied, so a
+				// failed emptying appends none of them back.
+				using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+				{
+					List<string> read = new List<string>();
+					StreamReader reader = new StreamReader(stream, Encoding.Default);
+					for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
+					{
+						read.Add(line);
+					}
+					if (read.Count > 0)
+					{
+						stream.SetLength(0);
+					}
+					lines = read.ToArray();
+				}
 				if (lines != null && lines.Length > 0)
 				{
 					// The file is emptied before the lines are processed. Lines that fail are
 					// appended back in the finally block, so only they are read again on the next
 					// pass.
-					File.WriteAllText(path, null);
-
 					for (int i = 0; i < lines.Length; i++)
 					{
 						try

@@ -38,6 +38,11 @@ namespace PMS.Client.Phone.Jhy2000
 
         public void StartMonitor()
         {
+            // LoadSetting gives null until a setting is stored; there is nothing to read before.
+            if (setting == null)
+            {
+                return;
+            }
             DateTime lastDate = setting.LastDate;
             DateTime now = DateTime.Now;
             // Walks every day from the stored date through today, inclusive. A stored date of the
@@ -90,14 +95,12 @@ namespace PMS.Client.Phone.Jhy2000
             }
             if (isYesterday)
             {
-                // Skips a file whose write time and date match the last pass. The yesterday and
-                // today slots are tracked separately so each keeps its own state.
+                // Skips a file whose write time and date match the last successful read. The
+                // yesterday and today slots are tracked separately so each keeps its own state.
                 if (dataFileInfo.LastWriteTime == lastFileWriteTime1 && date == lastDate1)
                 {
                     return true;
                 }
-                lastFileWriteTime1 = dataFileInfo.LastWriteTime;
-                lastDate1 = date;
             }
             else
             {
@@ -105,14 +108,22 @@ namespace PMS.Client.Phone.Jhy2000
                 {
                     return true;
                 }
-                lastFileWriteTime2 = dataFileInfo.LastWriteTime;
-                lastDate2 = date;
             }
             String[] dataLines = null;
             try
             {
                 // Read with the system ANSI code page.
                 dataLines = File.ReadAllLines(dataFilePath, Encoding.Default);
+                if (isYesterday)
+                {
+                    lastFileWriteTime1 = dataFileInfo.LastWriteTime;
+                    lastDate1 = date;
+                }
+                else
+                {
+                    lastFileWriteTime2 = dataFileInfo.LastWriteTime;
+                    lastDate2 = date;
+                }
                 if (dataLines != null && dataLines.Length > 0)
                 {
                     for (int i = 0; i < dataLines.Length; i++)
@@ -142,8 +153,9 @@ namespace PMS.Client.Phone.Jhy2000
                                 }
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            logger.Error(dataLines[i], ex);
                         }
                     }
                 }

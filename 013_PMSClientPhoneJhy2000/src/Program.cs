@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using PMS.Client.Manager;
 
 namespace PMS.Client.Phone.Jhy2000
 {
@@ -17,6 +18,10 @@ namespace PMS.Client.Phone.Jhy2000
             // Run blocks until the settings form closes, and only then does monitoring run, once.
             Application.Run(new Jhy2000SettingForm());
             Jhy2000Phone phone = new Jhy2000Phone();
+            // The client's bill manager takes the bills, as PhoneManager hands it to the plug-in, into the
+            // client database of the folder the launcher is started from (bin/).
+            AppDomain.CurrentDomain.SetData("DataDirectory", Environment.CurrentDirectory);
+            phone.SetPhoneBillManager(new PhoneBillManager());
             phone.StartMonitor();
         }
     }

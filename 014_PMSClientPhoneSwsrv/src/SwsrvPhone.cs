@@ -39,6 +39,11 @@ namespace PMS.Client.Phone.Swsrv
         /// </summary>
         public void StartMonitor()
         {
+            // LoadSetting gives null until a setting is stored; there is nothing to read before.
+            if (setting == null)
+            {
+                return;
+            }
             DateTime startDate = setting.LastDate;
             DateTime nowDate = DateTime.Now;
             for (DateTime date = startDate.Date; date <= nowDate.Date; date = date.AddDays(1))
@@ -63,13 +68,11 @@ namespace PMS.Client.Phone.Swsrv
             // DataFilePath must be set.
             System.IO.FileInfo fi = new System.IO.FileInfo(setting.DataFilePath);
             // Skips a repeat read of the same date while the file is unchanged; the markers are
-            // set before reading, so a failed read is not retried this way.
+            // set after a successful read, so a failed read is retried.
             if (fi.LastWriteTime == lastFileWriteTime && lastDate == date)
             {
                 return true;
             }
-            lastFileWriteTime = fi.LastWriteTime;
-            lastDate = date;
 
             String connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + setting.DataFilePath;
             conn = new OleDbConnection();
@@ -113,6 +116,8 @@ namespace PMS.Client.Phone.Swsrv
                 reader.Close();
 
                 conn.Close();
+                lastFileWriteTime = fi.LastWriteTime;
+                lastDate = date;
             }
             catch (Exception e)
             {

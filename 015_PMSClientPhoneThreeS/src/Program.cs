@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using PMS.Client.Manager;
 
 namespace PMS.Client.Phone.ThreeS
 {
@@ -18,6 +19,10 @@ namespace PMS.Client.Phone.ThreeS
             Application.Run(new ThreeSSettingForm());
             // The constructor loads the setting, so it must come after the form has closed.
             ThreeSPhone threeSPhone = new ThreeSPhone();
+            // The client's bill manager takes the bills, as PhoneManager hands it to the plug-in, into the
+            // client database of the folder the launcher is started from (bin/).
+            AppDomain.CurrentDomain.SetData("DataDirectory", Environment.CurrentDirectory);
+            threeSPhone.SetPhoneBillManager(new PhoneBillManager());
             threeSPhone.StartMonitor();
         }
     }

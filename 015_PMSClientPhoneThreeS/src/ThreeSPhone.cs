@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using PMS.Client;
 using log4net;
@@ -39,6 +40,11 @@ namespace PMS.Client.Phone.ThreeS
         /// </summary>
         public void StartMonitor()
         {
+            // LoadSetting gives null until a setting is stored; there is nothing to read before.
+            if (setting == null)
+            {
+                return;
+            }
             // Mdb mode walks every day from the stored LastDate up to today, one database per
             // month.
             if (setting.IsUseMdb)
@@ -92,18 +98,14 @@ namespace PMS.Client.Phone.ThreeS
             FileInfo fileInfo = new FileInfo(databaseFileLastWriteTime);
             if (isLastMonth)
             {
-                // Skips re-reading when the same file and day were handled and the file has not
-                // been written since. Last month and this month keep separate markers so they do
-                // not reset each other.
+                // Skips re-reading when the same file and day were read successfully and the file
+                // has not been written since. Last month and this month keep separate markers so
+                // they do not reset each other.
                 if (fileInfo.LastWriteTime == lastFileWriteTime1 && lastDate1 == date) return true;
-                lastFileWriteTime1 = fileInfo.LastWriteTime;
-                lastDate1 = date;
             }
             else
             {
                 if (fileInfo.LastWriteTime == lastFileWriteTime2 && lastDate2 == date) return true;
-                lastFileWriteTime2 = fileInfo.LastWriteTime;
-                lastDate2 = date;
             }
             // The Jet 4.0 OLE DB provider is 32-bit only, so the process must run as x86.
             string connectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" 
@@ -143,7 +145,16 @@ namespace PMS.Client.Phone.ThreeS
                 }
                 reader.Close();
                 connection.Close();
-                
+                if (isLastMonth)
+                {
+                    lastFileWriteTime1 = fileInfo.LastWriteTime;
+                    lastDate1 = date;
+                }
+                else
+                {
+                    lastFileWriteTime2 = fileInfo.LastWriteTime;
+                    lastDate2 = date;
+                }
             }
             catch (Exception e)
             {
@@ -175,13 +186,27 @@ namespace PMS.Client.Phone.ThreeS
             try
             {
                 // Encoding.Default is the system ANSI code page, which must match the export's
-                // encoding.
-                phoneBillInfos = File.ReadAllLines(dataFilePath, Encoding.Default);
+                // encoding. One handle that lets no writer in both reads and empties the file, so
+                // no line can be appended between the two; the lines are kept only once the file
+                // is emptied, so a failed emptying writes none of them back.
+                using (FileStream stream = new FileStream(dataFilePath, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+                {
+                    List<string> read = new List<string>();
+                    StreamReader streamReader = new StreamReader(stream, Encoding.Default);
+                    for (string line = streamReader.ReadLine(); line != null; line = streamReader.ReadLine())
+                    {
+                        read.Add(line);
+                    }
+                    if (read.Count > 0)
+                    {
+                        stream.SetLength(0);
+                    }
+                    phoneBillInfos = read.ToArray();
+                }
                 if (phoneBillInfos != null && phoneBillInfos.Length > 0)
                 {
                     // The file is emptied before parsing, so lines that fail are only kept by
                     // being written back in finally.
-                    File.WriteAllText(dataFilePath, null);
                     for (int i = 0; i < phoneBillInfos.Length; i++)
                     {
                         try

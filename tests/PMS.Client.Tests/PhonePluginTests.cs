@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using Mono.Data.Sqlite;
 using PMS.Client.Manager;
 using PMS.Client.Phone;
@@ -14,9 +17,10 @@ using Xunit;
 namespace PMS.Client.Tests
 {
     /// <summary>
-    /// The phone plug-ins 002 Zenrotia, 010 Alcatel, 011 Huawei, 012 Ipc, 014 Swsrv, 015 ThreeS, each loaded by
-    /// PhoneManager from bin/Client/Phone/&lt;Path&gt;: its StartMonitor turns records in its own format into bills in
-    /// the client's T_PhoneBill (a client database made from client.sql); Huawei's and Alcatel's commands.
+    /// The phone plug-ins 002 Zenrotia, 010 Alcatel, 011 Huawei, 012 Ipc, 013 Jhy2000, 014 Swsrv, 015 ThreeS, each
+    /// loaded by PhoneManager from bin/Client/Phone/&lt;Path&gt;: its StartMonitor turns records in its own format into
+    /// bills in the client's T_PhoneBill (a client database made from client.sql); Huawei's and Alcatel's commands;
+    /// Swsrv's launcher.
     /// </summary>
     public class PhonePluginTests : IDisposable
     {
@@ -78,6 +82,16 @@ namespace PMS.Client.Tests
             return bills.ToArray();
         }
 
+        /// <summary>A pass whose bills cannot be stored (no bill manager) fails; the next pass, on the unchanged
+        /// data, reads them again.</summary>
+        static void StartMonitorAfterAFailedPass(IPhone phone)
+        {
+            phone.SetPhoneBillManager(null);
+            phone.StartMonitor();
+            phone.SetPhoneBillManager(new PhoneBillManager());
+            phone.StartMonitor();
+        }
+
         [Fact]
         public void ZenrotiaBillsItsAccessRowsButNotLocalCallsOrZeroDurations()
         {
@@ -87,20 +101,45 @@ namespace PMS.Client.Tests
                 "('8302', '9', '" + Today + "', '10:20:00', '00:01:00', '88886666', '0.20', '市话')," +
                 "('8303', '1', '" + Today + "', '10:30:00', '00:00:00', '02088886666', '0.50', '国内长途')");
             Store("phone_zenrotia_setting.xml", "<ZenrotiaSetting><DataFilePath>" + mdb + "</DataFilePath>" + LastDate() + "</ZenrotiaSetting>");
-            Load("Zenrotia").StartMonitor();
+            StartMonitorAfterAFailedPass(Load("Zenrotia"));
             Assert.Equal(new[] { "8301|01088886666|T 10:15:30|125|1.5|国内长途" }, Bills());
+        }
+
+        /// <summary>Swsrv's call records and extension numbers, and its setting.</summary>
+        void StoreSwsrv()
+        {
+            Sql(Path.Combine(dir, "data.mdb"), "CREATE TABLE Tab_Phone (F_Date DATETIME, F_PhMode INTEGER, F_CallAddr INTEGER, F_Long INTEGER, F_Resp TEXT, F_Moneny TEXT, F_Memo TEXT);" +
+                "INSERT INTO Tab_Phone VALUES ('" + Today + " 09:00:00', 1, 7, 65, '13900001111', '0.80', '移动')");
+            Sql(Path.Combine(dir, "soft.mdb"), "CREATE TABLE Que_TXHM (F_Addr INTEGER, TXHM TEXT); INSERT INTO Que_TXHM VALUES (7, '8305')");
+            Store("phone_swsrv_setting.xml", "<SwsrvSetting><DataFilePath>" + dir + "/data.mdb</DataFilePath><DatabaseFilePath>" + dir +
+                "/soft.mdb</DatabaseFilePath>" + LastDate() + "</SwsrvSetting>");
         }
 
         [Fact]
         public void SwsrvBillsItsAccessRowsUnderTheirLookedUpNumbers()
         {
             NewDir("swsrv");
-            Sql(Path.Combine(dir, "data.mdb"), "CREATE TABLE Tab_Phone (F_Date DATETIME, F_PhMode INTEGER, F_CallAddr INTEGER, F_Long INTEGER, F_Resp TEXT, F_Moneny TEXT, F_Memo TEXT);" +
-                "INSERT INTO Tab_Phone VALUES ('" + Today + " 09:00:00', 1, 7, 65, '13900001111', '0.80', '移动')");
-            Sql(Path.Combine(dir, "soft.mdb"), "CREATE TABLE Que_TXHM (F_Addr INTEGER, TXHM TEXT); INSERT INTO Que_TXHM VALUES (7, '8305')");
-            Store("phone_swsrv_setting.xml", "<SwsrvSetting><DataFilePath>" + dir + "/data.mdb</DataFilePath><DatabaseFilePath>" + dir +
-                "/soft.mdb</DatabaseFilePath>" + LastDate() + "</SwsrvSetting>");
+            // Before any setting is stored there is nothing to read.
+            File.Delete(Path.Combine(Path.GetDirectoryName(typeof(PhoneManager).Assembly.Location), "phone_swsrv_setting.xml"));
             Load("Swsrv").StartMonitor();
+            StoreSwsrv();
+            StartMonitorAfterAFailedPass(Load("Swsrv"));
+            Assert.Equal(new[] { "8305|13900001111|T 09:00:00|65|0.8|移动" }, Bills());
+        }
+
+        [Fact]
+        public void SwsrvLauncherStoresItsBillsInTheClientDatabaseOfItsWorkingFolder()
+        {
+            NewDir("swsrv-launcher");
+            StoreSwsrv();
+            TestEnv.Configure(s => { });
+            ProcessStartInfo start = new ProcessStartInfo("mono", Path.Combine(TestEnv.BinDir, "Client", "Phone", "Swsrv", "PMSClientPhone.Swsrv.exe"));
+            start.UseShellExecute = false;
+            start.WorkingDirectory = dir;
+            // The PMSClient.exe whose folder holds the settings stored here.
+            start.EnvironmentVariables["MONO_PATH"] = Path.GetDirectoryName(typeof(PhoneManager).Assembly.Location);
+            using (Process launcher = Process.Start(start))
+                Assert.True(launcher.WaitForExit(60000));
             Assert.Equal(new[] { "8305|13900001111|T 09:00:00|65|0.8|移动" }, Bills());
         }
 
@@ -112,7 +151,7 @@ namespace PMS.Client.Tests
                 "INSERT INTO wesun VALUES ('" + Today + " 00:00:00', '" + Today + " 11:05', '00:03:10', '8306', '02788886666', '国内', '2.10')");
             Store("phone_threes_setting.xml", "<ThreeSSetting><IsUseMdb>true</IsUseMdb><DatabaseFilePath>" + mdb +
                 "</DatabaseFilePath>" + LastDate() + "</ThreeSSetting>");
-            Load("ThreeS").StartMonitor();
+            StartMonitorAfterAFailedPass(Load("ThreeS"));
             Assert.Equal(new[] { "8306|02788886666|T 11:05:00|190|2.1|国内" }, Bills());
         }
 
@@ -123,7 +162,12 @@ namespace PMS.Client.Tests
             File.WriteAllText(txt, "1 8310 a b " + Today + " 13:00:00 00:01:30 c 13900002222 d 0.60 移动\nshort line\n");
             Store("phone_threes_setting.xml", "<ThreeSSetting><IsUseMdb>false</IsUseMdb><DataFilePath>" + txt +
                 "</DataFilePath></ThreeSSetting>");
-            Load("ThreeS").StartMonitor();
+            IPhone phone = Load("ThreeS");
+            // While the billing software holds the file for writing, the pass leaves it as it is.
+            using (new FileStream(txt, FileMode.Append, FileAccess.Write, FileShare.Read))
+                phone.StartMonitor();
+            Assert.Empty(Bills());
+            phone.StartMonitor();
             Assert.Equal(new[] { "8310|13900002222|T 13:00:00|90|0.6|移动" }, Bills());
             Assert.Equal("short line\n", File.ReadAllText(txt));
         }
@@ -153,10 +197,31 @@ namespace PMS.Client.Tests
             string acr = Path.Combine(dir, DateTime.Today.ToString("yyyyMMdd") + "_0.acr");
             File.WriteAllText(acr, line("01088886666", "250") + "\n" + line("88886666", "30") + "\n");
             Store("phone_ipc_setting.xml", "<IpcSetting>" + LastDate() + "<DataFileDir>" + dir + "</DataFileDir></IpcSetting>");
-            Load("Ipc").StartMonitor();
+            IPhone phone = Load("Ipc");
+            // While the phone system holds the file for writing, the pass leaves it as it is; then it writes a call.
+            using (new FileStream(acr, FileMode.Append, FileAccess.Write, FileShare.Read))
+                phone.StartMonitor();
+            Assert.Empty(Bills());
+            File.AppendAllText(acr, line("02088886666", "60").Replace("120000", "130000") + "\n");
+            phone.StartMonitor();
             // 250 s: 0.5 for the first 180 s and two started 60 s units of 0.2.
-            Assert.Equal(new[] { "8307|01088886666|T 12:00:00|250|0.9|国内长途" }, Bills());
+            Assert.Equal(new[] { "8307|01088886666|T 12:00:00|250|0.9|国内长途", "8307|02088886666|T 13:00:00|60|0.5|国内长途" }, Bills());
             Assert.Equal(line("88886666", "30") + "\n", File.ReadAllText(acr));
+        }
+
+        [Fact]
+        public void Jhy2000BillsItsDayFileOnceTheSwitchLetsItBeRead()
+        {
+            string txt = Path.Combine(NewDir("jhy2000"), DateTime.Today.ToString("yyyyMMdd") + ".txt");
+            File.WriteAllText(txt, "A" + DateTime.Today.ToString("yyyyMMdd") + "101500 000205 8301 x 01088886666 02 1.50\n" +
+                "A" + DateTime.Today.ToString("yyyyMMdd") + "102000 000100 8302 x 8303 09 0.00\n");
+            Store("phone_jhy2000_setting.xml", "<Jhy2000Setting><DataFilePath>" + txt + "</DataFilePath>" + LastDate() + "</Jhy2000Setting>");
+            IPhone phone = Load("Jhy2000");
+            // While the switch holds the day's file, the pass fails and the day stays to be read.
+            using (new FileStream(txt, FileMode.Append, FileAccess.Write, FileShare.None))
+                phone.StartMonitor();
+            phone.StartMonitor();
+            Assert.Equal(new[] { "8301|01088886666|T 10:15:00|125|1.5|国内长途" }, Bills());
         }
 
         [Fact]
@@ -244,13 +309,13 @@ namespace PMS.Client.Tests
                     r[38 + i / 2] = (byte)(((called[i] - '0') << 4) | (i + 1 < called.Length ? called[i + 1] - '0' : 0x0f));
                 return r;
             };
-            File.WriteAllBytes(Path.Combine(dir, DateTime.Today.ToString("yyyyMMdd") + ".bil"), record(1, 200, 0, "88886666")
+            File.WriteAllBytes(Path.Combine(dir, DateTime.Today.ToString("yyyyMMdd") + ".bil"), record(0, 30, 0, "").Concat(record(1, 200, 0, "88886666"))
                 .Concat(record(2, 130, 0, "01088886666")).Concat(record(3, 61, 3, "0044123456")).ToArray());
-            phone.StartMonitor();
+            StartMonitorAfterAFailedPass(phone);
             // Local: 0.5 for 180 s and one started 60 s unit of 0.2; a local call dialled with 0 is national: three
-            // started units of 0.6; international: two units of 5.
-            Assert.Equal(new[] { "8301|88886666|T 14:01:00|200|0.7|本地市话", "8301|01088886666|T 14:02:00|130|1.8|国内长途",
-                "8301|0044123456|T 14:03:00|61|10.0|国际长途" }, Bills());
+            // started units of 0.6; international: two units of 5. A record with no called number is local.
+            Assert.Equal(new[] { "8301||T 14:00:00|30|0.5|本地市话", "8301|88886666|T 14:01:00|200|0.7|本地市话",
+                "8301|01088886666|T 14:02:00|130|1.8|国内长途", "8301|0044123456|T 14:03:00|61|10.0|国际长途" }, Bills());
         }
 
         [Fact]
@@ -263,6 +328,32 @@ namespace PMS.Client.Tests
             Assert.Equal(Encoding.ASCII.GetBytes("301\0\0\0\0\0" + "\0" + "07:30"), File.ReadAllBytes(Path.Combine(dir, "JIAOXING.LIB")));
             phone.SetRoomPhoneClass("8302", 0);
             Assert.Equal(Encoding.ASCII.GetBytes("302\0\0\0\0\0\u0001\u0001\0"), File.ReadAllBytes(Path.Combine(dir, "DHQX.LIB")));
+        }
+
+        [Fact]
+        public void HuaweiStoresFractionalRatesWhereTheDecimalSeparatorIsAComma()
+        {
+            Assembly huawei = LoadHuawei().GetType().Assembly;
+            object rate = Activator.CreateInstance(huawei.GetType("PMS.Client.Phone.Huawei.PhoneRate"));
+            foreach (KeyValuePair<string, object> value in new Dictionary<string, object> { { "TypeID", 1 }, { "FirstTime", 120 },
+                { "FirstRate", 0.4 }, { "UnitTime", 30 }, { "UnitRate", 0.15 } })
+                rate.GetType().GetProperty(value.Key).SetValue(rate, value.Value);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                huawei.GetType("PMS.Client.Phone.Huawei.PhoneRateConfigManager").GetMethod("ModifyPhoneRate").Invoke(null, new[] { rate });
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            using (SqliteConnection conn = new SqliteConnection("Data Source=" + Path.Combine(dir, "huawei.mdb")))
+            {
+                conn.Open();
+                Assert.Equal("120|0.4|30|0.15", new SqliteCommand("SELECT FirstTime || '|' || FirstRate || '|' || UnitTime || '|' || UnitRate " +
+                    "FROM T_PhoneRate WHERE TypeID=1", conn).ExecuteScalar());
+            }
         }
     }
 }
