@@ -17,6 +17,9 @@ namespace PMS.Client.Vod
 
             // Runs once, after the form is closed, and polls the database a single time.
             WelmelioVod vod = new WelmelioVod();
+            // The client's bill manager takes the bills, as VodManager hands it to the plug-in, into the
+            // client database of the folder the launcher is started from (bin/).
+            AppDomain.CurrentDomain.SetData("DataDirectory", Environment.CurrentDirectory);
             vod.SetVodBillManager(new VodBillManager());
             vod.StartMonitor();
         }

@@ -20,6 +20,9 @@ namespace PMS.Client.Vod
             Application.Run(new UnionfriendSettingForm());
 
             UnionfriendVod vod = new UnionfriendVod();
+            // The client's bill manager takes the bills, as VodManager hands it to the plug-in, into the
+            // client database of the folder the launcher is started from (bin/).
+            AppDomain.CurrentDomain.SetData("DataDirectory", Environment.CurrentDirectory);
             vod.SetVodBillManager(new VodBillManager());
             vod.StartMonitor();
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using PMS.Client.Manager;
 
 namespace PMS.Client.Phone.Alcatel
 {
@@ -14,6 +15,10 @@ namespace PMS.Client.Phone.Alcatel
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             AlcatelPhone phone = new AlcatelPhone();
+            // The client's bill manager takes the bills, as PhoneManager hands it to the plug-in, into the
+            // client database of the folder the launcher is started from (bin/).
+            AppDomain.CurrentDomain.SetData("DataDirectory", Environment.CurrentDirectory);
+            phone.SetPhoneBillManager(new PhoneBillManager());
             // Runs a single catch-up pass over every day from the stored date to today, then
             // exits.
             phone.StartMonitor();
