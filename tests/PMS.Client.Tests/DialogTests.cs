@@ -253,6 +253,17 @@ namespace PMS.Client.Tests
             Call(form, "deleteDepartmentBtn_Click", Yes);
             Assert.Empty(PhoneInfoManager.GetDepartments());
             Assert.Empty(PhoneInfoManager.GetPhones());
+            // A save that the database refuses fails, and is not taken for done.
+            string connectionString = PhoneInfoManager.connectionString;
+            PhoneInfoManager.connectionString = "Data Source=" + Path.Combine(TestEnv.BinDir, "missing", "client.mdb");
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => Call(form, "newDepartmentBtn_Click"));
+            }
+            finally
+            {
+                PhoneInfoManager.connectionString = connectionString;
+            }
             form.Dispose();
         }
 

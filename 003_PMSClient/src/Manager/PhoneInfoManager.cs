@@ -42,6 +42,7 @@ namespace PMS.Client.Manager
             catch (Exception e)
             {
                 logger.Error("CreateDepartment", e);
+                throw;
             }
             finally
             {
@@ -70,6 +71,7 @@ namespace PMS.Client.Manager
             catch (Exception e)
             {
                 logger.Error("ModifyDepartment", e);
+                throw;
             }
             finally
             {
@@ -99,6 +101,7 @@ namespace PMS.Client.Manager
             catch (Exception e)
             {
                 logger.Error("DeleteDepartment", e);
+                throw;
             }
             finally
             {
@@ -215,6 +218,7 @@ namespace PMS.Client.Manager
 			catch(Exception e)
 			{
 				logger.Error("CreatePhone", e);
+				throw;
 			}
 			finally
 			{
@@ -251,6 +255,7 @@ namespace PMS.Client.Manager
 			catch (Exception e)
 			{
 				logger.Error("ModifyPhone", e);
+				throw;
 			}
 			finally
 			{
@@ -277,6 +282,7 @@ namespace PMS.Client.Manager
 			catch (Exception e)
 			{
 				logger.Error("DeletePhone", e);
+				throw;
 			}
 			finally
 			{
