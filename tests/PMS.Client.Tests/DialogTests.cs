@@ -25,7 +25,7 @@ namespace PMS.Client.Tests
         {
             TestEnv.Configure(setting => setting.IsEnableHistoryBill = true);
             string dir = TestEnv.NewDir("dialogs");
-            File.Copy(Path.Combine(TestEnv.RepoDir, "003_PMSClient", "client.sql"), Path.Combine(dir, "client.sql"));
+            File.Copy(Path.Combine(TestEnv.RepoDir, "PMSClient", "client.sql"), Path.Combine(dir, "client.sql"));
             AppDomain.CurrentDomain.SetData("DataDirectory", dir);
         }
 

@@ -19,7 +19,7 @@ namespace PMS.Client.Tests
         static void NewDatabase(string name)
         {
             string dir = TestEnv.NewDir(name);
-            File.Copy(Path.Combine(TestEnv.RepoDir, "003_PMSClient", "client.sql"), Path.Combine(dir, "client.sql"));
+            File.Copy(Path.Combine(TestEnv.RepoDir, "PMSClient", "client.sql"), Path.Combine(dir, "client.sql"));
             AppDomain.CurrentDomain.SetData("DataDirectory", dir);
         }
 

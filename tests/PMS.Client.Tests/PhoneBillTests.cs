@@ -27,7 +27,7 @@ namespace PMS.Client.Tests
         {
             string dir = TestEnv.NewDir("phonebill");
             db = Path.Combine(dir, "client.mdb");
-            Sql(File.ReadAllText(Path.Combine(TestEnv.RepoDir, "003_PMSClient", "client.sql")));
+            Sql(File.ReadAllText(Path.Combine(TestEnv.RepoDir, "PMSClient", "client.sql")));
             AppDomain.CurrentDomain.SetData("DataDirectory", dir);
         }
 

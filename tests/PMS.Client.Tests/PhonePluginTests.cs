@@ -36,7 +36,7 @@ namespace PMS.Client.Tests
         string NewDir(string name)
         {
             dir = TestEnv.NewDir(name);
-            File.Copy(Path.Combine(TestEnv.RepoDir, "003_PMSClient", "client.sql"), Path.Combine(dir, "client.sql"));
+            File.Copy(Path.Combine(TestEnv.RepoDir, "PMSClient", "client.sql"), Path.Combine(dir, "client.sql"));
             AppDomain.CurrentDomain.SetData("DataDirectory", dir);
             return dir;
         }

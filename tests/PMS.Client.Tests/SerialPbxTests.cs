@@ -23,7 +23,7 @@ namespace PMS.Client.Tests
         private void StartLine(string phoneTypeName, int pbxPort, bool startManager = true)
         {
             string dir = TestEnv.NewDir("serial");
-            File.Copy(Path.Combine(TestEnv.RepoDir, "003_PMSClient", "client.sql"), Path.Combine(dir, "client.sql"));
+            File.Copy(Path.Combine(TestEnv.RepoDir, "PMSClient", "client.sql"), Path.Combine(dir, "client.sql"));
             AppDomain.CurrentDomain.SetData("DataDirectory", dir);
             pbxEnd = Path.Combine(dir, "ttyPBX");
             socat = Process.Start("socat", "pty,raw,echo=0,link=" + dir + "/ttyPMS pty,raw,echo=0,link=" + pbxEnd);
