@@ -21,8 +21,7 @@ namespace PMS.Client.Manager
         public static Config GetDoorLockConfig(String path)
         {
             String str = Environment.CurrentDirectory + "\\Client\\DoorLock\\" + path + "\\config.xml";
-            Config config = GetConfig(str);
-            return config;
+            return GetConfig(str);
         }
         /// <summary>
         /// 获取公安登记客户端描述文件
@@ -32,8 +31,7 @@ namespace PMS.Client.Manager
         public static Config GetPoliceConfig(string path)
         {
             String str = Environment.CurrentDirectory + "\\Client\\Police\\" + path + "\\config.xml";
-            Config config = GetConfig(str);
-            return config;
+            return GetConfig(str);
         }
         /// <summary>
         /// 获取电话客户端描述文件
@@ -43,8 +41,7 @@ namespace PMS.Client.Manager
         public static Config GetPhoneConfig(string path)
         {
             String str = Environment.CurrentDirectory + "\\Client\\Phone\\" + path + "\\config.xml";
-            Config config = GetConfig(str);
-            return config;
+            return GetConfig(str);
         }
         /// <summary>
         /// 获取点播客户端描述文件
@@ -54,8 +51,7 @@ namespace PMS.Client.Manager
         public static Config GetVodConfig(string path)
         {
             String str = Environment.CurrentDirectory + "\\Client\\Vod\\" + path + "\\config.xml";
-            Config config = GetConfig(str);
-            return config;
+            return GetConfig(str);
         }
         /// <summary>
         /// 获取一代PMS接口客户端描述文件
@@ -65,8 +61,7 @@ namespace PMS.Client.Manager
         public static Config GetIpmsNotifyConfig(string path)
         {
             String str = Environment.CurrentDirectory + "\\Client\\IpmsNotify\\" + path + "\\config.xml";
-            Config config = GetConfig(str);
-            return config;
+            return GetConfig(str);
         }
 
         private static Config GetConfig(string filePath)

@@ -31,8 +31,7 @@ namespace PMS.Client.Manager
 			Config config = ConfigManager.GetPhoneConfig(phoneSetting.PhoneTypePath);
 			string path = System.Environment.CurrentDirectory + "\\Client\\Phone\\" + phoneSetting.PhoneTypePath + "\\" + config.DllName;
 			Assembly assembly = Assembly.LoadFrom (path);
-			object phoneObj = assembly.CreateInstance(config.ClassName);
-			phone = (IPhone)phoneObj;
+			phone = (IPhone)assembly.CreateInstance(config.ClassName);
 			phoneBillManager = new PhoneBillManager();
 			phone.SetPhoneBillManager(phoneBillManager);
 			phone.SetDelayMinute(phoneSetting.DelayMinute);

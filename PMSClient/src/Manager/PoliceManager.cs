@@ -45,8 +45,7 @@ namespace PMS.Client.Manager
             //加载程序集
             Assembly assembly = System.Reflection.Assembly.LoadFrom(dllFilePath);
 
-            object n = assembly.CreateInstance(pbxConfig.ClassName);
-            police = (PMS.Client.Police.IPolice)n;
+            police = (PMS.Client.Police.IPolice)assembly.CreateInstance(pbxConfig.ClassName);
         }
         #endregion
 

@@ -30,8 +30,7 @@ namespace PMS.Client.Manager
 			Config config = ConfigManager.GetVodConfig(vodSetting.VodTypePath);
 			string path = System.Environment.CurrentDirectory + "\\Client\\Vod\\" + vodSetting.VodTypePath + "\\" + config.DllName;
 			Assembly assembly = Assembly.LoadFrom (path);
-			object vodObj = assembly.CreateInstance(config.ClassName);
-			vod = (IVod)vodObj;
+			vod = (IVod)assembly.CreateInstance(config.ClassName);
 			vodBillManager = new VodBillManager();
 			vod.SetVodBillManager(vodBillManager);
 			vod.SetDelayMinute(vodSetting.DelayMinute);
