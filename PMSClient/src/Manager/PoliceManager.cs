@@ -34,18 +34,18 @@ namespace PMS.Client.Manager
             policeSetting = setting.PoliceSetting;
 
             //获取DllName和ClassName
-            Config pbxConfig =
+            Config policeConfig =
                 ConfigManager.GetPoliceConfig(policeSetting.AreaPath);
 
             //拼接程序集路径
             string dllFilePath = System.Environment.CurrentDirectory +
                 "\\Client\\Police\\" + policeSetting.AreaPath + "\\" +
-                pbxConfig.DllName;
+                policeConfig.DllName;
 
             //加载程序集
             Assembly assembly = System.Reflection.Assembly.LoadFrom(dllFilePath);
 
-            police = (PMS.Client.Police.IPolice)assembly.CreateInstance(pbxConfig.ClassName);
+            police = (PMS.Client.Police.IPolice)assembly.CreateInstance(policeConfig.ClassName);
         }
         #endregion
 
