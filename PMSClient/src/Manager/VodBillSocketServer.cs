@@ -97,7 +97,7 @@ namespace PMS.Client.Manager
         [MethodImpl(MethodImplOptions.Synchronized)]
         public void ProcessNewVodBill()
         {
-            List<VodBill> lstUnSendedPhoneBill =
+            List<VodBill> lstUnSendedVodBill =
                 vodBillManager.GetUnSendedVodBills();
 
             String requestXml;
@@ -106,7 +106,7 @@ namespace PMS.Client.Manager
             byte[] readbuffer;
             int handleRetFlag;
 
-            foreach (VodBill vodBill in lstUnSendedPhoneBill)
+            foreach (VodBill vodBill in lstUnSendedVodBill)
             {
                 requestXml = GetRequestXml(vodBill);
 
