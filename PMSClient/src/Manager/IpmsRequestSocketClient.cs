@@ -76,16 +76,16 @@ namespace PMS.Client.Manager
             try
             {
                 List<String> ipmsAddressList = ipmsNotifySetting.IpmsAddressList;    //Ipms服务端IP
-                int ipmsNotifyPort = ipmsNotifySetting.IpmsRequestPort;     //Ipms服务端通知端口号
+                int ipmsRequestPort = ipmsNotifySetting.IpmsRequestPort;     //Ipms服务端通知端口号
                 //创建ip-port对象
                 foreach (string ipmsAddress in ipmsAddressList)
                 {
                     IPAddress ip = IPAddress.Parse(ipmsAddress);
-                    IPEndPoint ipmsEndPoint = new IPEndPoint(ip, ipmsNotifyPort);
+                    IPEndPoint ipmsEndPoint = new IPEndPoint(ip, ipmsRequestPort);
                     ipmsEndPoints.Add(ipmsEndPoint);
                 }
 
-                AddMessage("【开启功能二】：允许第三方PMS系统向iPMS发送房态信息,端口:" + ipmsNotifyPort);
+                AddMessage("【开启功能二】：允许第三方PMS系统向iPMS发送房态信息,端口:" + ipmsRequestPort);
             }
             catch (Exception e)
             {
