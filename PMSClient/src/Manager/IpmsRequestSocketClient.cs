@@ -53,7 +53,7 @@ namespace PMS.Client.Manager
         /// </summary>
         public void Start()
         {
-            thread = new Thread(new ThreadStart(BeginListen));
+            thread = new Thread(new ThreadStart(BeginSend));
             thread.Start();
         }
 
@@ -71,7 +71,7 @@ namespace PMS.Client.Manager
         /// <summary>
         /// 开始发送服务
         /// </summary>
-        private void BeginListen()
+        private void BeginSend()
         {
             try
             {
