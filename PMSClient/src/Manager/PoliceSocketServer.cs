@@ -156,14 +156,14 @@ namespace PMS.Client.Manager
                 checkInDateTime = DateTime.Now.AddMinutes(-setting.DelayMinute);
             }
             List<GuestInfo> guests = police.FindGuests(roomNo, checkInDateTime);
-            return GetReponseXml(guests);
+            return GetResponseXml(guests);
         }
 
         /// <summary>
         /// 生成响应的XML文档
         /// </summary>
         /// <param name="guests"></param>
-        private string GetReponseXml(List<GuestInfo> guests)
+        private string GetResponseXml(List<GuestInfo> guests)
         {
             string xml = "<PoliceResponse>";
             foreach (GuestInfo info in guests)

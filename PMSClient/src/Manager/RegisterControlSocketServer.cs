@@ -188,11 +188,11 @@ namespace PMS.Client.Manager
 
                 if (retFlag)
                 {
-                    return GetReponseXml("200", "Vod关成功");
+                    return GetResponseXml("200", "Vod关成功");
                 }
                 else
                 {
-                    return GetReponseXml("500", outString);
+                    return GetResponseXml("500", outString);
                 }
             }
             //打开vod
@@ -238,11 +238,11 @@ namespace PMS.Client.Manager
 
                 if (retFlag)
                 {
-                    return GetReponseXml("200", "Vod开成功");
+                    return GetResponseXml("200", "Vod开成功");
                 }
                 else
                 {
-                    return GetReponseXml("500", outString);
+                    return GetResponseXml("500", outString);
                 }
             }
         }
@@ -253,7 +253,7 @@ namespace PMS.Client.Manager
         /// <param name="code"></param>
         /// <param name="message"></param>
         /// <returns></returns>
-        private string GetReponseXml(string code, string message)
+        private string GetResponseXml(string code, string message)
         {
             string retXml = "<VodResponse>";
             retXml += "<ResultCode>" + code + "</ResultCode><ResultMessage>" +

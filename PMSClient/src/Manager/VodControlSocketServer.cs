@@ -129,9 +129,9 @@ namespace PMS.Client.Manager
                 bool isClosed = vod.Close(vodId, out errMsg);
                 if (isClosed)
                 {
-                    return GetReponseXml("200", "Vod关成功");
+                    return GetResponseXml("200", "Vod关成功");
                 }
-                return GetReponseXml("500", errMsg);
+                return GetResponseXml("500", errMsg);
             }
 
             //开
@@ -156,12 +156,12 @@ namespace PMS.Client.Manager
             bool isOpened = vod.Open(vodId, opStatus, ip, port, beginTimeDt, endTimeDt, out errMsg);
             if (isOpened)
             {
-                return GetReponseXml("200", "Vod开成功");
+                return GetResponseXml("200", "Vod开成功");
             }
-            return GetReponseXml("500", errMsg);
+            return GetResponseXml("500", errMsg);
         }
 
-        private string GetReponseXml(string code, string message)
+        private string GetResponseXml(string code, string message)
         {
             string responseXml = "<VodResponse>";
             responseXml += "<ResultCode>" + code + "</ResultCode><ResultMessage>" + message + "</ResultMessage>";
