@@ -124,13 +124,13 @@ namespace PMS.Client.Manager
                     byte[] buffer = new byte[1000];
                     int count = newSocket.Receive(buffer);
 
-                    string requstMsg = System.Text.Encoding.UTF8.GetString(buffer, 0, count);
-                    if (requstMsg != null)
+                    string requestMsg = System.Text.Encoding.UTF8.GetString(buffer, 0, count);
+                    if (requestMsg != null)
                     {
-                        requstMsg = requstMsg.Trim();
-                        if (requstMsg.Length > 0)
+                        requestMsg = requestMsg.Trim();
+                        if (requestMsg.Length > 0)
                         {
-                            string responseMsg = ProcessRequest(requstMsg);
+                            string responseMsg = ProcessRequest(requestMsg);
                             if (responseMsg.Length > 0)
                             {
                                 //发送反应信息
