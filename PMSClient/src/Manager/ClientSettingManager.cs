@@ -74,7 +74,7 @@ namespace PMS.Client.Manager
                         }
 
                         //恢复备份文件内容
-                        ReStoreSetting(setting);
+                        RestoreSetting(setting);
                         logger.Info("配置文件丢失，已自动从备份文件中恢复");
                     }
                 }
@@ -122,7 +122,7 @@ namespace PMS.Client.Manager
         /// 从备份文件恢复主配置文件
         /// </summary>
         /// <param name="setting"></param>
-        private void ReStoreSetting(Setting setting)
+        private void RestoreSetting(Setting setting)
         {
             try
             {
