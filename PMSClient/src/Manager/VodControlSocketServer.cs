@@ -68,8 +68,7 @@ namespace PMS.Client.Manager
             AddMessage("Vod控制监听服务器已经启动,端口:" + port.ToString());
             while (true)
             {
-                Socket
-                    transportSocket = null;
+                Socket transportSocket = null;
                 try
                 {
                     socket.Listen(5);
