@@ -29,7 +29,7 @@ namespace PMS.Client.Police {
 
             // The lookup tables are read from the folder that holds this assembly.
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
-            countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            countryDic = CommonInfoManager.GetCountryDic(GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
         }
 

@@ -23,7 +23,7 @@ namespace PMS.Client.Police
 
             // The lookup dictionaries load once per instance from files beside the assembly.
             this.idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
-            this.countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            this.countryDic = CommonInfoManager.GetCountryDic(GetDir());
             this.provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
             this.nationDic = CommonInfoManager.GetNotionDic(GetDir());
         }

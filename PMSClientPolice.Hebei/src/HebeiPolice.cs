@@ -18,7 +18,7 @@ namespace PMS.Client.Police
         {
             setting = PoliceSettingManager.GetInstance().LoadSetting();
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
-            countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            countryDic = CommonInfoManager.GetCountryDic(GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
             nationDic = CommonInfoManager.GetNotionDic(GetDir());
 

@@ -17,7 +17,7 @@ namespace PMS.Client.Police {
         public ShanghaiPolice() {
             setting = PoliceSettingManager.GetInstance().LoadSetting();
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(this.GetDir());
-            countryDic = CommonInfoManager.GetCountyDic(this.GetDir());
+            countryDic = CommonInfoManager.GetCountryDic(this.GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(this.GetDir());
             nationDic = CommonInfoManager.GetNotionDic(this.GetDir());
         }

@@ -34,7 +34,7 @@ namespace PMS.Client.Police
             // them.
             setting = PoliceSettingManager.GetInstance().LoadSetting();
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir()); //板卡证件类型数据库
-            countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            countryDic = CommonInfoManager.GetCountryDic(GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
             nationDic = CommonInfoManager.GetNotionDic(GetDir());
         }

@@ -27,7 +27,7 @@ namespace PMS.Client.Police
         {
             this.setting = PoliceSettingManager.GetInstance().LoadSetting();
             this.idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
-            this.countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            this.countryDic = CommonInfoManager.GetCountryDic(GetDir());
             this.provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
             this.nationDic = CommonInfoManager.GetNotionDic(GetDir());
         }

@@ -19,7 +19,7 @@ namespace PMS.Client.Police {
 
             // The lookup tables are loaded from files beside the running assembly.
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
-            countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            countryDic = CommonInfoManager.GetCountryDic(GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
             nationDic = CommonInfoManager.GetNotionDic(GetDir());
         }

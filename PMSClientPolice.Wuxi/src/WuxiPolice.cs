@@ -27,7 +27,7 @@ namespace PMS.Client.Police
             setting = PoliceSettingManager.GetInstance().LoadSetting();
             // The code tables are read once, from files in the assembly's own folder.
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
-            countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            countryDic = CommonInfoManager.GetCountryDic(GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
             nationDic = CommonInfoManager.GetNotionDic(GetDir());
         }

@@ -28,7 +28,7 @@ namespace PMS.Client.Police
 
             // The lookup tables are read once, from the folder that holds this assembly.
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic( GetDir() );
-            countryDic = CommonInfoManager.GetCountyDic( GetDir() );
+            countryDic = CommonInfoManager.GetCountryDic( GetDir() );
             provinceDic = CommonInfoManager.GetProvinceDic( GetDir() );
             nationDic = CommonInfoManager.GetNotionDic( GetDir() );
 

@@ -18,7 +18,7 @@ namespace PMS.Client.Police
             return GetDic(path);
         }
 
-        public static Dictionary<string, string> GetCountyDic(string dir)
+        public static Dictionary<string, string> GetCountryDic(string dir)
         {
             string path = dir + "\\country.txt";
             return GetDic(path);
