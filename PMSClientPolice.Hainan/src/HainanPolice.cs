@@ -33,7 +33,7 @@ namespace PMS.Client.Police
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
             countryDic = CommonInfoManager.GetCountryDic(GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
-            nationDic = CommonInfoManager.GetNotionDic(GetDir());
+            nationDic = CommonInfoManager.GetNationDic(GetDir());
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace PMS.Client.Police {
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(this.GetDir());
             countryDic = CommonInfoManager.GetCountryDic(this.GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(this.GetDir());
-            nationDic = CommonInfoManager.GetNotionDic(this.GetDir());
+            nationDic = CommonInfoManager.GetNationDic(this.GetDir());
         }
 
         public List<GuestInfo> FindGuests(string roomNo, DateTime checkInDateTime) {

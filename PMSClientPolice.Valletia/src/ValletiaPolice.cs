@@ -36,7 +36,7 @@ namespace PMS.Client.Police
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir()); //板卡证件类型数据库
             countryDic = CommonInfoManager.GetCountryDic(GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
-            nationDic = CommonInfoManager.GetNotionDic(GetDir());
+            nationDic = CommonInfoManager.GetNationDic(GetDir());
         }
         #endregion
 

@@ -29,7 +29,7 @@ namespace PMS.Client.Police
             this.idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
             this.countryDic = CommonInfoManager.GetCountryDic(GetDir());
             this.provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
-            this.nationDic = CommonInfoManager.GetNotionDic(GetDir());
+            this.nationDic = CommonInfoManager.GetNationDic(GetDir());
         }
 
         /// <summary>

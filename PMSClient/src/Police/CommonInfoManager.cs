@@ -30,7 +30,7 @@ namespace PMS.Client.Police
             return GetDic(path);
         }
 
-        public static Dictionary<string, string> GetNotionDic(string dir)
+        public static Dictionary<string, string> GetNationDic(string dir)
         {
             string path = dir + "\\nation.txt";
             return GetDic(path);
