@@ -27,8 +27,7 @@ namespace PMS.Client.Police
             get
             {
                 int index = dataFilePath.LastIndexOfAny(new char[] { '\\', '/' });             
-                string dir = dataFilePath.Substring(0, index);
-                return dir;
+                return dataFilePath.Substring(0, index);
 
             }
         }
