@@ -101,11 +101,11 @@ namespace PMS.Client
 			}
 			catch (Exception)
 			{
-				string currentDir = System.Reflection.Assembly.GetExecutingAssembly().Location;
+				string assemblyPath = System.Reflection.Assembly.GetExecutingAssembly().Location;
 				// Cuts at the last directory separator to drop the file name, so C:\App\Client.exe
 				// yields C:\App.
-				int p = currentDir.LastIndexOf(Path.DirectorySeparatorChar);
-				dir = currentDir.Substring(0, p);
+				int p = assemblyPath.LastIndexOf(Path.DirectorySeparatorChar);
+				dir = assemblyPath.Substring(0, p);
 			}
 
 			return dir;
