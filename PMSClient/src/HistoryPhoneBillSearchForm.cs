@@ -412,7 +412,7 @@ namespace PMS.Client
                 da.SelectCommand.Parameters.AddWithValue("@CallNumber", phoneNoTxt.Text.Trim());
         }
 
-        private void RefleshTable()
+        private void RefreshTable()
         {
             string connStr = ConfigurationManager.ConnectionStrings["ConnectionString"].ToString();
             string startTime = startDateDtp.Value.ToString("yyyy-MM-dd").Trim();
@@ -464,7 +464,7 @@ namespace PMS.Client
 
         private void searchBtn_Click(object sender, EventArgs e)
         {
-            RefleshTable();
+            RefreshTable();
         }
 
         private void deleteMenuItem_Click(object sender, EventArgs e)
@@ -482,7 +482,7 @@ namespace PMS.Client
                     phoneBillManager.DeleteHistoryPhoneBill(id);
                 }
                 // Re-querying drops the deleted rows and recomputes the total.
-                RefleshTable();
+                RefreshTable();
             }
             
         }

@@ -29,7 +29,7 @@ namespace PMS.Client
             departmentCmb.DataSource = fdt;
         }
 
-        private void RefleshTable()
+        private void RefreshTable()
         {
             string connStr = ConfigurationManager.ConnectionStrings["ConnectionString"].ToString();
             string startTime = startDateDtp.Value.ToString("yyyy-MM-dd").Trim();
@@ -62,7 +62,7 @@ namespace PMS.Client
 
         private void searchBtn_Click(object sender, EventArgs e)
         {
-            RefleshTable();
+            RefreshTable();
         }
 
         private void deleteMenuItem_Click(object sender, EventArgs e)
@@ -75,7 +75,7 @@ namespace PMS.Client
                 {
                     phoneBillManager.DeletePhoneBill(row.Cells["IDColumn"].Value.ToString());
                 }
-                RefleshTable();
+                RefreshTable();
             }
         }
 
