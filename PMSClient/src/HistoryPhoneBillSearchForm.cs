@@ -669,7 +669,7 @@ namespace PMS.Client
             for (int i = 0; i < ms.Tables[0].Rows.Count; i++)
             {
                 string phoneNo = ms.Tables[0].Rows[i][0].ToString();
-                string fee = ms.Tables[0].Rows[i][1].ToString();
+                string typeName = ms.Tables[0].Rows[i][1].ToString();
                 // A DBNull TotalMoney becomes an empty string, and double.Parse throws on it.
                 double money = double.Parse(ms.Tables[0].Rows[i][2].ToString());
                 if (!phoneBillDic.ContainsKey(phoneNo))
@@ -677,7 +677,7 @@ namespace PMS.Client
                     phoneBillDic[phoneNo] = new double[types.Count + 1];
                 }
                 // A phone with no calls of a given type keeps 0 in that slot.
-                phoneBillDic[phoneNo][typeIndexMap[fee]] = money;
+                phoneBillDic[phoneNo][typeIndexMap[typeName]] = money;
             }
             string fileName = "";
             bool fileSaved = false;
