@@ -17,9 +17,9 @@ namespace PMS.Client.Police {
         public ShanghaiPolice() {
             setting = PoliceSettingManager.GetInstance().LoadSetting();
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(this.GetDir());
-            countryDic = CommonInfoManager.GetCountyDic(this.GetDir());
+            countryDic = CommonInfoManager.GetCountryDic(this.GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(this.GetDir());
-            nationDic = CommonInfoManager.GetNotionDic(this.GetDir());
+            nationDic = CommonInfoManager.GetNationDic(this.GetDir());
         }
 
         public List<GuestInfo> FindGuests(string roomNo, DateTime checkInDateTime) {

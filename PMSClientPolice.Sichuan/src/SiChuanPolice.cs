@@ -22,9 +22,9 @@ namespace PMS.Client.Police
         {
             setting = PoliceSettingManager.GetInstance().LoadSetting();
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
-            countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            countryDic = CommonInfoManager.GetCountryDic(GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
-            nationDic = CommonInfoManager.GetNotionDic(GetDir());
+            nationDic = CommonInfoManager.GetNationDic(GetDir());
         }
 
         public List<GuestInfo> FindGuests(string roomNo, DateTime checkInDateTime)

@@ -27,9 +27,9 @@ namespace PMS.Client.Police
         {
             this.setting = PoliceSettingManager.GetInstance().LoadSetting();
             this.idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
-            this.countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            this.countryDic = CommonInfoManager.GetCountryDic(GetDir());
             this.provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
-            this.nationDic = CommonInfoManager.GetNotionDic(GetDir());
+            this.nationDic = CommonInfoManager.GetNationDic(GetDir());
         }
 
         /// <summary>

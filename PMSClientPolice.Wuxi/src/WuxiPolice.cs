@@ -27,9 +27,9 @@ namespace PMS.Client.Police
             setting = PoliceSettingManager.GetInstance().LoadSetting();
             // The code tables are read once, from files in the assembly's own folder.
             idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
-            countryDic = CommonInfoManager.GetCountyDic(GetDir());
+            countryDic = CommonInfoManager.GetCountryDic(GetDir());
             provinceDic = CommonInfoManager.GetProvinceDic(GetDir());
-            nationDic = CommonInfoManager.GetNotionDic(GetDir());
+            nationDic = CommonInfoManager.GetNationDic(GetDir());
         }
 
         public List<GuestInfo> FindGuests(String roomNo,DateTime checkInDateTime)
