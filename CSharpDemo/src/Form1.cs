@@ -520,11 +520,11 @@ namespace CSharpDemo
         //加载本地图片识别
         private void button1_Click(object sender, EventArgs e)
         {
-            string pathh = "C:/test.jpg";
+            string path = "C:/test.jpg";
             int nRv = 0;
             // Reads the fixed file C:/test.jpg with type 0, and only a 0 return continues. This
             // path recognises the card but saves no images.
-            nRv = MyDll.LoadImageToMemory(pathh, 0);
+            nRv = MyDll.LoadImageToMemory(path, 0);
             if (nRv == 0)
             {
                 int nCardType = int.Parse(this.textBoxCardType.Text);
