@@ -59,8 +59,7 @@ namespace PMS.Client.Phone.Alcatel
             get
             {
                 int index = dataFilePath.LastIndexOfAny(new char[] { '\\', '/' });
-                string result = dataFilePath.Substring(0,index);
-                return result;
+                return dataFilePath.Substring(0,index);
             }
         }
     }
