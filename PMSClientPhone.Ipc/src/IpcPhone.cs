@@ -91,14 +91,13 @@ namespace PMS.Client.Phone.Ipc
 
 			bool succ = true;
 			string[] lines = null;
-			string path = fileName;
 
 			try
 			{
 				// One handle that lets no writer in both reads and empties the file, so no line can be
 				// appended between the two; the lines are kept only once the file is emptied, so a
 				// failed emptying appends none of them back.
-				using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+				using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
 				{
 					List<string> read = new List<string>();
 					StreamReader reader = new StreamReader(stream, Encoding.Default);
@@ -174,7 +173,7 @@ namespace PMS.Client.Phone.Ipc
 				}
 				if (errLines != null)
 				{
-					File.AppendAllText(path, errLines, Encoding.Default);
+					File.AppendAllText(fileName, errLines, Encoding.Default);
 				}
 			}
 
