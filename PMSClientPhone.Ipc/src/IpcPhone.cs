@@ -27,7 +27,7 @@ namespace PMS.Client.Phone.Ipc
 			setting = IpcSettingManager.GetInstance().LoadSetting();
 		}
 
-		// Implement IPhone members
+		// IPhone members
 
 		public void SetPhoneBillManager(IPhoneBillManager phoneBillManager)
 		{
