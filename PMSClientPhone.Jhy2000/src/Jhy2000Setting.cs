@@ -21,8 +21,7 @@ namespace PMS.Client.Phone.Jhy2000
                 // Everything before the last backslash or slash; with neither in the path the index
                 // is -1 and Substring throws.
                 int idx = dataFilePath.LastIndexOfAny(new char[] { '\\', '/' });
-                String dataFileDir = dataFilePath.Substring(0, idx);
-                return dataFileDir;
+                return dataFilePath.Substring(0, idx);
             }
         }
 
