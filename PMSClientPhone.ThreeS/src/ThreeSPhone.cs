@@ -94,8 +94,8 @@ namespace PMS.Client.Phone.ThreeS
             bool result = true;
 
             //获得数据库文件的最后写入时间
-            string databaseFileLastWriteTime = setting.DatabaseFileDir + "\\" + database;
-            FileInfo fileInfo = new FileInfo(databaseFileLastWriteTime);
+            string databaseFilePath = setting.DatabaseFileDir + "\\" + database;
+            FileInfo fileInfo = new FileInfo(databaseFilePath);
             if (isLastMonth)
             {
                 // Skips re-reading when the same file and day were read successfully and the file
