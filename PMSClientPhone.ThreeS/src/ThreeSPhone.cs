@@ -61,12 +61,12 @@ namespace PMS.Client.Phone.ThreeS
                     if (date.Day == 1)
                     {
                         //上个月计费
-                        string databaseLastMonth = "Bill" + date.AddMonths(-1).ToString(("yyyy-MM")) + ".mdb";
+                        string databaseLastMonth = "Bill" + date.AddMonths(-1).ToString("yyyy-MM") + ".mdb";
                         // On the 1st, the previous month's file is read too, since the one-day
                         // window reaches back into it. Its result does not move LastDate.
                         HandleNewPhoneBillMdb(date, databaseLastMonth, true);
                     }
-                    string database = "Bill" + date.ToString(("yyyy-MM")) + ".mdb";
+                    string database = "Bill" + date.ToString("yyyy-MM") + ".mdb";
                     // LastDate advances only when the current month's read succeeds, so a failed
                     // day is retried on the next run.
                     bool result = HandleNewPhoneBillMdb(date, database, false);
