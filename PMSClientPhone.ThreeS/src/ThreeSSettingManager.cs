@@ -77,8 +77,7 @@ namespace PMS.Client.Phone.ThreeS
                 // throws, and a null path throws as well. For "D:\\bill\\Bill2024-03.mdb" this
                 // gives "D:\\bill".
                 int pos = databaseFilePath.LastIndexOfAny(new char[] { '\\', '/' });
-                string fileDir = databaseFilePath.Substring(0,pos);
-                return fileDir;
+                return databaseFilePath.Substring(0,pos);
             }
         }
 
