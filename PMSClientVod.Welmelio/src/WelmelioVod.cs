@@ -68,7 +68,7 @@ namespace PMS.Client.Vod
                 conn.Open();
                 OleDbCommand comm = conn.CreateCommand();
                 // ZT='1' marks charges not yet billed; they are reset to '0' below, then billed.
-                string commandText = string.Format("SELECT * FROM Vjdetail WHERE ZT='1'");
+                string commandText = "SELECT * FROM Vjdetail WHERE ZT='1'";
                 comm.CommandText = commandText;
                 OleDbDataReader reader = comm.ExecuteReader();
                 string ids = "";
