@@ -96,7 +96,7 @@ namespace PMS.Client.Vod
             try
             {
                 OdbcCommand odbcCommand = conn.CreateCommand();
-                string cond = string.Format("SELECT * FROM vodclr WHERE Modsts='1'");
+                string cond = "SELECT * FROM vodclr WHERE Modsts='1'";
                 odbcCommand.CommandText = cond;
                 OdbcDataReader odbcDataReader = odbcCommand.ExecuteReader();
                 List<VodBill> vodBills = new List<VodBill>();
