@@ -121,13 +121,13 @@ namespace PMS.Client.Police {
         /// Unknown type names map to "99". Every table value must parse as an integer.
         /// </summary>
         private int GetIdCardTypeID(string cardTypeName) {
-            string idCradType = "";
+            string idCardType = "";
             if (idCardTypeDic.ContainsKey(cardTypeName)) {
-                idCradType = idCardTypeDic[cardTypeName];
+                idCardType = idCardTypeDic[cardTypeName];
             }else {
-                idCradType = "99";
+                idCardType = "99";
             }
-            return Int32.Parse(idCradType);
+            return Int32.Parse(idCardType);
         }
 
         private string GetCountryCode(string id) {
