@@ -36,7 +36,7 @@ namespace PMS.Client.Police {
             try {
                 conn.Open();
                 SqlCommand cmd = conn.CreateCommand();
-                cmd.Parameters.AddWithValue("@roomNo", (object)roomNo ?? string.Empty);
+                cmd.Parameters.AddWithValue("@roomNo", roomNo ?? string.Empty);
                 cmd.CommandText = "SELECT * FROM CustandCIForPOC WHERE RoomID=@roomNo AND CheckoutTime IS NULL";
                 SqlDataReader dr = cmd.ExecuteReader();
                 while (dr.Read()) {
