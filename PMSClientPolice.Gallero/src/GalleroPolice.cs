@@ -49,7 +49,7 @@ namespace PMS.Client.Police
                 cmd.CommandText = "SELECT * FROM jh_lkxx WHERE fh=? AND tfsj Is NULL";
                 // The ODBC parameter is positional and matches the single "?". A null room number
                 // is sent as an empty string.
-                cmd.Parameters.AddWithValue("fh", (object)roomNo ?? string.Empty);
+                cmd.Parameters.AddWithValue("fh", roomNo ?? string.Empty);
                 OdbcDataReader reader = cmd.ExecuteReader();
 
                 while (reader.Read())
