@@ -48,42 +48,42 @@ namespace PMS.Client.Police
                 OdbcDataReader reader = command.ExecuteReader();
                 while (reader.Read())
                 {
-                    GuestInfo borrower = new GuestInfo();
+                    GuestInfo guest = new GuestInfo();
                     if (reader["国外旅客"].ToString() == "0")
                     {
                         // 中国大陆
-                        borrower.Name = reader["中文姓名"].ToString();
+                        guest.Name = reader["中文姓名"].ToString();
                         // The "0" prefix keeps domestic card types apart from foreign ones ("1"
                         // prefix) within the same dictionary.
-                        borrower.IdCardTypeID = GetIdCardTypeID("0" + reader["证件类型"].ToString());
-                        borrower.CountryCode = "geo.cn";
+                        guest.IdCardTypeID = GetIdCardTypeID("0" + reader["证件类型"].ToString());
+                        guest.CountryCode = "geo.cn";
                         // Read by position, not by name, so a change in the column order of
                         // ht_guest silently changes this value.
-                        borrower.ProvinceCode = GetProvinceCode(reader[16].ToString());
-                        borrower.Nationality = GetNationality(reader["民族"].ToString());
-                        borrower.Address = reader["详细地址"].ToString();
+                        guest.ProvinceCode = GetProvinceCode(reader[16].ToString());
+                        guest.Nationality = GetNationality(reader["民族"].ToString());
+                        guest.Address = reader["详细地址"].ToString();
                     }
                     else
                     {
                         // The two name parts are joined with no separator.
-                        borrower.Name = reader["英文名"].ToString() + reader["英文姓"].ToString();
-                        borrower.IdCardTypeID = GetIdCardTypeID("1" + reader["证件类型"].ToString());
-                        borrower.CountryCode = GetCountryCode(reader["国家地区"].ToString());
-                        borrower.ProvinceCode = "";
-                        borrower.Nationality = "";
-                        borrower.Address = "";
+                        guest.Name = reader["英文名"].ToString() + reader["英文姓"].ToString();
+                        guest.IdCardTypeID = GetIdCardTypeID("1" + reader["证件类型"].ToString());
+                        guest.CountryCode = GetCountryCode(reader["国家地区"].ToString());
+                        guest.ProvinceCode = "";
+                        guest.Nationality = "";
+                        guest.Address = "";
                     }
 
                     // int.Parse throws on a blank or non-numeric value. The outer catch then ends
                     // the whole loop, so only guests read before the bad row are returned.
-                    borrower.GenderID = GetGenderID(int.Parse(reader["性别"].ToString().Trim()));
-                    borrower.SalutationID = GetSalutationID(borrower.GenderID);
-                    borrower.IdCardNo = reader["证件号码"].ToString();
-                    borrower.Birthday = GetBirthday(reader["出生日期"].ToString());
-                    borrower.RoomNo = roomNo;
+                    guest.GenderID = GetGenderID(int.Parse(reader["性别"].ToString().Trim()));
+                    guest.SalutationID = GetSalutationID(guest.GenderID);
+                    guest.IdCardNo = reader["证件号码"].ToString();
+                    guest.Birthday = GetBirthday(reader["出生日期"].ToString());
+                    guest.RoomNo = roomNo;
                     // Read by position, like column 16. It must hold text in yyyyMMddHHmm form.
-                    borrower.EnterTime = GetEnterTime(reader[28].ToString());
-                    guestList.Add(borrower);
+                    guest.EnterTime = GetEnterTime(reader[28].ToString());
+                    guestList.Add(guest);
                 }
                 reader.Close();
                 connection.Close();
