@@ -19,7 +19,7 @@ namespace PMS.Client.Police
         public ElvilinPolice()
         {
             // The settings supply the database file path and password used by FindGuests.
-            this.setting = ((SettingManager<PoliceSetting>)PoliceSettingManager.GetInstance()).LoadSetting();
+            this.setting = PoliceSettingManager.GetInstance().LoadSetting();
 
             // The lookup dictionaries load once per instance from files beside the assembly.
             this.idCardTypeDic = CommonInfoManager.GetIdCardTypeDic(GetDir());
