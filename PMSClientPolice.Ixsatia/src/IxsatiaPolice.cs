@@ -47,7 +47,7 @@ namespace PMS.Client.Police {
                         // SEX 1 gives gender 0 and SEX 2 gives gender 1; the salutation then adds
                         // one back, so it equals the stored SEX value.
                         guestInfo.GenderID = GetGenderID(int.Parse(beReader["SEX"].ToString().Trim()));
-                        guestInfo.SalutationID = GetSalutationID((int)guestInfo.GenderID);
+                        guestInfo.SalutationID = GetSalutationID(guestInfo.GenderID);
                         // The prefix is joined to IDTYPE to form the lookup key, e.g. IDTYPE "11"
                         // is looked up as "11611".
                         guestInfo.IdCardTypeID = GetIdCardTypeID("116" + beReader["IDTYPE"].ToString());
@@ -67,7 +67,7 @@ namespace PMS.Client.Police {
                     } else {
                         guestInfo.Name = beReader["FIRSTNAME"] + " " + beReader["LASTNAME"];
                         guestInfo.GenderID = GetGenderID(int.Parse(beReader["SEX"].ToString().Trim()));
-                        guestInfo.SalutationID = GetSalutationID((int)guestInfo.GenderID);
+                        guestInfo.SalutationID = GetSalutationID(guestInfo.GenderID);
                         guestInfo.IdCardTypeID = GetIdCardTypeID("115" + beReader["IDTYPE"].ToString());
                         guestInfo.IdCardNo = beReader["IDCODE"].ToString();
                         guestInfo.CountryCode = GetCountryCode(beReader["COUNTRY"].ToString());
