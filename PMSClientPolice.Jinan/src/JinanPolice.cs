@@ -242,8 +242,7 @@ namespace PMS.Client.Police
         {
             string location = Assembly.GetExecutingAssembly().Location;
             int position = location.LastIndexOfAny(new char[] { '\\', '/' });
-            string folder = location.Substring(0, position);
-            return folder;
+            return location.Substring(0, position);
         }
     }
 
