@@ -185,8 +185,7 @@ namespace PMS.Client.Police
             string path = Assembly.GetExecutingAssembly().Location;
             // Cut at the last separator, whichever of \ and / the path uses.
             int pos = path.LastIndexOfAny(new char[] { '\\', '/' });
-            string dir = path.Substring(0, pos);
-            return dir;
+            return path.Substring(0, pos);
         }
 
     }
