@@ -17,7 +17,7 @@ using Xunit;
 namespace PMS.Client.Tests
 {
     /// <summary>
-    /// The phone plug-ins 002 Zenrotia, 010 Alcatel, 011 Huawei, 012 Ipc, 013 Jhy2000, 014 Swsrv, 015 ThreeS, each
+    /// The phone plug-ins Zenrotia, Alcatel, Huawei, Ipc, Jhy2000, Swsrv, ThreeS, each
     /// loaded by PhoneManager from bin/Client/Phone/&lt;Path&gt;: its StartMonitor turns records in its own format into
     /// bills in the client's T_PhoneBill (a client database made from client.sql); Huawei's and Alcatel's commands;
     /// Swsrv's launcher.

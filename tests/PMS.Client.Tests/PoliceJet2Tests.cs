@@ -9,7 +9,7 @@ using AreaSetting = PMS.Client.Police.PoliceSetting;
 namespace PMS.Client.Tests
 {
     /// <summary>
-    /// The Jet police plug-ins 020 021 025 028 029 030 031, each loaded by PoliceManager from bin/ and reading a
+    /// The Jet police plug-ins Wuhan, Xiangtan, Elvilin, Sichuan, Ixsatia, Yunnan, Zhejiang, each loaded by PoliceManager from bin/ and reading a
     /// small database made from a script: the guests in room 8101 come back with the codes of the area's
     /// dictionaries (name|id card type|country|province|nation|address); the checked-out guest does not, nor does
     /// a guest of room 81010 where there is one.

@@ -14,8 +14,8 @@ using AreaSetting = PMS.Client.Police.PoliceSetting;
 namespace PMS.Client.Tests
 {
     /// <summary>
-    /// The Jet police plug-ins 005 006 009 016 017 018 019, each loaded by PoliceManager from bin/ and reading a
-    /// small database made from a script (018: a folder of one-table files): the guests in room 8101 come back
+    /// The Jet police plug-ins Welsalor, Shanghai, Beijing2, Beijing, Hainan, Hebei, Valletia, each loaded by PoliceManager from bin/ and reading a
+    /// small database made from a script (Hebei: a folder of one-table files): the guests in room 8101 come back
     /// with the codes of the area's dictionaries (name|id card type|country|province|nation|address); the
     /// checked-out guest does not, nor does a guest of room 81010 where there is one. Welsalor is asked through
     /// PoliceSocketServer.

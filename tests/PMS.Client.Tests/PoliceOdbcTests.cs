@@ -10,8 +10,8 @@ using AreaSetting = PMS.Client.Police.PoliceSetting;
 namespace PMS.Client.Tests
 {
     /// <summary>
-    /// The police plug-ins that read through ODBC DSNs (023, 024, 027: an odbc.ini named by ODBCINI, SQLite
-    /// databases through the SQLite3 driver) or SQL Server (022, 026: the stand-in's bin/SqlServer/&lt;catalog&gt;.db),
+    /// The police plug-ins that read through ODBC DSNs (Gallero, Wuxi, Yantai: an odbc.ini named by ODBCINI, SQLite
+    /// databases through the SQLite3 driver) or SQL Server (Suzhou, Jinan: the stand-in's bin/SqlServer/&lt;catalog&gt;.db),
     /// each loaded by PoliceManager from bin/: the guests in room 8101 come back with the area's codes
     /// (name|id card type|country|province|nation|address|enter time); the checked-out guest does not.
     /// </summary>
