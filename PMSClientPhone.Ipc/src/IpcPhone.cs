@@ -94,23 +94,8 @@ namespace PMS.Client.Phone.Ipc
 
 			try
 			{
-				// One handle that lets no writer in both reads and empties the file, so no line can be
-				// appended between the two; the lines are kept only once the file is emptied, so a
-				// failed emptying appends none of them back.
-				using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
-				{
-					List<string> read = new List<string>();
-					StreamReader reader = new StreamReader(stream, Encoding.Default);
-					for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
-					{
-						read.Add(line);
-					}
-					if (read.Count > 0)
-					{
-						stream.SetLength(0);
-					}
-					lines = read.ToArray();
-				}
+				// Read and emptied through one handle; a failed emptying keeps none of the lines.
+				lines = PhoneUtil.ReadLinesAndEmpty(fileName);
 				if (lines != null && lines.Length > 0)
 				{
 					// The file is emptied before the lines are processed. Lines that fail are

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Text;
 using PMS.Client;
 using log4net;
@@ -185,24 +184,9 @@ namespace PMS.Client.Phone.ThreeS
             string dataFilePath = setting.DataFilePath;
             try
             {
-                // Encoding.Default is the system ANSI code page, which must match the export's
-                // encoding. One handle that lets no writer in both reads and empties the file, so
-                // no line can be appended between the two; the lines are kept only once the file
-                // is emptied, so a failed emptying writes none of them back.
-                using (FileStream stream = new FileStream(dataFilePath, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
-                {
-                    List<string> read = new List<string>();
-                    StreamReader streamReader = new StreamReader(stream, Encoding.Default);
-                    for (string line = streamReader.ReadLine(); line != null; line = streamReader.ReadLine())
-                    {
-                        read.Add(line);
-                    }
-                    if (read.Count > 0)
-                    {
-                        stream.SetLength(0);
-                    }
-                    phoneBillInfos = read.ToArray();
-                }
+                // Read in the system ANSI code page, which must match the export's encoding, and
+                // emptied through one handle; a failed emptying keeps none of the lines.
+                phoneBillInfos = PhoneUtil.ReadLinesAndEmpty(dataFilePath);
                 if (phoneBillInfos != null && phoneBillInfos.Length > 0)
                 {
                     // The file is emptied before parsing, so lines that fail are only kept by

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
+using System.Text;
 using log4net;
 
 namespace PMS.Client.Phone
@@ -89,6 +92,28 @@ namespace PMS.Client.Phone
                 length++;
             }
             return phoneNoStr.Substring(0, length);
+        }
+
+        /// <summary>
+        /// 读出文本话单文件的全部行(系统ANSI编码)并清空该文件. 读与清空用同一个不许写入的句柄,
+        /// 两者之间不会有新行写入; 文件清空后才返回读到的行, 清空失败则抛出异常, 不返回任何行
+        /// </summary>
+        public static string[] ReadLinesAndEmpty(string path)
+        {
+            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.Read))
+            {
+                List<string> read = new List<string>();
+                StreamReader reader = new StreamReader(stream, Encoding.Default);
+                for (string line = reader.ReadLine(); line != null; line = reader.ReadLine())
+                {
+                    read.Add(line);
+                }
+                if (read.Count > 0)
+                {
+                    stream.SetLength(0);
+                }
+                return read.ToArray();
+            }
         }
     }
 }
